@@ -1,0 +1,231 @@
+using System;
+using System.ComponentModel;
+using System.Collections.Generic;
+using System.Threading;
+using System.Windows.Forms;
+
+[ToolboxItem(false)]
+class Animations : Component
+{
+    IContainer components;
+    public event EventHandler HoverStart;
+    public event EventHandler DownStart;
+    public event EventHandler OutStart;
+    private List<Components> CTRLCOMPS = new List<Components>();
+    private Kind _AS = Kind.OUT;
+    public Animations()
+    {
+        InitializeComponents();
+    }
+    public Animations(IContainer container)
+    {
+        container.Add(this);
+        InitializeComponents();
+    }
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing)
+        {
+            // Unhooks handlers from every registered control so they stop calling back into this
+            // component.
+            ClearDecorations();
+        }
+        if (disposing && (components != null))
+        {
+            components.Dispose();
+        }
+        base.Dispose(disposing);
+    }
+    private void InitializeComponents()
+    {
+        components = new Container();
+    }
+    /// <summary>
+    /// Events are raised only when the value changes, so repeating the same state raises nothing.
+    /// </summary>
+    private Kind AnimationType
+    {
+        get { return _AS; }
+        set 
+        {
+            if (_AS != value) 
+            {
+                _AS = value;
+                switch (value)
+                {
+                    case Kind.HOVER:
+                        {
+                            if (HoverStart != null) { HoverStart.Invoke(this, EventArgs.Empty); }
+                        }
+                        break;
+                    case Kind.DOWN:
+                        {
+                            if (DownStart != null) { DownStart.Invoke(this, EventArgs.Empty); }
+                        }
+                        break;
+                    case Kind.OUT:
+                        {
+                            if (OutStart != null) { OutStart.Invoke(this, EventArgs.Empty); }
+                        }
+                        break;
+                }
+            }
+        }
+    }
+    [Browsable(false)]
+    public int Count 
+    {
+        get { return CTRLCOMPS.Count; }
+    }
+    public void SetDecoration(Control control) 
+    {
+        foreach (var ctrl in CTRLCOMPS)
+        {
+            if (ctrl.TargetControl == control) { return; }
+        }
+        // Duplicates are ignored. AINS is assigned before Animation because the Animation setter
+        // uses AINS. The new entry starts from the current shared state.
+        CTRLCOMPS.Add(new Components() { AINS = this, TargetControl = control, Animation = AnimationType });
+    }
+    public void RemoveDecoration(Control control) 
+    {
+        Components ctrl = null;
+        foreach (var found in CTRLCOMPS)
+        {
+            if (found.TargetControl == control) 
+            {
+                ctrl = found;
+                break;
+            }
+        }
+        if (ctrl != null) 
+        {
+            // Setting null unhooks the mouse handlers before the entry is dropped.
+            ctrl.TargetControl = null;
+            CTRLCOMPS.Remove(ctrl);
+        }
+    }
+    public void ClearDecorations() 
+    {
+        foreach (var control in CTRLCOMPS)
+        {
+            control.TargetControl = null;
+        }
+        CTRLCOMPS.Clear();
+    }
+
+    private class Components
+    {
+        bool pressed;
+        Animations AIN;
+        Control Control;
+        Kind animation = Kind.OUT;
+        public Animations AINS { 
+            get { return AIN; } 
+            set { AIN = value; } 
+        }
+        /// <summary>
+        /// OUT is not applied directly; it goes through the delayed check in AF. HOVER and DOWN
+        /// update the shared state at once.
+        /// </summary>
+        public Kind Animation
+        {
+            get { return animation; }
+            set
+            {
+                animation = value;
+                if (value == Kind.OUT)
+                {
+                    new Thread(new ThreadStart(AF)).Start();
+                }
+                else
+                {
+                    AINS.AnimationType = value;
+                }
+            }
+        }
+        public Control TargetControl
+        {
+            get { return Control; }
+            set 
+            {
+                // Unhooking before hooking keeps each handler attached only once per control.
+                if (Control != null) 
+                {
+                    Control.MouseDown -= new MouseEventHandler(CTRLMouseDown);
+                    Control.MouseEnter -= new EventHandler(CTRLMouseEnter);
+                    Control.MouseUp -= new MouseEventHandler(CTRLMouseUp);
+                    Control.MouseLeave -= new EventHandler(CTRLMouseLeave);
+                }
+                Control = value;
+                if (Control != null)
+                {
+                    Control.MouseDown += new MouseEventHandler(CTRLMouseDown);
+                    Control.MouseEnter += new EventHandler(CTRLMouseEnter);
+                    Control.MouseUp += new MouseEventHandler(CTRLMouseUp);
+                    Control.MouseLeave += new EventHandler(CTRLMouseLeave);
+                }
+            }
+        }
+        private void CTRLMouseDown(object sender, MouseEventArgs e)
+        {
+            pressed = true;
+            Animation = Kind.DOWN;
+        }
+        private void CTRLMouseEnter(object sender, EventArgs e)
+        {
+            // Entering counts as pressed, so a later release returns to HOVER. Only MouseLeave
+            // clears it, so a release after leaving gives OUT.
+            pressed = true;
+            Animation = Kind.HOVER;
+        }
+        private void CTRLMouseLeave(object sender, EventArgs e)
+        {
+            pressed = false;
+            Animation = Kind.OUT;
+        }
+        private void CTRLMouseUp(object sender, MouseEventArgs e)
+        {
+            Animation = (pressed) ? Kind.HOVER : Kind.OUT;
+        }
+        /// <summary>
+        /// Runs on the UI thread through Invoke. Idle is reported only when every registered
+        /// control is OUT, for example 3 controls with 3 OUT; with 3 and 2 nothing changes.
+        /// </summary>
+        private void AS(int S, int ASS) 
+        {
+            if (ASS == S)
+            {
+                AINS.AnimationType = Kind.OUT;
+            }
+        }
+        /// <summary>
+        /// Runs on a worker thread. The 10 ms sleep gives a MouseEnter on a neighbouring control
+        /// time to set its state first, so moving between controls does not flash OUT.
+        /// </summary>
+        private void AF() 
+        {
+            Thread.Sleep(10);
+            int count = AINS.CTRLCOMPS.Count;
+            int countOUT = 0;
+            foreach (var ctrl in AINS.CTRLCOMPS)
+            {
+                if (ctrl.Animation == Kind.OUT) 
+                {
+                    countOUT++;
+                }
+            }
+            // Invoke throws if the control has no handle or is disposed. The result is then
+            // dropped, and the shared state stays as it was.
+            try
+            {
+                if (Control != null)
+                {
+                    Control.Invoke(new UpdateControl(AS), new object[] { count, countOUT });
+                }
+            }
+            catch { }
+        }
+        private delegate void UpdateControl(int count, int countOUT);
+    }
+}

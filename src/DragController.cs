@@ -1,0 +1,294 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using System.Drawing;
+using Guna.UI2.WinForms.Enums;
+
+/// <summary>
+/// Facade over DragEngine that turns its axis, target and settings into the public orientation,
+/// mode and transparency options, and attaches or detaches controls as drag handles.
+/// </summary>
+internal class DragController : IDisposable
+{
+    public DragMode dragMode;
+
+    private Form targetForm;
+
+    internal DragEngine dragEngine = new DragEngine();
+
+    private bool isEnabled = true;
+
+    /// <summary>
+    /// The engine starts with window transparency during drag turned on at a start value of 0.9,
+    /// and only the dock hint depends on the argument.
+    /// </summary>
+    public DragController(bool useDockIndicator)
+    {
+        dragEngine.Settings.DockIndicator.State = 0;
+        dragEngine.Settings.TransparentWhileDrag = true;
+        dragEngine.Settings.DockIndicator.Enabled = useDockIndicator;
+        dragEngine.Settings.StartTransparency = 0.9;
+    }
+
+    public bool IsEnabled
+    {
+        get
+        {
+            return isEnabled;
+        }
+        set
+        {
+            isEnabled = value;
+        }
+    }
+
+    public DragOrientation Orientation
+    {
+        get
+        {
+            return ToDragOrientation(dragEngine.Axis);
+        }
+        set
+        {
+            dragEngine.Axis = ToDragAxis(value);
+        }
+    }
+
+    private DragOrientation ToDragOrientation(DragAxis axis)
+    {
+        // Any axis other than Horizontal or Vertical maps to Both, so unknown values fall back to
+        // free movement.
+        if (axis != DragAxis.Horizontal)
+        {
+            if (axis == DragAxis.Vertical)
+                return DragOrientation.Vertical;
+            return DragOrientation.Both;
+        }
+        return DragOrientation.Horizontal;
+    }
+
+    private DragAxis ToDragAxis(DragOrientation orientation)
+    {
+        // Mirrors ToDragOrientation: anything but Horizontal or Vertical becomes DragAxis.Both, so
+        // the two conversions round-trip for the three named values.
+        if (orientation != DragOrientation.Horizontal)
+        {
+            if (orientation == DragOrientation.Vertical)
+                return DragAxis.Vertical;
+            return DragAxis.Both;
+        }
+        return DragAxis.Horizontal;
+    }
+
+    public DragMode Mode
+    {
+        get
+        {
+            if (dragEngine.Target == DragTarget.Form)
+                return DragMode.Form;
+            return DragMode.Control;
+        }
+        set
+        {
+            // The guard compares against the cached dragMode field, while the getter reads
+            // dragEngine.Target, so the field and the engine only stay in step when every change
+            // goes through this setter.
+            if (value != dragMode)
+            {
+                dragMode = value;
+                // Every mode other than Form maps to DragTarget.Control, so Form is the only value
+                // that moves the whole window.
+                dragEngine.Target = ((dragMode != DragMode.Form) ? DragTarget.Control : DragTarget.Form);
+            }
+        }
+    }
+
+    public bool TransparentWhileDrag
+    {
+        get
+        {
+            return dragEngine.Settings.TransparentWhileDrag;
+        }
+        set
+        {
+            dragEngine.Settings.TransparentWhileDrag = value;
+        }
+    }
+
+    public double DragStartTransparencyValue
+    {
+        get
+        {
+            return dragEngine.Settings.StartTransparency;
+        }
+        set
+        {
+            dragEngine.Settings.StartTransparency = value;
+        }
+    }
+
+    public double DragEndTransparencyValue
+    {
+        get
+        {
+            return dragEngine.Settings.EndTransparency;
+        }
+        set
+        {
+            dragEngine.Settings.EndTransparency = value;
+        }
+    }
+
+    public bool UseDockIndicator
+    {
+        get
+        {
+            return dragEngine.Settings.DockIndicator.Enabled;
+        }
+        set
+        {
+            dragEngine.Settings.DockIndicator.Enabled = value;
+        }
+    }
+
+    public Color DockIndicatorColor
+    {
+        get
+        {
+            return dragEngine.Settings.DockIndicator.Color;
+        }
+        set
+        {
+            dragEngine.Settings.DockIndicator.Color = value;
+        }
+    }
+
+    public double DockIndicatorTransparencyValue
+    {
+        get
+        {
+            return dragEngine.Settings.DockIndicator.Transparency;
+        }
+        set
+        {
+            dragEngine.Settings.DockIndicator.Transparency = value;
+        }
+    }
+
+    public Form TargetForm
+    {
+        get
+        {
+            return targetForm;
+        }
+        set
+        {
+            targetForm = value;
+        }
+    }
+
+    public void Attach(Control control)
+    {
+        dragEngine.SetControl(control, true);
+    }
+
+    public void AttachControls(Control.ControlCollection controls)
+    {
+        // The enumerator is walked by hand, so the finally block must dispose it if it implements
+        // IDisposable, even when Attach throws partway through.
+        IEnumerator enumerator = controls.GetEnumerator();
+        Control control;
+        try
+        {
+            while (enumerator.MoveNext())
+            {
+                control = (Control)enumerator.Current;
+                Attach(control);
+            }
+        }
+        finally
+        {
+            IDisposable disposable = enumerator as IDisposable;
+            disposable?.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// Only the controls in the list are attached; child controls inside them are not visited.
+    /// </summary>
+    public void AttachControls(List<Control> controls)
+    {
+        using (List<Control>.Enumerator enumerator = controls.GetEnumerator())
+        {
+            while (enumerator.MoveNext())
+            {
+                Control control = enumerator.Current;
+                Attach(control);
+            }
+        }
+    }
+
+    public void AttachControls(Control[] controls)
+    {
+        for (int i = 0; i < controls.Length; i++)
+        {
+            Control control = controls[i];
+            Attach(control);
+        }
+    }
+
+    public void DetachControls(Control.ControlCollection controls)
+    {
+        // Same manual enumeration as AttachControls; a failing Detach leaves the earlier controls
+        // already detached.
+        IEnumerator enumerator = controls.GetEnumerator();
+        Control control;
+        try
+        {
+            while (enumerator.MoveNext())
+            {
+                control = (Control)enumerator.Current;
+                Detach(control);
+            }
+        }
+        finally
+        {
+            IDisposable disposable = enumerator as IDisposable;
+            disposable?.Dispose();
+        }
+    }
+
+    public void DetachControls(Control[] controls)
+    {
+        for (int i = 0; i < controls.Length; i++)
+        {
+            Control control = controls[i];
+            Detach(control);
+        }
+    }
+
+    public void DetachControls(List<Control> controls)
+    {
+        using (List<Control>.Enumerator enumerator = controls.GetEnumerator())
+        {
+            while (enumerator.MoveNext())
+            {
+                Control control = enumerator.Current;
+                Detach(control);
+            }
+        }
+    }
+
+    public void Detach(Control control)
+    {
+        dragEngine.SetControl(control, false);
+    }
+
+    public void Dispose()
+    {
+        // The null check lets Dispose run even though the engine is created with the instance;
+        // targetForm is not disposed here.
+        dragEngine?.Dispose();
+    }
+}

@@ -1,0 +1,239 @@
+using System;
+using System.Collections.Generic;
+
+internal static class HtmlParser
+{
+	/// <summary>
+	/// Разобрать Html код в дерево блоков
+	/// </summary>
+	/// <param name="source">Html код</param>
+	/// <returns>Корневой блок</returns>
+	public static CssBox ParseDocument(string source)
+	{
+		CssBox root = CssBox.CreateBlock();
+		CssBox curBox = root;
+		int endIdx = 0;
+		int startIdx = 0;
+		while (startIdx >= 0)
+		{
+			int tagIdx = source.IndexOf('<', startIdx);
+			if (tagIdx >= 0 && tagIdx < source.Length)
+			{
+				AddTextBox(source, startIdx, tagIdx, ref curBox);
+				// Reading at tagIdx + 1 and + 2 requires those characters to exist after a '<'.
+				if (source[tagIdx + 1] == '!')
+				{
+					if (source[tagIdx + 2] == '-')
+					{
+						startIdx = source.IndexOf("-->", tagIdx + 2);
+						// When "-->" is missing, scanning stops and the text after the comment is
+						// lost.
+						endIdx = (startIdx > 0) ? (startIdx + 3) : (tagIdx + 2);
+					}
+					else
+					{
+						startIdx = source.IndexOf(">", tagIdx + 2);
+						endIdx = (startIdx > 0) ? (startIdx + 1) : (tagIdx + 2);
+					}
+				}
+				else
+				{
+					endIdx = ParseHtmlTag(source, tagIdx, ref curBox) + 1;
+					if (curBox.HtmlTag != null && curBox.HtmlTag.Name.Equals("style", StringComparison.OrdinalIgnoreCase))
+					{
+						int styleStart = endIdx;
+						// Style content is kept as one raw text box and is never split at '<'.
+						// When "</style>" is missing, endIdx becomes -1, which ends the loop and
+						// drops the trailing text.
+						endIdx = source.IndexOf("</style>", endIdx, StringComparison.OrdinalIgnoreCase);
+						if (endIdx > -1)
+						{
+							AddTextBox(source, styleStart, endIdx, ref curBox);
+						}
+					}
+				}
+			}
+			// The loop stops once no '<' remains or the end position is not positive.
+			startIdx = (tagIdx > -1 && endIdx > 0) ? endIdx : -1;
+		}
+		// Any text after the last tag is attached to the root, not to the current box.
+		if (endIdx > -1 && endIdx < source.Length)
+		{
+			SubString endText = new SubString(source, endIdx, source.Length - endIdx);
+			if (!endText.IsEmptyOrWhitespace())
+			{
+				CssBox.CreateBox(root, null, null).Text = endText;
+			}
+		}
+		return root;
+	}
+
+	/// <summary>
+	/// Добавить текстовый блок
+	/// </summary>
+	/// <param name="s">Html код</param>
+	/// <param name="textPosition">Позиция начала текста</param>
+	/// <param name="tagStart">Позиция начала тега</param>
+	/// <param name="parser">Текущий блок</param>
+	private static void AddTextBox(string s, int textPosition, int tagStart, ref CssBox parser)
+	{
+		SubString text = (tagStart > textPosition) ? new SubString(s, textPosition, tagStart - textPosition) : null;
+		if (text != null)
+		{
+			CssBox.CreateBox(parser, null, null).Text = text;
+		}
+	}
+
+	/// <summary>
+	/// Извлечь тег и атрибуты
+	/// </summary>
+	/// <param name="s">Html код</param>
+	/// <param name="textPosition">Позиция начала тега</param>
+	/// <param name="parser">Текущий блок</param>
+	/// <returns>Позиция конца тега</returns>
+	private static int ParseHtmlTag(string s, int textPosition, ref CssBox parser)
+	{
+		int num = s.IndexOf('>', textPosition + 1);
+		if (num > 0)
+		{
+			string text;
+			Dictionary<string, string> attributes;
+			// Length runs from '<' through '>' inclusive, less one for a self-closing '/'.
+			// Example: "<br/>" at position 0 with '>' at 4 gives 4 - 0 + 1 - 1 = 4.
+			int length = num - textPosition + 1 - ((s[num - 1] == '/') ? 1 : 0);
+			if (ParseHtmlTag(s, textPosition, length, out text, out attributes))
+			{
+				if (!HtmlUtils.IsSingleTag(text) && parser.ParentBox != null)
+				{
+					// A closing tag moves the current box back up the tree. Tags listed as single
+					// never open a box, so their closing form is ignored.
+					parser = DomUtils.FindParent(parser.ParentBox, text, parser);
+				}
+			}
+			else if (!string.IsNullOrEmpty(text))
+			{
+				bool isEmptyTag = HtmlUtils.IsSingleTag(text) || s[num - 1] == '/';
+				HtmlTag value = new HtmlTag(text, isEmptyTag, attributes);
+				if (isEmptyTag)
+				{
+					CssBox.CreateBox(value, parser);
+				}
+				else
+				{
+					parser = CssBox.CreateBox(value, parser);
+				}
+			}
+			else
+			{
+				// With no tag name, parsing resumes right after the '<', so the rest is read as
+				// text.
+				num = textPosition + 1;
+			}
+		}
+		return num;
+	}
+
+	/// <summary>
+	/// Получить имя тега и доступные атрибуты
+	/// </summary>
+	/// <param name="s">Строка тега</param>
+	/// <param name="start">Позиция старта тега</param>
+	/// <param name="length">Длина</param>
+	/// <param name="tagName">Имя тега</param>
+	/// <param name="attributes">Атрибуты</param>
+	/// <returns>Является ли тег закрывающим</returns>
+	private static bool ParseHtmlTag(string s, int start, int length, out string tagName, out Dictionary<string, string> attributes)
+	{
+		start++;
+		// Drops the leading '<' and the trailing '>' from the count, plus a '/' when one sits just
+		// before '>'. The caller has already taken one off for that '/', so this check looks one
+		// character further in.
+		length -= ((s[start + length - 3] == '/') ? 3 : 2);
+		bool num = false;
+		if (s[start] == '/')
+		{
+			start++;
+			length--;
+			num = true;
+		}
+		int num2 = start;
+		while (num2 < start + length && !char.IsWhiteSpace(s, num2))
+		{
+			num2++;
+		}
+		tagName = s.Substring(start, num2 - start).ToLower();
+		attributes = null;
+		if (!num && start + length > num2)
+		{
+			ExtractAttributes(s, num2, length - (num2 - start), out attributes);
+		}
+		return num;
+	}
+
+	/// <summary>
+	/// Разобрать атрибуты свойств
+	/// </summary>
+	/// <param name="s">Html код</param>
+	/// <param name="textPosition">Позиция</param>
+	/// <param name="length">Длина</param>
+	/// <param name="attributes">Атрибуты</param>
+	private static void ExtractAttributes(string s, int textPosition, int length, out Dictionary<string, string> attributes)
+	{
+		attributes = null;
+		int num = textPosition;
+		while (num < textPosition + length)
+		{
+			while (num < textPosition + length && char.IsWhiteSpace(s, num))
+			{
+				num++;
+			}
+			int num2 = num + 1;
+			while (num2 < textPosition + length && !char.IsWhiteSpace(s, num2) && s[num2] != '=')
+			{
+				num2++;
+			}
+			if (num < textPosition + length)
+			{
+				string name = s.Substring(num, num2 - num);
+				string value = "";
+				num = num2 + 1;
+				while (num < textPosition + length && (char.IsWhiteSpace(s, num) || s[num] == '='))
+				{
+					num++;
+				}
+				bool flag = false;
+				if (num < textPosition + length)
+				{
+					char c = s[num];
+					if (c == '"' || c == '\'')
+					{
+						flag = true;
+						num++;
+					}
+					// An unquoted value takes at least one character, while a quoted value may be
+					// empty.
+					num2 = num + (flag ? 0 : 1);
+					while (num2 < textPosition + length && (flag ? (s[num2] != c) : !char.IsWhiteSpace(s, num2)))
+					{
+						num2++;
+					}
+					value = s.Substring(num, num2 - num);
+					value = HtmlUtils.DecodeHtml(value);
+				}
+				if (name.Length != 0)
+				{
+					if (attributes == null)
+					{
+						// Names are compared without case, and a repeated name overwrites the
+						// earlier value.
+						attributes = new Dictionary<string, string>(StringComparer.InvariantCultureIgnoreCase);
+					}
+					attributes[name.ToLower()] = value;
+				}
+				// Moves past the closing quote as well as the next character, or past a single
+				// separator when the value is unquoted.
+				num = num2 + (flag ? 2 : 1);
+			}
+		}
+	}
+}

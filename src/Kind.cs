@@ -1,0 +1,9 @@
+/// <summary>
+/// OUT is the idle state and the starting value.
+/// </summary>
+public enum Kind
+{
+    HOVER,
+    DOWN,
+    OUT
+}
