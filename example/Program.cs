@@ -14,6 +14,28 @@ internal static class Program {
         form.Controls.Add(resizable);
         new ControlResizer(resizable, resizable);
 
+        var status = new Label { Location = new Point(200, 20), AutoSize = true, Text = "Hover the button and the check box" };
+        form.Controls.Add(status);
+        var button = new StyledButton { Location = new Point(200, 50), Size = new Size(140, 40), Text = "Styled button", FillColor = Color.FromArgb(94, 148, 255), ForeColor = Color.White, BorderRadius = 8 };
+        button.Click += (s, e) => status.Text = "Button clicked";
+        var check = new ThemedCheckBox { Location = new Point(360, 60), Size = new Size(140, 20), Text = "Themed check box", CheckedFillColor = Color.FromArgb(132, 62, 249), CheckedBorderColor = Color.FromArgb(132, 62, 249), BorderRadius = 2, BorderThickness = 1 };
+        var separator = new SeparatorControl { Location = new Point(200, 100), Size = new Size(300, 10) };
+        var dot = new FilledCircle { Location = new Point(520, 55), Size = new Size(30, 30), FillColor = Color.SeaGreen };
+        var caption = new ControlBoxButton { Location = new Point(840, 0), Size = new Size(45, 30), ControlBoxType = ControlBoxType.MinimizeBox, FillColor = Color.FromArgb(94, 148, 255), IconColor = Color.White, Anchor = AnchorStyles.Top | AnchorStyles.Right };
+        form.Controls.AddRange(new Control[] { button, check, separator, dot, caption });
+
+        var hover = new Animations();
+        hover.SetDecoration(button);
+        hover.SetDecoration(check);
+        hover.HoverStart += (s, e) => dot.FillColor = Color.Orange;
+        hover.OutStart += (s, e) => { dot.FillColor = Color.SeaGreen; dot.Invalidate(); };
+        hover.HoverStart += (s, e) => dot.Invalidate();
+        var focus = new Guna.UI2.Transition();
+        focus.Add(button);
+        focus.Add(check);
+        focus.AnimationStarted += (s, e) => status.Text = "Focus entered the group";
+        focus.AnimationCompleted += (s, e) => status.Text = "Focus left the group";
+
         Application.Run(form);
     }
 }

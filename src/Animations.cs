@@ -1,3 +1,4 @@
+using Guna.UI2.WinForms.Enums;
 using System;
 using System.ComponentModel;
 using System.Collections.Generic;
@@ -12,7 +13,7 @@ class Animations : Component
     public event EventHandler DownStart;
     public event EventHandler OutStart;
     private List<Components> CTRLCOMPS = new List<Components>();
-    private Kind _AS = Kind.OUT;
+    private MouseState _AS = MouseState.OUT;
     public Animations()
     {
         InitializeComponents();
@@ -43,7 +44,7 @@ class Animations : Component
     /// <summary>
     /// Events are raised only when the value changes, so repeating the same state raises nothing.
     /// </summary>
-    private Kind AnimationType
+    private MouseState AnimationType
     {
         get { return _AS; }
         set 
@@ -53,17 +54,17 @@ class Animations : Component
                 _AS = value;
                 switch (value)
                 {
-                    case Kind.HOVER:
+                    case MouseState.HOVER:
                         {
                             if (HoverStart != null) { HoverStart.Invoke(this, EventArgs.Empty); }
                         }
                         break;
-                    case Kind.DOWN:
+                    case MouseState.DOWN:
                         {
                             if (DownStart != null) { DownStart.Invoke(this, EventArgs.Empty); }
                         }
                         break;
-                    case Kind.OUT:
+                    case MouseState.OUT:
                         {
                             if (OutStart != null) { OutStart.Invoke(this, EventArgs.Empty); }
                         }
@@ -119,7 +120,7 @@ class Animations : Component
         bool pressed;
         Animations AIN;
         Control Control;
-        Kind animation = Kind.OUT;
+        MouseState animation = MouseState.OUT;
         public Animations AINS { 
             get { return AIN; } 
             set { AIN = value; } 
@@ -128,13 +129,13 @@ class Animations : Component
         /// OUT is not applied directly; it goes through the delayed check in AF. HOVER and DOWN
         /// update the shared state at once.
         /// </summary>
-        public Kind Animation
+        public MouseState Animation
         {
             get { return animation; }
             set
             {
                 animation = value;
-                if (value == Kind.OUT)
+                if (value == MouseState.OUT)
                 {
                     new Thread(new ThreadStart(AF)).Start();
                 }
@@ -170,23 +171,23 @@ class Animations : Component
         private void CTRLMouseDown(object sender, MouseEventArgs e)
         {
             pressed = true;
-            Animation = Kind.DOWN;
+            Animation = MouseState.DOWN;
         }
         private void CTRLMouseEnter(object sender, EventArgs e)
         {
             // Entering counts as pressed, so a later release returns to HOVER. Only MouseLeave
             // clears it, so a release after leaving gives OUT.
             pressed = true;
-            Animation = Kind.HOVER;
+            Animation = MouseState.HOVER;
         }
         private void CTRLMouseLeave(object sender, EventArgs e)
         {
             pressed = false;
-            Animation = Kind.OUT;
+            Animation = MouseState.OUT;
         }
         private void CTRLMouseUp(object sender, MouseEventArgs e)
         {
-            Animation = (pressed) ? Kind.HOVER : Kind.OUT;
+            Animation = (pressed) ? MouseState.HOVER : MouseState.OUT;
         }
         /// <summary>
         /// Runs on the UI thread through Invoke. Idle is reported only when every registered
@@ -196,7 +197,7 @@ class Animations : Component
         {
             if (ASS == S)
             {
-                AINS.AnimationType = Kind.OUT;
+                AINS.AnimationType = MouseState.OUT;
             }
         }
         /// <summary>
@@ -210,7 +211,7 @@ class Animations : Component
             int countOUT = 0;
             foreach (var ctrl in AINS.CTRLCOMPS)
             {
-                if (ctrl.Animation == Kind.OUT) 
+                if (ctrl.Animation == MouseState.OUT) 
                 {
                     countOUT++;
                 }

@@ -1,11 +1,13 @@
+using Guna.UI2.WinForms.Enums;
 [System.ComponentModel.ToolboxItem(true)]
-internal class ControlBoxButton : CustomButtonBase {
+internal class ControlBoxButton : StyledButton {
     private System.Drawing.Color _iconColor;
     private System.Drawing.Color _hoverIconColor;
     private System.Drawing.Color _disabledIconColor;
     private ControlBoxType _controlBoxType = ControlBoxType.CloseBox;
     public ControlBoxButton() {
-        UseAnimation = false;
+        UseEffects = false;
+        ShowText = false;
     }
     [System.ComponentModel.Browsable(true)]
     [System.ComponentModel.DefaultValue(ControlBoxType.CloseBox)]
@@ -59,7 +61,7 @@ internal class ControlBoxButton : CustomButtonBase {
             return color;
         }
         if (shade) {
-            return ColorHelper.GetShade(fallback, System.Drawing.Color.Black, System.Drawing.Color.White, 15);
+            return Guna.UI2.WinForms.Helpers.GraphicsHelper.GetColorBlend(fallback, System.Drawing.Color.Black, System.Drawing.Color.White, 15);
         }
         return fallback;
     }
@@ -139,7 +141,7 @@ internal class ControlBoxButton : CustomButtonBase {
                 fillColor = GetStateColor(HoverFillColor, FillColor, true);
                 iconColor = GetStateColor(HoverIconColor, IconColor, true);
                 if (State == MouseState.DOWN) {
-                    fillColor = ColorHelper.Blend(20, fillColor, System.Drawing.Color.Black);
+                    fillColor = Guna.UI2.WinForms.Helpers.GraphicsHelper.GetColorByPercentage(20, fillColor, System.Drawing.Color.Black);
                 }
             }
         } else {
@@ -152,4 +154,10 @@ internal class ControlBoxButton : CustomButtonBase {
             e.Graphics.DrawImage(icon, bounds);
         }
     }
+}
+
+internal enum ControlBoxType {
+    MinimizeBox,
+    MaximizeBox,
+    CloseBox
 }

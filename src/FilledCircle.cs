@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using DrawingHelper = _____________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________TSlXrek7SE6EqMWAtO0vgAfjG0p;
+using DrawingHelper = Guna.UI2.WinForms.Helpers.GraphicsHelper;
 
 [ToolboxItem(true)]
 internal class FilledCircle : Control
@@ -35,7 +35,7 @@ internal class FilledCircle : Control
         {
             // The ellipse fills the rectangle the helper derives from ClientRectangle, so the
             // circle follows the control's size and becomes an oval when width and height differ.
-            path.AddEllipse(DrawingHelper._____________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________65wvIbig68Xq1jdDcmRkEbInv2y(ClientRectangle));
+            path.AddEllipse(DrawingHelper.ExpandRectangleFToPan(ClientRectangle));
             graphics.FillPath(new SolidBrush(this.FillColor), path);
         }
         

@@ -1,9 +1,12 @@
+namespace Guna.UI2.WinForms.Enums
+{
 /// <summary>
 /// OUT is the idle state and the starting value.
 /// </summary>
-public enum Kind
+public enum MouseState
 {
     HOVER,
     DOWN,
     OUT
+}
 }

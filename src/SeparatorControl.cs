@@ -5,7 +5,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
 [ToolboxItem(true)]
-internal class SeparatorControl : Control, IControlBase
+internal class SeparatorControl : Control, Guna.UI2.WinForms.Interfaces.IControl
 {
     private DashStyle _fillStyle;
 
@@ -14,7 +14,7 @@ internal class SeparatorControl : Control, IControlBase
     /// <summary>
     /// Matches the DefaultValue of 193, 200, 207 declared on FillColor.
     /// </summary>
-    private Color _fillColor = DefaultColors.Separator;
+    private Color _fillColor = Guna.UI2.WinForms.PredefinedColors.GrayLight;
 
     private int _fillThickness = 1;
 

@@ -33,10 +33,10 @@ internal static class ShapePainter
 	{
 		graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 		System.Drawing.Drawing2D.GraphicsPath graphicsPath = new System.Drawing.Drawing2D.GraphicsPath();
-		graphicsPath.AddEllipse(Guna.UI2.WinForms.Helpers.GraphicsHelper.FixRectangle((System.Drawing.RectangleF)rectangle));
+		graphicsPath.AddEllipse(Guna.UI2.WinForms.Helpers.GraphicsHelper.ExpandRectangleFToPan((System.Drawing.RectangleF)rectangle));
 		graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 		graphics.FillPath(new System.Drawing.SolidBrush(fillColor), graphicsPath);
-		Guna.UI2.WinForms.Helpers.GraphicsHelper.DrawEllipseBorder(graphics, new System.Drawing.SolidBrush(borderColor), (System.Drawing.RectangleF)rectangle, borderThickness, borderStyle);
+		Extensions.DrawCircle(graphics, new System.Drawing.SolidBrush(borderColor), (System.Drawing.RectangleF)rectangle, borderThickness, borderStyle);
 	}
 
 	public static void DrawRoundedRectangle(System.Drawing.Graphics graphics, System.Drawing.Color fillColor, System.Drawing.Color borderColor, int borderThickness, System.Drawing.Drawing2D.DashStyle borderStyle, int borderRadius, Guna.UI2.WinForms.Suite.CustomizableEdges customizableEdges, System.Drawing.Rectangle rectangle)
@@ -44,9 +44,9 @@ internal static class ShapePainter
 		graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 		// The path is built from `borderRadius * 2`, while the border helper gets `borderRadius`
 		// itself. Keep the two in step when changing either.
-		System.Drawing.Drawing2D.GraphicsPath path = Guna.UI2.WinForms.Helpers.GraphicsHelper.RoundRect(Guna.UI2.WinForms.Helpers.GraphicsHelper.FixRectangle((System.Drawing.RectangleF)rectangle), borderRadius * 2, customizableEdges);
+		System.Drawing.Drawing2D.GraphicsPath path = Guna.UI2.WinForms.Helpers.GraphicsHelper.GetRoundedRectPath(Guna.UI2.WinForms.Helpers.GraphicsHelper.ExpandRectangleFToPan((System.Drawing.RectangleF)rectangle), borderRadius * 2, customizableEdges);
 		graphics.FillPath(new System.Drawing.SolidBrush(fillColor), path);
-		Guna.UI2.WinForms.Helpers.GraphicsHelper.DrawRoundBorder(graphics, new System.Drawing.SolidBrush(borderColor), rectangle, borderRadius, borderThickness, borderStyle, customizableEdges);
+		Guna.UI2.WinForms.Helpers.GraphicsHelper.DrawRoundedRectangle(graphics, new System.Drawing.SolidBrush(borderColor), rectangle, borderRadius, borderThickness, borderStyle, customizableEdges);
 	}
 
 	public static void DrawRectangle(System.Drawing.Graphics graphics, System.Drawing.Color fillColor, System.Drawing.Color borderColor, int borderThickness, System.Drawing.Drawing2D.DashStyle borderStyle, System.Drawing.Rectangle rectangle)
@@ -55,7 +55,7 @@ internal static class ShapePainter
 		// therefore fall on whole pixels.
 		graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.Default;
 		graphics.FillRectangle(new System.Drawing.SolidBrush(fillColor), rectangle);
-		Guna.UI2.WinForms.Helpers.GraphicsHelper.DrawBorder(graphics, new System.Drawing.SolidBrush(borderColor), rectangle, borderThickness, borderStyle);
+		Guna.UI2.WinForms.Helpers.GraphicsHelper.DrawRoundedRectangle(graphics, new System.Drawing.SolidBrush(borderColor), rectangle, borderThickness, borderStyle);
 	}
 
 	private static void PaintPolygon(System.Drawing.Graphics graphics, System.Drawing.Brush borderBrush, int borderThickness, System.Drawing.Drawing2D.DashStyle borderStyle, System.Drawing.Brush fillBrush, int pointCount, int skip, System.Drawing.Rectangle rectangle)

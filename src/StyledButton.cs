@@ -4,6 +4,9 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.ComponentModel;
+using Guna.UI2.WinForms.Enums;
+using Guna.UI2.WinForms.Helpers;
+using Guna.UI2.WinForms.Suite;
 
 [ToolboxItem(true)]
 class StyledButton : Control
@@ -22,7 +25,7 @@ class StyledButton : Control
     private int borderThickness;
     private DashStyle borderDashStyle;
     internal MouseState mouseState = MouseState.OUT;
-    private GraphicsHelper.Edges edges = new GraphicsHelper.Edges();
+    private CustomizableEdges edges = new CustomizableEdges();
     private HorizontalAlignment textAlign = HorizontalAlignment.Center;
     private bool useEffects = true;
     private bool showText = true;
@@ -116,7 +119,8 @@ class StyledButton : Control
     protected override void OnKeyDown(KeyEventArgs e)
     {
         // Compares KeyData as a whole, so Space or Enter held with a modifier key does not click.
-        if (e.KeyData == Keys.Space || e.KeyData == Keys.Return)
+        // A key a derived button has already handled does not click again.
+        if (!e.Handled && (e.KeyData == Keys.Space || e.KeyData == Keys.Return))
         {
             PerformClick();
             e.Handled = true;
@@ -194,7 +198,7 @@ class StyledButton : Control
         set => borderThickness = value;
     }
 
-    public GraphicsHelper.Edges Edges
+    public CustomizableEdges Edges
     {
         get => edges;
         set => edges = value;
@@ -218,6 +222,8 @@ class StyledButton : Control
         set => useEffects = value;
     }
 
+    public MouseState State => mouseState;
+
     public bool ShowText
     {
         get => showText;
@@ -233,7 +239,7 @@ class StyledButton : Control
     {
         if (color != Color.Empty) return color;
         if (!shift) return fallback;
-        return GraphicsHelper.ShiftColor(fallback, Color.Black, Color.White, 15);
+        return GraphicsHelper.GetColorBlend(fallback, Color.Black, Color.White, 15);
     }
 
     protected override void OnResize(EventArgs e)
@@ -258,9 +264,9 @@ class StyledButton : Control
                 {
                     // Pressed is drawn as the hover colours blended 20 towards black, so only the
                     // hover colours need configuring.
-                    fill = GraphicsHelper.BlendColor(20, fill, Color.Black);
-                    fore = GraphicsHelper.BlendColor(20, fore, Color.Black);
-                    border = GraphicsHelper.BlendColor(20, border, Color.Black);
+                    fill = GraphicsHelper.GetColorByPercentage(20, fill, Color.Black);
+                    fore = GraphicsHelper.GetColorByPercentage(20, fore, Color.Black);
+                    border = GraphicsHelper.GetColorByPercentage(20, border, Color.Black);
                 }
             }
         }
@@ -288,23 +294,23 @@ class StyledButton : Control
 
             // A focused control always gets at least a 1-pixel border in the focus colour, even
             // when BorderThickness is 0 and no border would otherwise be drawn.
-            GraphicsHelper.DrawBorder(graphics, new SolidBrush(focused ? focus : border), ClientRectangle, focused ? Math.Max(1, BorderThickness) : BorderThickness, BorderDashStyle);
+            GraphicsHelper.DrawRoundedRectangle(graphics, new SolidBrush(focused ? focus : border), ClientRectangle, focused ? Math.Max(1, BorderThickness) : BorderThickness, BorderDashStyle);
         }
         else
         {
             // CreateRoundedPath receives the radius doubled, while DrawRoundedBorder below
             // receives BorderRadius unchanged.
-            GraphicsPath path = GraphicsHelper.CreateRoundedPath(GraphicsHelper.AdjustRectangle(ClientRectangle), BorderRadius * 2, Edges);
+            GraphicsPath path = GraphicsHelper.GetRoundedRectPath(GraphicsHelper.ExpandRectangleFToPan(ClientRectangle), BorderRadius * 2, Edges);
 
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
             graphics.FillPath(new SolidBrush(fill), path);
 
-            GraphicsHelper.DrawRoundedBorder(graphics, new SolidBrush(focused ? focus : border), ClientRectangle, BorderRadius, focused ? Math.Max(1, BorderThickness) : BorderThickness, BorderDashStyle, Edges);
+            GraphicsHelper.DrawRoundedRectangle(graphics, new SolidBrush(focused ? focus : border), ClientRectangle, BorderRadius, focused ? Math.Max(1, BorderThickness) : BorderThickness, BorderDashStyle, Edges);
         }
 
         if (ShowText)
         {
-            GraphicsHelper.DrawText(this, graphics, Text, Font, fore, ClientRectangle, GraphicsHelper.ToTextFormatFlags(GraphicsHelper.GetRightToLeftAlignment(RightToLeft, TextAlign)), true, Padding, true);
+            GraphicsHelper.DrawText(this, graphics, Text, Font, fore, ClientRectangle, GraphicsHelper.GetCorrectCenterAlign(GraphicsHelper.GetCorrectHorizontalAlignment(RightToLeft, TextAlign)), true, Padding, true);
         }
 
         base.OnPaint(e);

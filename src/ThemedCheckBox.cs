@@ -3,8 +3,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using DrawingHelper = _____________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________TSlXrek7SE6EqMWAtO0vgAfjG0p;
-using EdgeSettings = _____________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________TSlXrek7SE6EqMWAtO0vgAfjG0p._____________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________8VtsyfmsYXriNDBHACUTT6S0bhh;
+using DrawingHelper = Guna.UI2.WinForms.Helpers.GraphicsHelper;
+using EdgeSettings = Guna.UI2.WinForms.Suite.CustomizableEdges;
 
 [ToolboxItem(true)]
 internal class ThemedCheckBox : CheckBox
@@ -192,10 +192,10 @@ internal class ThemedCheckBox : CheckBox
         if (BorderRadius > 0)
         {
             // The path helper receives twice BorderRadius, so a radius of 3 passes 6.
-            var path = DrawingHelper._____________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________VI3zlmldEHu18tFg6afo9W5voAS(DrawingHelper._____________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________65wvIbig68Xq1jdDcmRkEbInv2y(box), BorderRadius * 2, CustomizableEdges);
+            var path = DrawingHelper.GetRoundedRectPath(DrawingHelper.ExpandRectangleFToPan(box), BorderRadius * 2, CustomizableEdges);
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
             graphics.FillPath(new SolidBrush(fillColor), path);
-            DrawingHelper._____________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________SbWPpLAdUleC9fLj68BCrxoNLoG(graphics, new SolidBrush(borderColor), box, BorderRadius, BorderThickness, BorderDashStyle, CustomizableEdges);
+            DrawingHelper.DrawRoundedRectangle(graphics, new SolidBrush(borderColor), box, BorderRadius, BorderThickness, BorderDashStyle, CustomizableEdges);
         }
         else
         {
@@ -203,7 +203,7 @@ internal class ThemedCheckBox : CheckBox
             // an earlier paint.
             graphics.SmoothingMode = SmoothingMode.Default;
             graphics.FillRectangle(new SolidBrush(fillColor), box);
-            DrawingHelper._____________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________QYCzE5fnpu8yWs0pcGKpGu7xT2f(graphics, new SolidBrush(borderColor), box, BorderThickness, BorderDashStyle);
+            DrawingHelper.DrawRoundedRectangle(graphics, new SolidBrush(borderColor), box, BorderThickness, BorderDashStyle);
         }
 
         if (Checked)
@@ -218,6 +218,6 @@ internal class ThemedCheckBox : CheckBox
 
         // The text rectangle starts at BoxSize - 10 and is two pixels taller than the control,
         // starting one pixel above it.
-        DrawingHelper._____________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________mxhBHmHIKqXz9f68wq0c8JPFjz4(this, graphics, this.Text, this.Font, ForeColor, new Rectangle(BoxSize - 10, -1, this.Width, this.Height + 2), DrawingHelper._____________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________MM6YK2we2bfahDGLTIUFN5PDZqQ(DrawingHelper._____________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________jO3hmkaeHZcixEQbhgDtUmOidvWA(RightToLeft, HorizontalAlignment.Left)), true, Padding, true);
+        DrawingHelper.DrawText(this, graphics, this.Text, this.Font, ForeColor, new Rectangle(BoxSize - 10, -1, this.Width, this.Height + 2), DrawingHelper.GetCorrectCenterAlign(DrawingHelper.GetCorrectHorizontalAlignment(RightToLeft, HorizontalAlignment.Left)), true, Padding, true);
     }
 }

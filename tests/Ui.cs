@@ -29,6 +29,41 @@ internal static class Ui {
 /// <summary>A panel whose mouse events a test can raise.</summary>
 internal class MousePanel : Panel {
     internal void Down() => OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
-    internal void Move() => OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, 0, 0, 0));
+    internal new void Move() => OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, 0, 0, 0));
     internal void Up() => OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+}
+
+internal static class Input {
+    /// <summary>Delivers a window message to the control's WndProc, as the message loop would.</summary>
+    internal static void Send(Control control, int msg, int wParam = 0, int x = 5, int y = 5) {
+        var m = Message.Create(control.Handle, msg, (IntPtr)wParam, (IntPtr)((y << 16) | (x & 0xFFFF)));
+        typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(control, new object[] { m });
+    }
+
+    internal static void Click(Control control, int x = 5, int y = 5) {
+        Send(control, 0x201, 1, x, y);
+        Send(control, 0x202, 0, x, y);
+        Ui.Pump(10);
+    }
+
+    internal static void Key(Control control, Keys key) {
+        typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(control, new object[] { new KeyEventArgs(key) });
+    }
+
+    internal static Bitmap Snapshot(Control control) {
+        control.Refresh();
+        var bitmap = new Bitmap(control.Width, control.Height);
+        control.DrawToBitmap(bitmap, new Rectangle(Point.Empty, control.Size));
+        return bitmap;
+    }
+
+    internal static int Count(Bitmap bitmap, Color color, int tolerance = 8) {
+        int n = 0;
+        for (int x = 0; x < bitmap.Width; x++)
+            for (int y = 0; y < bitmap.Height; y++) {
+                var p = bitmap.GetPixel(x, y);
+                if (Math.Abs(p.R - color.R) <= tolerance && Math.Abs(p.G - color.G) <= tolerance && Math.Abs(p.B - color.B) <= tolerance) n++;
+            }
+        return n;
+    }
 }

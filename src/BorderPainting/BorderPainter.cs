@@ -55,10 +55,10 @@ namespace BorderPainting
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
             using (GraphicsPath path = new GraphicsPath())
             {
-                path.AddEllipse(GraphicsHelper.SmoothRect(rect));
+                path.AddEllipse(GraphicsHelper.ExpandRectangleFToPan(rect));
                 // The border is painted before the fill, so where the two overlap the fill lies on
                 // top.
-                GraphicsHelper.DrawCircleBorder(graphics, new SolidBrush(borderColor), rect, borderThickness, borderStyle);
+                Extensions.DrawCircle(graphics, new SolidBrush(borderColor), rect, borderThickness, borderStyle);
                 // Antialiasing is set again so the fill is smoothed whatever state the border call
                 // leaves behind.
                 graphics.SmoothingMode = SmoothingMode.AntiAlias;
@@ -71,9 +71,9 @@ namespace BorderPainting
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
             // RoundRect receives twice the radius, while DrawRoundBorder below receives the radius
             // itself.
-            using (GraphicsPath path = GraphicsHelper.RoundRect(GraphicsHelper.SmoothRect(rect), radius * 2, customizableEdges))
+            using (GraphicsPath path = GraphicsHelper.GetRoundedRectPath(GraphicsHelper.ExpandRectangleFToPan(rect), radius * 2, customizableEdges))
             {
-                GraphicsHelper.DrawRoundBorder(graphics, new SolidBrush(borderColor), rect, radius, borderThickness, borderStyle, customizableEdges);
+                GraphicsHelper.DrawRoundedRectangle(graphics, new SolidBrush(borderColor), rect, radius, borderThickness, borderStyle, customizableEdges);
                 graphics.FillPath(new SolidBrush(fillColor), path);
             }
         }
@@ -83,7 +83,7 @@ namespace BorderPainting
             // No smoothing, so a plain box keeps its edges on whole pixels.
             graphics.SmoothingMode = SmoothingMode.None;
             graphics.FillRectangle(new SolidBrush(fillColor), rect);
-            GraphicsHelper.DrawBorder(graphics, new SolidBrush(borderColor), rect, borderThickness, borderStyle);
+            GraphicsHelper.DrawRoundedRectangle(graphics, new SolidBrush(borderColor), rect, borderThickness, borderStyle);
         }
 
         private static void FillPolygonWithBorder(Graphics graphics, Brush borderBrush, int borderThickness, DashStyle borderStyle, Brush fillBrush, int sides, int star, Rectangle rect)

@@ -5,10 +5,14 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
 
-namespace Guna.UI2
+using Guna.UI2.WinForms.Suite;
+
+namespace Guna.UI2.WinForms.Helpers
 {
     internal class GraphicsHelper
     {
+        internal static bool UseDoubleBuffering = true;
+
         private static readonly ContentAlignment anyRight = ContentAlignment.TopRight | ContentAlignment.MiddleRight | ContentAlignment.BottomRight;
         private static readonly ContentAlignment anyBottom = ContentAlignment.BottomLeft | ContentAlignment.BottomCenter | ContentAlignment.BottomRight;
         private static readonly ContentAlignment anyCenter = ContentAlignment.TopCenter | ContentAlignment.MiddleCenter | ContentAlignment.BottomCenter;
@@ -190,7 +194,7 @@ namespace Guna.UI2
         /// val is the arc diameter. The four arcs are added clockwise from the top-left, and that
         /// order lets CloseAllFigures join them into one outline.
         /// </summary>
-        internal static GraphicsPath GetRoundedRectPath(RectangleF source, float val, TElement e)
+        internal static GraphicsPath GetRoundedRectPath(RectangleF source, float val, CustomizableEdges e)
         {
             var rect = source;
             var path = new GraphicsPath();
@@ -270,7 +274,7 @@ namespace Guna.UI2
             }
         }
 
-        internal static void DrawRoundedRectangle(Graphics g, Brush flatColor, Rectangle r, int radius, int borderSize, DashStyle dShape = DashStyle.Solid, TElement e = null)
+        internal static void DrawRoundedRectangle(Graphics g, Brush flatColor, Rectangle r, int radius, int borderSize, DashStyle dShape = DashStyle.Solid, CustomizableEdges e = null)
         {
             if (borderSize < 1)
                 return;
@@ -287,7 +291,7 @@ namespace Guna.UI2
         /// Width and height drop by 1 so the stroke's right and bottom edges stay inside the
         /// control's client area.
         /// </summary>
-        internal static GraphicsPath GetRoundedRectPath(Rectangle r, float radius, float borderSize, TElement e)
+        internal static GraphicsPath GetRoundedRectPath(Rectangle r, float radius, float borderSize, CustomizableEdges e)
         {
             var rectangle = new RectangleF(r.X, r.Y, r.Width, r.Height);
             rectangle.Width -= 1;
@@ -410,97 +414,6 @@ namespace Guna.UI2
             var r4 = Math.Round(b + checked((b1 - b) * value) * 0.01, 0);
             // Alpha is always forced to 255; only RGB is blended.
             return Color.FromArgb(255, (int)r2, (int)r3, (int)r4);
-        }
-
-
-        /// <summary>
-        /// Shown as an expandable group in the property grid, so each corner can be toggled in the
-        /// designer.
-        /// </summary>
-        [TypeConverter(typeof(ExpandableObjectConverter))]
-        [Description("You can choose which edges will be included when styling the border radius")]
-        public class TElement
-        {
-            internal Control Parent;
-
-            private bool radiusTopLeft = true;
-            private bool radiusTopRight = true;
-            private bool radiusBottomLeft = true;
-            private bool radiusBottomRight = true;
-
-            /// <summary>
-            /// With no parent set, changes are stored but nothing repaints.
-            /// </summary>
-            private void InvalidateParent()
-            {
-                if (Parent != null)
-                    Parent.Invalidate();
-            }
-
-            /// <summary>
-            /// An empty string keeps the collapsed group's summary text blank.
-            /// </summary>
-            public override string ToString()
-            {
-                return string.Empty;
-            }
-
-            [DefaultValue(true)]
-            public bool RadiusTopLeft
-            {
-                get { return radiusTopLeft; }
-                set
-                {
-                    // Repainting only happens when the value actually changes.
-                    if (radiusTopLeft != value)
-                    {
-                        radiusTopLeft = value;
-                        InvalidateParent();
-                    }
-                }
-            }
-
-            [DefaultValue(true)]
-            public bool RadiusTopRight
-            {
-                get { return radiusTopRight; }
-                set
-                {
-                    if (radiusTopRight != value)
-                    {
-                        radiusTopRight = value;
-                        InvalidateParent();
-                    }
-                }
-            }
-
-            [DefaultValue(true)]
-            public bool RadiusBottomLeft
-            {
-                get { return radiusBottomLeft; }
-                set
-                {
-                    if (radiusBottomLeft != value)
-                    {
-                        radiusBottomLeft = value;
-                        InvalidateParent();
-                    }
-                }
-            }
-
-            [DefaultValue(true)]
-            public bool RadiusBottomRight
-            {
-                get { return radiusBottomRight; }
-                set
-                {
-                    if (radiusBottomRight != value)
-                    {
-                        radiusBottomRight = value;
-                        InvalidateParent();
-                    }
-                }
-            }
         }
     }
 }
