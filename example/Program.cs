@@ -36,6 +36,20 @@ internal static class Program {
         focus.AnimationStarted += (s, e) => status.Text = "Focus entered the group";
         focus.AnimationCompleted += (s, e) => status.Text = "Focus left the group";
 
+        var number = new InnerNumericUpDown { Location = new Point(20, 140), Size = new Size(80, 24), Maximum = 100, Value = 40 };
+        var spin = new App.Controls.NumericEdges.EdgedNumericUpDown { Location = new Point(105, 135), Size = new Size(30, 40), Spinner = number, BorderColor = Color.FromArgb(94, 148, 255), ForeColor = Color.White, BorderRadius = 6 };
+        var plusMinus = new UpDownButton { Location = new Point(145, 135), Size = new Size(30, 40), FillColor = Color.FromArgb(94, 148, 255), ForeColor = Color.White };
+        plusMinus.PlusClick += (s, e) => number.UpButton();
+        plusMinus.MinusClick += (s, e) => number.DownButton();
+        var gauge = new Guna2Gauge { Location = new Point(200, 130), CurrentValue = 40 };
+        number.ValueChanged += (s, e) => gauge.CurrentValue = (int)number.Value;
+        var hint = new HintTextControls.HintTextBox { Location = new Point(400, 140), Width = 220, InnerPadding = new Padding(8), HintText = "Type something", BorderColor = Color.Silver, FocusBorderColor = Color.FromArgb(94, 148, 255) };
+        var grid = new DataGridView { Name = "grid", Location = new Point(20, 280), Size = new Size(400, 200), ColumnCount = 3 };
+        for (int i = 0; i < 60; i++) grid.Rows.Add("Row " + i, i, i * i);
+        var styler = new Button { Location = new Point(430, 280), Size = new Size(140, 30), Text = "Style the grids..." };
+        styler.Click += (s, e) => new DataGridViewStylerDialog { TargetControl = form }.ShowDialog(form);
+        form.Controls.AddRange(new Control[] { number, spin, plusMinus, gauge, hint, grid, styler });
+
         Application.Run(form);
     }
 }

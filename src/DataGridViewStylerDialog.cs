@@ -288,7 +288,6 @@ internal class DataGridViewStylerDialog : Form
     private System.Windows.Forms.Button btUp;
     private System.Windows.Forms.Button btDown;
     private System.Windows.Forms.Label label3;
-    private System.Windows.Forms.ImageList imageList1;
     private System.Windows.Forms.CheckedListBox checkedListBox1;
     private System.Windows.Forms.CheckBox cbSelectAll;
     private System.Windows.Forms.Timer timer1;
@@ -704,7 +703,6 @@ internal class DataGridViewStylerDialog : Form
         btUp = new System.Windows.Forms.Button();
         btDown = new System.Windows.Forms.Button();
         label3 = new System.Windows.Forms.Label();
-        imageList1 = new System.Windows.Forms.ImageList(components);
         checkedListBox1 = new System.Windows.Forms.CheckedListBox();
         cbSelectAll = new System.Windows.Forms.CheckBox();
         timer1 = new System.Windows.Forms.Timer(components);
@@ -1069,15 +1067,6 @@ internal class DataGridViewStylerDialog : Form
         label3.Size = new System.Drawing.Size(38, 13);
         label3.TabIndex = 19;
         label3.Text = "Styles:";
-        // 
-        // imageList1
-        // 
-        imageList1.ImageStream = (System.Windows.Forms.ImageListStreamer)resources.GetObject("imageList1.ImageStream");
-        imageList1.TransparentColor = System.Drawing.Color.Transparent;
-        imageList1.Images.SetKeyName(0, "down.png");
-        imageList1.Images.SetKeyName(1, "up.png");
-        imageList1.Images.SetKeyName(2, "");
-        imageList1.Images.SetKeyName(3, "");
         // 
         // checkedListBox1
         // 

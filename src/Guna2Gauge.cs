@@ -12,7 +12,7 @@ internal class Guna2Gauge : UserControl
 
     internal Label lblmin;
 
-    private Guna2ControlFocusHandler GunaControlFocusHandler1;
+    private Guna.UI2.Transition GunaControlFocusHandler1;
 
     internal Label lblpass;
 
@@ -242,9 +242,9 @@ internal class Guna2Gauge : UserControl
         // The labels and focus handler must exist before the handlers below use them.
         InitializeComponent();
         _BaseArcColor = Color.Gainsboro;
-        _FillColor2 = ThemeColors.Primary;
-        _FillColor = ThemeColors.Primary;
-        DoubleBuffered = GraphicsHelper.DoubleBuffer;
+        _FillColor2 = PredefinedColors.Blue;
+        _FillColor = PredefinedColors.Blue;
+        DoubleBuffered = GraphicsHelper.UseDoubleBuffering;
         SetStyle(ControlStyles.SupportsTransparentBackColor, true);
         ForeColorChanged += BaseForeColorChang;
         Resize += GaugeResize;
@@ -291,7 +291,7 @@ internal class Guna2Gauge : UserControl
             {
                 // In the blended style the whole arc takes one colour mixed from the two fill
                 // colours by the rounded percentage.
-                fillPen = new Pen(GraphicsHelper.BlendColors(_FillColor, _FillColor2, checked((int)Math.Round(Math.Round(Percentage)))), Thickness);
+                fillPen = new Pen(GraphicsHelper.GetColorByPercentage(checked((int)Math.Round(Math.Round(Percentage))), _FillColor, _FillColor2), Thickness);
             }
             // The using block disposes the pen; the gradient brush handed to it in the default
             // style is not disposed here.
@@ -387,7 +387,7 @@ internal class Guna2Gauge : UserControl
         lblpass = new Label();
         lblmax = new Label();
         lblmin = new Label();
-        GunaControlFocusHandler1 = new Guna2ControlFocusHandler(components);
+        GunaControlFocusHandler1 = new Guna.UI2.Transition(components);
         SuspendLayout();
         lblpass.AutoSize = true;
         lblpass.BackColor = Color.Transparent;
@@ -416,9 +416,9 @@ internal class Guna2Gauge : UserControl
         lblmin.Size = new Size(15, 16);
         lblmin.TabIndex = 2;
         lblmin.Text = "0";
-        GunaControlFocusHandler1.IsFocused = false;
-        GunaControlFocusHandler1.LostFocus += GunaControlFocusHandler11_LostFocus;
-        GunaControlFocusHandler1.GotFocus += GunaControlFocusHandler11_GotFocus;
+        GunaControlFocusHandler1.IsAnimating = false;
+        GunaControlFocusHandler1.AnimationCompleted += GunaControlFocusHandler11_LostFocus;
+        GunaControlFocusHandler1.AnimationStarted += GunaControlFocusHandler11_GotFocus;
         Controls.Add(lblpass);
         Controls.Add(lblmin);
         Controls.Add(lblmax);
@@ -451,5 +451,17 @@ internal class Guna2Gauge : UserControl
         {
             OnLeave(this, EventArgs.Empty);
         }
+    }
+}
+
+namespace Guna.UI2.WinForms
+{
+    /// <summary>
+    /// Default paints the arc with a gradient of the two fill colours; Blended mixes them into one.
+    /// </summary>
+    internal enum ColorStyle
+    {
+        Default,
+        Blended
     }
 }

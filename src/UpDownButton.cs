@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using Guna.UI2.WinForms.Helpers;
 using Guna.UI2.WinForms.Suite;
 
-internal class UpDownButton : BorderedControl {
+internal class UpDownButton : App.Controls.NumericEdges.ShadowPanel {
 
     private CustomizableEdges _customizableEdges;
     private Color _fillColor;
@@ -26,7 +26,7 @@ internal class UpDownButton : BorderedControl {
 
     [Browsable(true)]
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-    [TypeConverter(typeof(CustomizableEdgesTypeConverter))]
+    [TypeConverter(typeof(CustomizableEdgesConverter))]
     [Description("Style the control's border sides.")]
     public virtual CustomizableEdges CustomizableEdges {
         get {
@@ -178,19 +178,19 @@ internal class UpDownButton : BorderedControl {
             c.SmoothingMode = SmoothingMode.AntiAlias;
             // The radius is doubled and checked, so a radius above int.MaxValue / 2 throws
             // OverflowException.
-            GraphicsPath e = GraphicsHelper.RoundRect(GraphicsHelper.AdjustRect(a), checked(BorderRadius * 2), CustomizableEdges);
+            GraphicsPath e = GraphicsHelper.GetRoundedRectPath(GraphicsHelper.ExpandRectangleFToPan(a), checked(BorderRadius * 2), CustomizableEdges);
             c.FillPath(new SolidBrush(FillColor), e);
             c.SmoothingMode = SmoothingMode.HighQuality;
             // Solid dash style is forced only when there is no background image and the thickness
             // is zero. Any other case uses BorderDashStyle.
             if (BackgroundImage == null & BorderThickness == 0) {
-                GraphicsHelper.DrawRoundBorder(c, new SolidBrush(BorderColor), a, BorderRadius, BorderThickness, DashStyle.Solid, CustomizableEdges);
+                GraphicsHelper.DrawRoundedRectangle(c, new SolidBrush(BorderColor), a, BorderRadius, BorderThickness, DashStyle.Solid, CustomizableEdges);
             } else {
-                GraphicsHelper.DrawRoundBorder(c, new SolidBrush(BorderColor), a, BorderRadius, BorderThickness, BorderDashStyle, CustomizableEdges);
+                GraphicsHelper.DrawRoundedRectangle(c, new SolidBrush(BorderColor), a, BorderRadius, BorderThickness, BorderDashStyle, CustomizableEdges);
             }
         } else {
             c.FillRectangle(new SolidBrush(FillColor), a);
-            GraphicsHelper.DrawBorder(c, new SolidBrush(BorderColor), a, BorderThickness, BorderDashStyle);
+            GraphicsHelper.DrawRoundedRectangle(c, new SolidBrush(BorderColor), a, BorderThickness, BorderDashStyle);
         }
 
         return b;

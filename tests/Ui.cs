@@ -57,13 +57,26 @@ internal static class Input {
         return bitmap;
     }
 
-    internal static int Count(Bitmap bitmap, Color color, int tolerance = 8) {
+    internal static int Count(Bitmap bitmap, Color color, int tolerance = 8) =>
+        Count(bitmap, p => Math.Abs(p.R - color.R) <= tolerance && Math.Abs(p.G - color.G) <= tolerance && Math.Abs(p.B - color.B) <= tolerance);
+
+    internal static int Count(Bitmap bitmap, Func<Color, bool> match) {
         int n = 0;
         for (int x = 0; x < bitmap.Width; x++)
-            for (int y = 0; y < bitmap.Height; y++) {
-                var p = bitmap.GetPixel(x, y);
-                if (Math.Abs(p.R - color.R) <= tolerance && Math.Abs(p.G - color.G) <= tolerance && Math.Abs(p.B - color.B) <= tolerance) n++;
-            }
+            for (int y = 0; y < bitmap.Height; y++)
+                if (match(bitmap.GetPixel(x, y))) n++;
         return n;
+    }
+}
+
+internal static class Priv {
+    internal static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(o);
+
+    internal static void Call(object o, string method, params object[] args) {
+        for (var t = o.GetType(); t != null; t = t.BaseType) {
+            var m = t.GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
+            if (m != null) { m.Invoke(o, args); return; }
+        }
+        throw new MissingMethodException(method);
     }
 }

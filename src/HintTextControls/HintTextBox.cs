@@ -281,11 +281,11 @@ namespace HintTextControls
             // Hover or focus on the inner editor also counts, because its enter, leave and focus
             // events are forwarded to this control's handlers.
             Color color = mouseHovered || textBox.Focused ? FocusBorderColor : BorderColor;
-            using (Pen pen = new Pen(RectangleHelper.BlendColor(color, Color.Black, 5.0, true), 1f))
+            using (Pen pen = new Pen(RectangleHelper.BlendColors(color, Color.Black, 5.0, true), 1f))
             using (SolidBrush brush = new SolidBrush(BackColor))
             {
-                RectangleHelper.DrawRoundedRectangle(graphics, brush, pen, radius,
-                    RoundingStyle.All, ClientRectangle);
+                RectangleHelper.DrawButtonFrame(graphics, brush, pen, radius,
+                    ThemeResources.Default, ClientRectangle);
             }
 
             // The editor's Enabled state follows this control on each paint. While disabled, the
@@ -310,7 +310,7 @@ namespace HintTextControls
                 }
 
                 TextRenderer.DrawText(graphics, Text, Font, textBox.Bounds, ForeColor, BackColor,
-                    RectangleHelper.GetTextFormatFlags(contentAlignment, RightToLeft, false, false, true));
+                    RectangleHelper.CreateTextFormatFlags(contentAlignment, RightToLeft, false, false, true));
             }
 
             base.OnPaint(e);

@@ -972,4 +972,12 @@ namespace HintTextControls {
             }
         }
     }
+
+    /// <summary>
+    /// How corner radii are read: Default in pixels, Percentage as a share of the side.
+    /// </summary>
+    internal enum ThemeResources {
+        Default,
+        Percentage
+    }
 }

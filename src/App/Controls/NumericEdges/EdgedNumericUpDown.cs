@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 namespace App.Controls.NumericEdges
 {
-    internal class EdgedNumericUpDown : EdgedBaseControl
+    internal class EdgedNumericUpDown : ShadowPanel
     {
         private Guna.UI2.WinForms.Suite.CustomizableEdges customizableEdges;
         private Color borderColor;
@@ -103,10 +103,10 @@ namespace App.Controls.NumericEdges
             // happens only when there is no background image and no border thickness.
             if (BorderRadius > 0)
             {
-                gp = Guna.UI2.WinForms.Helpers.GraphicsHelper.RoundRect(Guna.UI2.WinForms.Helpers.GraphicsHelper.SmoothRect(rect), BorderRadius * 2, BorderEdges);
+                gp = Guna.UI2.WinForms.Helpers.GraphicsHelper.GetRoundedRectPath(Guna.UI2.WinForms.Helpers.GraphicsHelper.ExpandRectangleFToPan(rect), BorderRadius * 2, BorderEdges);
                 graphics.FillPath(new System.Drawing.SolidBrush(this.BorderColor), gp);
                 graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-                Guna.UI2.WinForms.Helpers.GraphicsHelper.DrawRoundBorder(graphics, new System.Drawing.SolidBrush(EdgeColor), rect, BorderRadius, BorderThickness, BorderDashStyle, BorderEdges);
+                Guna.UI2.WinForms.Helpers.GraphicsHelper.DrawRoundedRectangle(graphics, new System.Drawing.SolidBrush(EdgeColor), rect, BorderRadius, BorderThickness, BorderDashStyle, BorderEdges);
             }
             else if (BackgroundImage == null && BorderThickness == 0)
             {
@@ -114,8 +114,7 @@ namespace App.Controls.NumericEdges
             }
             else
             {
-                Guna.UI2.WinForms.Helpers.GraphicsHelper.DrawBorder(graphics, new System.Drawing.SolidBrush(EdgeColor), rect, BorderThickness, BorderDashStyle);
-                Guna.UI2.WinForms.Helpers.GraphicsHelper.DrawRoundBorder(graphics, new System.Drawing.SolidBrush(EdgeColor), rect, BorderRadius, BorderThickness, System.Drawing.Drawing2D.DashStyle.Solid, BorderEdges);
+                Guna.UI2.WinForms.Helpers.GraphicsHelper.DrawRoundedRectangle(graphics, new System.Drawing.SolidBrush(EdgeColor), rect, BorderThickness, BorderDashStyle);
             }
             return bitmap;
         }
@@ -242,7 +241,7 @@ namespace App.Controls.NumericEdges
             Rectangle left = new Rectangle(0, 0, base.Width, base.Height / 2);
             // This rectangle has the same size as the top half but starts at its bottom, which
             // puts it over the lower half.
-            Rectangle bottom = App.Controls.Helpers.RectangleExtensions.WithY(left, left.Bottom);
+            Rectangle bottom = HintTextControls.RectangleHelper.WithY(left, left.Bottom);
             if (left.Contains(e.Location))
             {
                 currentButton = EdgedNumericUpDown.SpinButton.Up;

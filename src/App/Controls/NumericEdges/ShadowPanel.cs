@@ -67,7 +67,7 @@ namespace App.Controls.NumericEdges
         /// Gets or sets the pattern of dashes and gaps used to draw the border.
         /// </summary>
         [Browsable(true), DefaultValue(DashStyle.Solid)]
-        public DashStyle BorderStyle
+        public DashStyle BorderDashStyle
         {
             get { return borderStyle; }
             set { borderStyle = value; this.Invalidate(); }
@@ -83,6 +83,17 @@ namespace App.Controls.NumericEdges
         {
             get { return borderColor; }
             set { borderColor = value; this.Invalidate(); }
+        }
+
+        /// <summary>
+        /// The border colour under the name derived controls use when their own BorderColor is a
+        /// fill.
+        /// </summary>
+        [Browsable(false)]
+        public Color EdgeColor
+        {
+            get { return borderColor; }
+            set { BorderColor = value; }
         }
 
         private int borderRadius = 0;
