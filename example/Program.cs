@@ -50,6 +50,12 @@ internal static class Program {
         styler.Click += (s, e) => new DataGridViewStylerDialog { TargetControl = form }.ShowDialog(form);
         form.Controls.AddRange(new Control[] { number, spin, plusMinus, gauge, hint, grid, styler });
 
+        var dragHandle = new Label { Location = new Point(600, 280), Size = new Size(200, 40), Text = "Drag here to move the window (dock it at a screen edge)", BackColor = Color.LightSteelBlue };
+        form.Controls.Add(dragHandle);
+        var drag = new DragControl();
+        drag.Settings.DockForm.Enabled = true;
+        drag.SetDrag(dragHandle, true);
+
         Application.Run(form);
     }
 }

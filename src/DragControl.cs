@@ -18,7 +18,7 @@ internal class DragControl : IDisposable
     /// </summary>
     internal static Form CurrentForm;
 
-    private DragDirection dragDirection;
+    private DragAxis dragDirection;
     private DragTarget dragTarget;
 
     /// <summary>
@@ -30,8 +30,8 @@ internal class DragControl : IDisposable
     private DragControl.DragSettings settings = new DragControl.DragSettings();
 
     [Category("Guna")]
-    [DefaultValue(DragDirection.Both)]
-    public DragDirection DragDirection { get => dragDirection; set => dragDirection = value; }
+    [DefaultValue(DragAxis.Both)]
+    public DragAxis DragDirection { get => dragDirection; set => dragDirection = value; }
 
     [Category("Guna")]
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
@@ -172,7 +172,7 @@ internal class DragControl : IDisposable
 
         private Form form;
 
-        private DockPosition position = DockPosition.None;
+        private DockArea position = DockArea.None;
         private bool showIndicator = true;
         private Color indicatorColor = Color.White;
         private double indicatorOpacity = 0.6d;
@@ -201,19 +201,19 @@ internal class DragControl : IDisposable
             DockState state = savedStates.ContainsKey(control) ? savedStates[control] : DockState.Empty;
             if (state.IsEmpty)
             {
-                state = new DockState { Size = size, Position = DockPosition.None };
+                state = new DockState { Size = size, Position = DockArea.None };
             }
             state.Size = size;
             savedStates[control] = state;
         }
 
-        internal static void SavePosition(Control control, DockPosition dockPosition)
+        internal static void SavePosition(Control control, DockArea dockPosition)
         {
             DockState state = savedStates.ContainsKey(control) ? savedStates[control] : DockState.Empty;
             if (state.IsEmpty)
             {
                 // Keeps an existing saved size and replaces only the position.
-                state = new DockState { Position = DockPosition.None };
+                state = new DockState { Position = DockArea.None };
             }
             state.Position = dockPosition;
             savedStates[control] = state;
@@ -245,8 +245,8 @@ internal class DragControl : IDisposable
             }
         }
 
-        [DefaultValue(DockPosition.None)]
-        public DockPosition Position { get => position; private set => position = value; }
+        [DefaultValue(DockArea.None)]
+        public DockArea Position { get => position; private set => position = value; }
 
         [DefaultValue(true)]
         public bool ShowIndicator { get => showIndicator; set => showIndicator = value; }
@@ -312,13 +312,13 @@ internal class DragControl : IDisposable
         /// screen at (0,0): (10,0) is TopLeft, (1900,0) is TopRight, (960,0) is FullScreen, (0,500)
         /// is Left, (1919,500) is Right, and (960,500) is None.
         /// </summary>
-        private DockPosition GetDockPosition(Form target, DockPosition current)
+        private DockArea GetDockPosition(Form target, DockArea current)
         {
-            DockPosition result = current;
+            DockArea result = current;
 
             if (target == null)
             {
-                return DockPosition.None;
+                return DockArea.None;
             }
             // A maximized form keeps the position passed in, because it is restored only once the
             // drag actually moves.
@@ -340,58 +340,58 @@ internal class DragControl : IDisposable
             // corner checks below then narrow FullScreen to a corner.
             if (y != top && y < height && y <= height + top - margin)
             {
-                result = DockPosition.None;
+                result = DockArea.None;
             }
             else
             {
-                result = DockPosition.FullScreen;
+                result = DockArea.FullScreen;
             }
 
             if (y == top)
             {
                 if (x < left + margin)
                 {
-                    result = DockPosition.TopLeft;
+                    result = DockArea.TopLeft;
                 }
                 else if (x > width - margin + left)
                 {
-                    result = DockPosition.TopRight;
+                    result = DockArea.TopRight;
                 }
             }
             else if (y < top + margin)
             {
                 if (x == left)
                 {
-                    result = DockPosition.TopLeft;
+                    result = DockArea.TopLeft;
                 }
                 else if (x > width - margin + left)
                 {
-                    result = DockPosition.TopRight;
+                    result = DockArea.TopRight;
                 }
             }
             else if (y > height + top - margin)
             {
                 if (x < left + margin)
                 {
-                    result = DockPosition.BottomLeft;
+                    result = DockArea.BottomLeft;
                 }
                 else if (x > width - margin + left)
                 {
-                    result = DockPosition.BottomRight;
+                    result = DockArea.BottomRight;
                 }
             }
 
             // Half-screen docking needs the cursor pressed exactly against the left edge or the
             // last pixel column, below the top margin.
-            if (result == DockPosition.None && y > top + margin)
+            if (result == DockArea.None && y > top + margin)
             {
                 if (x == left)
                 {
-                    result = DockPosition.Left;
+                    result = DockArea.Left;
                 }
                 else if (x == width + left - 1)
                 {
-                    result = DockPosition.Right;
+                    result = DockArea.Right;
                 }
             }
 
@@ -403,7 +403,7 @@ internal class DragControl : IDisposable
         /// at (0,0), Right gives location (960,0) and size 960x1040, and BottomLeft gives location
         /// (0,520) and size 960x520. Odd widths lose one pixel to integer division.
         /// </summary>
-        private Rectangle GetDockBounds(DockPosition dockPosition)
+        private Rectangle GetDockBounds(DockArea dockPosition)
         {
             Point location = Point.Empty;
             Size size = Size.Empty;
@@ -415,33 +415,33 @@ internal class DragControl : IDisposable
 
             switch (dockPosition)
             {
-                case DockPosition.None:
+                case DockArea.None:
                     return Rectangle.Empty;
-                case DockPosition.FullScreen:
+                case DockArea.FullScreen:
                     location = new Point(left, top);
                     size = new Size(width, height);
                     break;
-                case DockPosition.Left:
+                case DockArea.Left:
                     location = new Point(left, top);
                     size = new Size(width / 2, height);
                     break;
-                case DockPosition.Right:
+                case DockArea.Right:
                     location = new Point(left + width / 2, top);
                     size = new Size(width / 2, height);
                     break;
-                case DockPosition.TopLeft:
+                case DockArea.TopLeft:
                     location = new Point(left, top);
                     size = new Size(width / 2, height / 2);
                     break;
-                case DockPosition.TopRight:
+                case DockArea.TopRight:
                     location = new Point(left + width / 2, top);
                     size = new Size(width / 2, height / 2);
                     break;
-                case DockPosition.BottomLeft:
+                case DockArea.BottomLeft:
                     location = new Point(left, top + height / 2);
                     size = new Size(width / 2, height / 2);
                     break;
-                case DockPosition.BottomRight:
+                case DockArea.BottomRight:
                     location = new Point(left + width / 2, top + height / 2);
                     size = new Size(width / 2, height / 2);
                     break;
@@ -459,7 +459,7 @@ internal class DragControl : IDisposable
             // Sizes are recorded only while undocked, so a docked or maximized size never replaces
             // the size the form returns to.
             DockState state = GetState(form);
-            if (state.Position != DockPosition.None)
+            if (state.Position != DockArea.None)
             {
                 return;
             }
@@ -516,8 +516,8 @@ internal class DragControl : IDisposable
                 return;
             }
 
-            Position = GetDockPosition(form, DockPosition.None);
-            if (Position != DockPosition.None)
+            Position = GetDockPosition(form, DockArea.None);
+            if (Position != DockArea.None)
             {
                 if (!ShowIndicator)
                 {
@@ -594,7 +594,7 @@ internal class DragControl : IDisposable
             }
             // FullScreen uses the Maximized state so the window can later be restored through the
             // normal window state.
-            if (Position != DockPosition.FullScreen)
+            if (Position != DockArea.FullScreen)
             {
                 form.Location = bounds.Location;
                 form.Size = bounds.Size;
@@ -610,14 +610,14 @@ internal class DragControl : IDisposable
             public static readonly DockState Empty;
 
             private Size size;
-            private DockPosition position;
+            private DockArea position;
 
             [Browsable(false)]
-            public bool IsEmpty => size.Width == 0 && size.Height == 0 && position == DockPosition.None;
+            public bool IsEmpty => size.Width == 0 && size.Height == 0 && position == DockArea.None;
 
             public Size Size { get => size; set => size = value; }
 
-            public DockPosition Position { get => position; set => position = value; }
+            public DockArea Position { get => position; set => position = value; }
         }
 
         /// <summary>
@@ -732,7 +732,7 @@ internal class DragControl : IDisposable
         /// first move, so a plain click leaves the form maximized.
         /// </summary>
         private bool restoreOnMove;
-        private FormResizer.Options resizeOptions = new FormResizer.Options();
+        private ControlResizer.ResizeEdges resizeOptions = new ControlResizer.ResizeEdges();
 
         public DragHandler(DragControl owner)
         {
@@ -771,7 +771,7 @@ internal class DragControl : IDisposable
                 return;
             }
 
-            if (Owner.DragTarget != DragTarget.ParentForm)
+            if (Owner.DragTarget != DragTarget.Form)
             {
                 MovedControl = TargetControl;
             }
@@ -784,7 +784,7 @@ internal class DragControl : IDisposable
             dragging = false;
 
             // A press inside a resize area is left to resizing and does not start a drag.
-            if (FormResizer.GetResizeArea(MovedControl, resizeOptions) != ResizeArea.None)
+            if (ControlResizer.GetEdge(MovedControl, resizeOptions) != ResizeEdge.None)
             {
                 return;
             }
@@ -832,11 +832,11 @@ internal class DragControl : IDisposable
             }
 
             // Vertical and Horizontal each update one axis, and Both updates the two.
-            if (Owner.DragDirection == DragDirection.Vertical || Owner.DragDirection == DragDirection.Both)
+            if (Owner.DragDirection == DragAxis.Vertical || Owner.DragDirection == DragAxis.Both)
             {
                 MovedControl.Top = Control.MousePosition.Y - offset.Y;
             }
-            if (Owner.DragDirection == DragDirection.Horizontal || Owner.DragDirection == DragDirection.Both)
+            if (Owner.DragDirection == DragAxis.Horizontal || Owner.DragDirection == DragAxis.Both)
             {
                 MovedControl.Left = Control.MousePosition.X - offset.X;
             }

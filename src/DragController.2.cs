@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-internal class DragController
+internal partial class DragController
 {
 	private enum pos
 	{
@@ -14,7 +14,7 @@ internal class DragController
 		RIGHT = 3,
 	}
 	private Form parentform;
-	private TargetControl TargetFormType;
+	private DragMode TargetFormType;
 	private bool _TransparencyDragTurnedOn;
 	private bool _DragEnabled;
 	private int _xValue;
@@ -47,8 +47,8 @@ internal class DragController
 	}
 
 	[Description("Gets or sets a value indicating whether the parent form or control will be dragging.")]
-	[DefaultValue(TargetControl.Form)]
-	public TargetControl TargetControl
+	[DefaultValue(DragMode.Form)]
+	public DragMode TargetControl
 	{
 		get
 		{
@@ -356,7 +356,7 @@ internal class DragController
 						parentform = control.FindForm();
 						// With a non-Form target the clicked control itself moves, while
 						// parentform is still kept for opacity changes.
-						if (TargetFormType != TargetControl.Form)
+						if (TargetFormType != DragMode.Form)
 						{
 							BeginDragging(control);
 						}

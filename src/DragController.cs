@@ -6,16 +6,16 @@ using System.Drawing;
 using Guna.UI2.WinForms.Enums;
 
 /// <summary>
-/// Facade over DragEngine that turns its axis, target and settings into the public orientation,
+/// Facade over DragControl that turns its axis, target and settings into the public orientation,
 /// mode and transparency options, and attaches or detaches controls as drag handles.
 /// </summary>
-internal class DragController : IDisposable
+internal partial class DragController : IDisposable
 {
     public DragMode dragMode;
 
     private Form targetForm;
 
-    internal DragEngine dragEngine = new DragEngine();
+    internal DragControl dragEngine = new DragControl();
 
     private bool isEnabled = true;
 
@@ -25,10 +25,9 @@ internal class DragController : IDisposable
     /// </summary>
     public DragController(bool useDockIndicator)
     {
-        dragEngine.Settings.DockIndicator.State = 0;
         dragEngine.Settings.TransparentWhileDrag = true;
-        dragEngine.Settings.DockIndicator.Enabled = useDockIndicator;
-        dragEngine.Settings.StartTransparency = 0.9;
+        dragEngine.Settings.DockForm.Enabled = useDockIndicator;
+        dragEngine.Settings.DragStartOpacity = 0.9;
     }
 
     public bool IsEnabled
@@ -47,11 +46,11 @@ internal class DragController : IDisposable
     {
         get
         {
-            return ToDragOrientation(dragEngine.Axis);
+            return ToDragOrientation(dragEngine.DragDirection);
         }
         set
         {
-            dragEngine.Axis = ToDragAxis(value);
+            dragEngine.DragDirection = ToDragAxis(value);
         }
     }
 
@@ -85,21 +84,21 @@ internal class DragController : IDisposable
     {
         get
         {
-            if (dragEngine.Target == DragTarget.Form)
+            if (dragEngine.DragTarget == DragTarget.Form)
                 return DragMode.Form;
             return DragMode.Control;
         }
         set
         {
             // The guard compares against the cached dragMode field, while the getter reads
-            // dragEngine.Target, so the field and the engine only stay in step when every change
+            // dragEngine.DragTarget, so the field and the engine only stay in step when every change
             // goes through this setter.
             if (value != dragMode)
             {
                 dragMode = value;
                 // Every mode other than Form maps to DragTarget.Control, so Form is the only value
                 // that moves the whole window.
-                dragEngine.Target = ((dragMode != DragMode.Form) ? DragTarget.Control : DragTarget.Form);
+                dragEngine.DragTarget = ((dragMode != DragMode.Form) ? DragTarget.Control : DragTarget.Form);
             }
         }
     }
@@ -120,11 +119,11 @@ internal class DragController : IDisposable
     {
         get
         {
-            return dragEngine.Settings.StartTransparency;
+            return dragEngine.Settings.DragStartOpacity;
         }
         set
         {
-            dragEngine.Settings.StartTransparency = value;
+            dragEngine.Settings.DragStartOpacity = value;
         }
     }
 
@@ -132,11 +131,11 @@ internal class DragController : IDisposable
     {
         get
         {
-            return dragEngine.Settings.EndTransparency;
+            return dragEngine.Settings.DragEndOpacity;
         }
         set
         {
-            dragEngine.Settings.EndTransparency = value;
+            dragEngine.Settings.DragEndOpacity = value;
         }
     }
 
@@ -144,11 +143,11 @@ internal class DragController : IDisposable
     {
         get
         {
-            return dragEngine.Settings.DockIndicator.Enabled;
+            return dragEngine.Settings.DockForm.Enabled;
         }
         set
         {
-            dragEngine.Settings.DockIndicator.Enabled = value;
+            dragEngine.Settings.DockForm.Enabled = value;
         }
     }
 
@@ -156,11 +155,11 @@ internal class DragController : IDisposable
     {
         get
         {
-            return dragEngine.Settings.DockIndicator.Color;
+            return dragEngine.Settings.DockForm.IndicatorColor;
         }
         set
         {
-            dragEngine.Settings.DockIndicator.Color = value;
+            dragEngine.Settings.DockForm.IndicatorColor = value;
         }
     }
 
@@ -168,11 +167,11 @@ internal class DragController : IDisposable
     {
         get
         {
-            return dragEngine.Settings.DockIndicator.Transparency;
+            return dragEngine.Settings.DockForm.IndicatorOpacity;
         }
         set
         {
-            dragEngine.Settings.DockIndicator.Transparency = value;
+            dragEngine.Settings.DockForm.IndicatorOpacity = value;
         }
     }
 
@@ -190,7 +189,7 @@ internal class DragController : IDisposable
 
     public void Attach(Control control)
     {
-        dragEngine.SetControl(control, true);
+        dragEngine.SetDrag(control, true);
     }
 
     public void AttachControls(Control.ControlCollection controls)
@@ -282,7 +281,7 @@ internal class DragController : IDisposable
 
     public void Detach(Control control)
     {
-        dragEngine.SetControl(control, false);
+        dragEngine.SetDrag(control, false);
     }
 
     public void Dispose()

@@ -81,6 +81,8 @@ class OverlayForm : System.Windows.Forms.Form
     /// </summary>
     void OnMultiFormClosed(object sender, System.Windows.Forms.FormClosedEventArgs e)
     {
+        // Enabled again first: a disabled form may ignore Close().
+        this.Enabled = true;
         this.Close();
         parentForm.Activate();
     }
@@ -95,10 +97,10 @@ class OverlayForm : System.Windows.Forms.Form
 [System.Diagnostics.DebuggerStepThrough()]
 class TextBoxColorSettings
 {
-    private _____________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________CmOLLiwPLVBBv8sOlGUpNdmUa7 control;
+    private HintTextControls.HintTextBox control;
 
     [System.ComponentModel.Browsable(false)]
-    public _____________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________CmOLLiwPLVBBv8sOlGUpNdmUa7 Control
+    public HintTextControls.HintTextBox Control
     {
         get { return control; }
         set { control = value; }

@@ -25,7 +25,7 @@ namespace ControlResizing
 
         DragAxis moveAxis;
 
-        MoveTarget target;
+        DragTarget target;
 
         MoveOptions options = new MoveOptions();
 
@@ -43,7 +43,7 @@ namespace ControlResizing
             get { return options; }
             private set { options = value; }
         }
-        public MoveTarget Target
+        public DragTarget Target
         {
             get { return target; }
             set { target = value; }
@@ -799,7 +799,7 @@ namespace ControlResizing
             {
                 if (e.Button == MouseButtons.Left)
                 {
-                    if (Manager.Target == MoveTarget.Form)
+                    if (Manager.Target == DragTarget.Form)
                         MovingControl = handledControl.FindForm();
                     else
                         MovingControl = handledControl;
@@ -809,7 +809,7 @@ namespace ControlResizing
                     isMoving = false;
 
                     // A press on a resize edge is left to resizing and does not start a drag.
-                    if (ResizeHelper.HitTest(MovingControl, resizeEdges) != HitArea.None)
+                    if (ResizeHelper.HitTest(MovingControl, resizeEdges) != ResizeEdge.None)
                         return;
 
                     if (MovingControl is Form form)

@@ -185,7 +185,7 @@ namespace ControlResizing
         /// <param name="edges">
         /// The ResizeHelper instance's properties controlling Control resizing.
         /// </param>
-        internal static HitArea HitTest(Control control,
+        internal static ResizeEdge HitTest(Control control,
             ResizeEdges edges)
         {
             if (control != null)
@@ -207,21 +207,21 @@ namespace ControlResizing
                 {
                     if (top && edges.TopLeft)
                     {
-                        return HitArea.TopLeft;
+                        return ResizeEdge.TopLeft;
                     }
 
                     // When the pointer is near both the top and the bottom, a disabled TopLeft
                     // corner falls through to Left rather than to BottomLeft.
                     if (!top && bottom && edges.BottomLeft)
                     {
-                        return HitArea.BottomLeft;
+                        return ResizeEdge.BottomLeft;
                     }
 
                     // If Left is disabled, the test continues to the right, top and bottom checks.
                     // A left-top corner with TopLeft and Left both off can still report Top.
                     if (edges.Left)
                     {
-                        return HitArea.Left;
+                        return ResizeEdge.Left;
                     }
                 }
 
@@ -229,32 +229,32 @@ namespace ControlResizing
                 {
                     if (top && edges.TopRight)
                     {
-                        return HitArea.TopRight;
+                        return ResizeEdge.TopRight;
                     }
 
                     if (!top && bottom && edges.BottomRight)
                     {
-                        return HitArea.BottomRight;
+                        return ResizeEdge.BottomRight;
                     }
 
                     // Unlike the left branch, a hit on the right band ends the test here, so a
                     // disabled Right edge never falls through to Top or Bottom.
-                    return edges.Right ? HitArea.Right : HitArea.None;
+                    return edges.Right ? ResizeEdge.Right : ResizeEdge.None;
                 }
 
                 if (top)
                 {
                     // A disabled Top edge returns None at once, without trying Bottom.
-                    return edges.Top ? HitArea.Top : HitArea.None;
+                    return edges.Top ? ResizeEdge.Top : ResizeEdge.None;
                 }
 
                 if (bottom && edges.Bottom)
                 {
-                    return HitArea.Bottom;
+                    return ResizeEdge.Bottom;
                 }
             }
 
-            return HitArea.None;
+            return ResizeEdge.None;
         }
 
         /// <summary>
@@ -281,14 +281,14 @@ namespace ControlResizing
             // a cursor: TopLeft and BottomRight use SizeNWSE, and TopRight and BottomLeft use
             // SizeNESW.
             return
-                area == HitArea.Left && edges.Left ? Cursors.SizeWE :
-                area == HitArea.Right && edges.Right ? Cursors.SizeWE :
-                area == HitArea.Top && edges.Top ? Cursors.SizeNS :
-                area == HitArea.Bottom && edges.Bottom ? Cursors.SizeNS :
-                area == HitArea.TopLeft && edges.TopLeft ? Cursors.SizeNWSE :
-                area == HitArea.TopRight && edges.TopRight ? Cursors.SizeNESW :
-                area == HitArea.BottomRight && edges.BottomRight ? Cursors.SizeNWSE :
-                area == HitArea.BottomLeft && edges.BottomLeft ? Cursors.SizeNESW :
+                area == ResizeEdge.Left && edges.Left ? Cursors.SizeWE :
+                area == ResizeEdge.Right && edges.Right ? Cursors.SizeWE :
+                area == ResizeEdge.Top && edges.Top ? Cursors.SizeNS :
+                area == ResizeEdge.Bottom && edges.Bottom ? Cursors.SizeNS :
+                area == ResizeEdge.TopLeft && edges.TopLeft ? Cursors.SizeNWSE :
+                area == ResizeEdge.TopRight && edges.TopRight ? Cursors.SizeNESW :
+                area == ResizeEdge.BottomRight && edges.BottomRight ? Cursors.SizeNWSE :
+                area == ResizeEdge.BottomLeft && edges.BottomLeft ? Cursors.SizeNESW :
                 defaultCursor;
         }
 
@@ -316,14 +316,14 @@ namespace ControlResizing
         /// Control resizing.
         /// </param>
         internal static void Resize(Control control, Point location, Point startLocation,
-            Size startSize, HitArea area, ResizeEdges edges)
+            Size startSize, ResizeEdge area, ResizeEdges edges)
         {
             // Left and top drags move the border by the pointer's change since the last event, not
             // since the drag began. Width shrinks by that change while Left grows by it, so the
             // opposite border stays put. Right and bottom drags use the total change since
             // MouseDown added to startSize. For example, with startLocation.X 50, startSize.Width
             // 200 and the pointer at 80, Width becomes 230.
-            if (area == HitArea.Left)
+            if (area == ResizeEdge.Left)
             {
                 if (edges.Left)
                 {
@@ -342,7 +342,7 @@ namespace ControlResizing
                 return;
             }
 
-            if (area == HitArea.TopLeft)
+            if (area == ResizeEdge.TopLeft)
             {
                 if (edges.TopLeft)
                 {
@@ -362,7 +362,7 @@ namespace ControlResizing
                 return;
             }
 
-            if (area == HitArea.BottomLeft)
+            if (area == ResizeEdge.BottomLeft)
             {
                 if (edges.BottomLeft)
                 {
@@ -381,7 +381,7 @@ namespace ControlResizing
                 return;
             }
 
-            if (area == HitArea.Right)
+            if (area == ResizeEdge.Right)
             {
                 if (edges.Right)
                 {
@@ -392,7 +392,7 @@ namespace ControlResizing
                 return;
             }
 
-            if (area == HitArea.TopRight)
+            if (area == ResizeEdge.TopRight)
             {
                 if (edges.TopRight)
                 {
@@ -411,7 +411,7 @@ namespace ControlResizing
                 return;
             }
 
-            if (area == HitArea.BottomRight)
+            if (area == ResizeEdge.BottomRight)
             {
                 if (edges.BottomRight)
                 {
@@ -425,7 +425,7 @@ namespace ControlResizing
                 return;
             }
 
-            if (area == HitArea.Top)
+            if (area == ResizeEdge.Top)
             {
                 if (edges.Top)
                 {
@@ -439,7 +439,7 @@ namespace ControlResizing
                 return;
             }
 
-            if (area == HitArea.Bottom)
+            if (area == ResizeEdge.Bottom)
             {
                 if (edges.Bottom)
                 {
@@ -696,7 +696,7 @@ namespace ControlResizing
 
             private bool resizing;
 
-            private HitArea hitArea;
+            private ResizeEdge hitArea;
 
             private Point startLocation;
 
@@ -796,7 +796,7 @@ namespace ControlResizing
                     ResizeHelper.HitTest(this.control, this.Owner.Edges);
 
                 if (this.hitArea !=
-                    HitArea.None)
+                    ResizeEdge.None)
                 {
                     this.startSize = this.Container.Size;
 
