@@ -56,6 +56,10 @@ internal static class Program {
         drag.Settings.DockForm.Enabled = true;
         drag.SetDrag(dragHandle, true);
 
+        var vBar = new Guna.UI2.WinForms.Guna2VScrollBar { Location = new Point(425, 330), Size = new Size(18, 150) };
+        var hBar = new Guna.UI2.WinForms.Guna2HScrollBar { Location = new Point(600, 530), Size = new Size(250, 18) };
+        form.Controls.AddRange(new Control[] { vBar, hBar });
+
         Application.Run(form);
     }
 }

@@ -10,7 +10,7 @@ namespace Guna.UI2.WinForms
     [ToolboxItem(true)]
     [ToolboxBitmap(typeof (Button))]
     [Description("A vertical Slider control")]
-    internal class VerticalSlider : Slider
+    internal class VerticalSlider : VScrollBar
     {
         public VerticalSlider()
         {
