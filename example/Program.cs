@@ -58,7 +58,11 @@ internal static class Program {
 
         var vBar = new Guna.UI2.WinForms.Guna2VScrollBar { Location = new Point(425, 330), Size = new Size(18, 150) };
         var hBar = new Guna.UI2.WinForms.Guna2HScrollBar { Location = new Point(600, 530), Size = new Size(250, 18) };
-        form.Controls.AddRange(new Control[] { vBar, hBar });
+        var list = new ListBox { Location = new Point(600, 380), Size = new Size(250, 150) };
+        for (int i = 0; i < 40; i++) list.Items.Add("List item " + i + " with a long text that runs past the right edge");
+        form.Controls.AddRange(new Control[] { list, vBar, hBar });
+        new DataGridViewScrollHelper(grid, vBar);
+        new ListBoxScrollBarBinder(list, hBar);
 
         Application.Run(form);
     }

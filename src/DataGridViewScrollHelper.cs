@@ -10,14 +10,13 @@ using System.ComponentModel;
 using System.Drawing.Drawing2D;
 using System.Drawing.Design;
 using System.Windows.Forms.Design;
-using Microsoft.VisualBasic.CompilerServices;
 using System.Reflection;
 
 /// <summary>
 /// Keeps one styled scroll bar in step with a DataGridView's own scroll bars. Orientation comes
 /// from the bar's type, and the bar's handlers stay attached until Dispose(true).
 /// </summary>
-internal class DataGridViewScrollHelper : IDisposable, _____________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________jX5VUyTxFW4xmsPAHnPFMb415Jc
+internal class DataGridViewScrollHelper : IDisposable, IScrollHelper
 {
     private ScrollValues _values;
     private bool _isMouseWheelScrolling;
@@ -68,7 +67,7 @@ internal class DataGridViewScrollHelper : IDisposable, _________________________
         _autoLayout = autoLayout;
         _dataGridView = dataGridView; // datagrid
         _scrollBar = scrollBar; // hori/vert scroll panel
-        _isDesignMode = _____________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________aShua2Mgk1dZJ8jhXZjbIsssRs5._____________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________________gNGnJifnMaxebBMBxmhGyshPtUh(_dataGridView);
+        _isDesignMode = Guna.UI2.Licensing.DesignModeExtensions.IsInDesignMode(_dataGridView);
         // The native bars must be found before UpdateScrollBar, which reads their range and
         // visibility.
         FindNativeScrollBars(dataGridView);
@@ -145,9 +144,11 @@ internal class DataGridViewScrollHelper : IDisposable, _________________________
         }
         catch
         {
+            _nativeHScrollBar = null;
+            _nativeVScrollBar = null;
         }
 
-        // The fallback scans the grid's child controls and keeps the last VScrollBar it finds.
+        // The fallback scans the grid's child controls and keeps the last bar of each kind it finds.
         if (_nativeHScrollBar is null | _nativeVScrollBar is null)
         {
             try
@@ -164,9 +165,9 @@ internal class DataGridViewScrollHelper : IDisposable, _________________________
                             _nativeVScrollBar = vScrollBar;
                         }
 
-                        var otherVScrollBar = control as VScrollBar;
-                        if (otherVScrollBar != null)
-                            _nativeVScrollBar = otherVScrollBar;
+                        var hScrollBar = control as HScrollBar;
+                        if (hScrollBar != null)
+                            _nativeHScrollBar = hScrollBar;
                     }
                 }
                 finally

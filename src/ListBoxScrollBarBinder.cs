@@ -6,7 +6,7 @@ using static System.Windows.Forms.ScrollBars;
 using static System.Windows.Forms.ScrollOrientation;
 using Guna.UI2.WinForms;
 
-internal class ListBoxScrollBarBinder : IDisposable, IScrollBarBinder
+internal class ListBoxScrollBarBinder : IDisposable, IScrollHelper
 {
 #region >>>>>> DECLARATION <<<<<<
 
@@ -65,7 +65,7 @@ internal class ListBoxScrollBarBinder : IDisposable, IScrollBarBinder
     private int Value
     {
         get { return ScrollBarHelper.GetScrollPosition(_listBox, Orientation); }
-        set { ScrollBarHelper.SetScrollPosition(_listBox, value, Orientation); }
+        set { ScrollBarHelper.ScrollTo(_listBox, value, Orientation); }
     }
 
 #endregion
@@ -119,7 +119,7 @@ internal class ListBoxScrollBarBinder : IDisposable, IScrollBarBinder
                 this._listBox = listBox;
                 // Read once at bind time; while it is true the layout code never touches Visible,
                 // so the bar stays visible in the designer.
-                this._isDesignMode = ControlHelper.IsInDesignMode(this._listBox);
+                this._isDesignMode = Guna.UI2.Licensing.DesignModeExtensions.IsInDesignMode(this._listBox);
                 this._autoLayout = autoLayout;
 
                 if (orientation == HorizontalScroll)
@@ -369,7 +369,7 @@ internal class ListBoxScrollBarBinder : IDisposable, IScrollBarBinder
         // can pass once the bar has moved.
         EnsureSameParent();
 
-        ScrollBarHelper.ScrollInfo info = ScrollBarHelper.GetScrollInfo(_listBox, Orientation);
+        ScrollBarHelper.ScrollBarState info = ScrollBarHelper.GetScrollInfo(_listBox, Orientation);
         ScrollBars hs = ScrollBarHelper.GetVisibleScrollBars(_listBox);
 
         Minimum = info.Minimum;
@@ -560,7 +560,7 @@ internal class ListBoxScrollBarBinder : IDisposable, IScrollBarBinder
         this.Dispose();
     }
 
-    void IScrollBarBinder.Dispose() // For the Interface.
+    void IScrollHelper.Dispose() // For the Interface.
     {
         this.Dispose();
     }

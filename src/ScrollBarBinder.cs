@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 
-class ScrollBarBinder : IDisposable, IScrollBarBinder
+class ScrollBarBinder : IDisposable, IScrollHelper
 {
     private ScrollOrientation _orientation;
     private int _maximum;
@@ -78,7 +78,7 @@ class ScrollBarBinder : IDisposable, IScrollBarBinder
             // last value written through the setter is returned. That value starts at 0.
             if (this.UsesManualScrolling())
                 return this._manualValue;
-            return ScrollHelper.GetScrollPosition(this._textBox, this.Orientation);
+            return ScrollBarHelper.GetScrollPosition(this._textBox, this.Orientation);
         }
         set
         {
@@ -89,7 +89,7 @@ class ScrollBarBinder : IDisposable, IScrollBarBinder
             {
                 if (!this.UsesManualScrolling())
                 {
-                    ScrollHelper.SetScrollPosition(this._textBox, value, this.Orientation);
+                    ScrollBarHelper.ScrollTo(this._textBox, value, this.Orientation);
                 }
                 else
                 {
@@ -129,29 +129,29 @@ class ScrollBarBinder : IDisposable, IScrollBarBinder
         this.Initialize((Control)textBox, (Control)scrollBar, ScrollOrientation.VerticalScroll, autoLayout);
     }
 
-    public ScrollBarBinder(Guna.UI2.WinForms.Guna2TextBox textBox, HScrollBar scrollBar, bool autoLayout = true)
+    public ScrollBarBinder(HintTextControls.HintTextBox textBox, HScrollBar scrollBar, bool autoLayout = true)
     {
         this.Initialize((Control)textBox, (Control)scrollBar, ScrollOrientation.HorizontalScroll, autoLayout);
     }
 
-    public ScrollBarBinder(Guna.UI2.WinForms.Guna2TextBox textBox, VScrollBar scrollBar, bool autoLayout = true)
+    public ScrollBarBinder(HintTextControls.HintTextBox textBox, VScrollBar scrollBar, bool autoLayout = true)
     {
         this.Initialize((Control)textBox, (Control)scrollBar, ScrollOrientation.VerticalScroll, autoLayout);
     }
 
-    public ScrollBarBinder(Guna.UI2.WinForms.Guna2TextBox textBox, Guna.UI2.WinForms.Guna2HScrollBar scrollBar, bool autoLayout = true)
+    public ScrollBarBinder(HintTextControls.HintTextBox textBox, Guna.UI2.WinForms.Guna2HScrollBar scrollBar, bool autoLayout = true)
     {
         this.Initialize((Control)textBox, (Control)scrollBar, ScrollOrientation.HorizontalScroll, autoLayout);
     }
 
-    public ScrollBarBinder(Guna.UI2.WinForms.Guna2TextBox textBox, Guna.UI2.WinForms.Guna2VScrollBar scrollBar, bool autoLayout = true)
+    public ScrollBarBinder(HintTextControls.HintTextBox textBox, Guna.UI2.WinForms.Guna2VScrollBar scrollBar, bool autoLayout = true)
     {
         this.Initialize((Control)textBox, (Control)scrollBar, ScrollOrientation.VerticalScroll, autoLayout);
     }
 
     /// <summary>
     /// If either control is null, this returns and leaves the binder unbound, with no events
-    /// attached. For a Guna2TextBox the inner native box is bound, because that box is the one that
+    /// attached. For a HintTextControls.HintTextBox the inner native box is bound, because that box is the one that
     /// scrolls and raises the input events.
     /// </summary>
     internal void Initialize(Control textBox, Control scrollBar, ScrollOrientation orientation, bool autoLayout = true)
@@ -159,12 +159,12 @@ class ScrollBarBinder : IDisposable, IScrollBarBinder
         if (textBox == null || scrollBar == null)
             return;
         this.Orientation = orientation;
-        Guna.UI2.WinForms.Guna2TextBox guna2TextBox = textBox as Guna.UI2.WinForms.Guna2TextBox;
+        HintTextControls.HintTextBox guna2TextBox = textBox as HintTextControls.HintTextBox;
         this._textBox = guna2TextBox == null ? textBox : guna2TextBox.InnerTextBox;
         this._scrollBar = scrollBar;
         // Word wrap is captured once here. A later change to the box's WordWrap does not change
         // whether layout is allowed to toggle the bar's visibility.
-        this._wordWrap = TextBoxHelper.GetWordWrap(this._textBox);
+        this._wordWrap = ScrollBarHelper.GetWordWrap(this._textBox);
         this._autoLayout = autoLayout;
         this.AttachEvents(true);
         this.UpdateScrollBar();
@@ -235,19 +235,19 @@ class ScrollBarBinder : IDisposable, IScrollBarBinder
         int inset = 0;
         if (!this._autoLayout)
             return;
-        Guna.UI2.WinForms.Guna2TextBox guna2TextBox = this._textBox.Parent as Guna.UI2.WinForms.Guna2TextBox;
+        HintTextControls.HintTextBox guna2TextBox = this._textBox.Parent as HintTextControls.HintTextBox;
         if (guna2TextBox != null)
         {
             // When the box shows both native bars, the width of the vertical bar, at least 18, is
             // subtracted so the custom bar does not cover the corner. In this branch
-            // widthReduction and inset stay 0, because the Guna2TextBox parent draws its own
+            // widthReduction and inset stay 0, because the HintTextControls.HintTextBox parent draws its own
             // border.
-            if (ScrollHelper.GetScrollBars(this._textBox) != ScrollBars.Both)
+            if (ScrollBarHelper.GetVisibleScrollBars(this._textBox) != ScrollBars.Both)
                 this._scrollBar.Width = this._textBox.Width - widthReduction;
             else
                 this._scrollBar.Width = this._textBox.Width - Math.Max(18, SystemInformation.VerticalScrollBarWidth) - widthReduction;
             this._scrollBar.Height = Math.Max(18, SystemInformation.HorizontalScrollBarHeight);
-            // The inner box's location is relative to its Guna2TextBox parent, so the parent's
+            // The inner box's location is relative to its HintTextControls.HintTextBox parent, so the parent's
             // location is added to place the bar in the parent's container. For example, a parent
             // at (10, 20) and an inner box at (4, 4) with height 100 put an 18-pixel bar at y = 20
             // + 4 + 100 - 18 = 106.
@@ -275,7 +275,7 @@ class ScrollBarBinder : IDisposable, IScrollBarBinder
                     inset = 1;
                 }
             }
-            if (ScrollHelper.GetScrollBars(this._textBox) != ScrollBars.Both)
+            if (ScrollBarHelper.GetVisibleScrollBars(this._textBox) != ScrollBars.Both)
                 this._scrollBar.Width = this._textBox.Width - widthReduction;
             else
                 this._scrollBar.Width = this._textBox.Width - Math.Max(18, SystemInformation.VerticalScrollBarWidth) - widthReduction;
@@ -296,7 +296,7 @@ class ScrollBarBinder : IDisposable, IScrollBarBinder
         int inset = 0;
         if (!this._autoLayout)
             return;
-        Guna.UI2.WinForms.Guna2TextBox guna2TextBox = this._textBox.Parent as Guna.UI2.WinForms.Guna2TextBox;
+        HintTextControls.HintTextBox guna2TextBox = this._textBox.Parent as HintTextControls.HintTextBox;
         if (guna2TextBox != null)
         {
             this._scrollBar.Height = this._textBox.Height - heightReduction;
@@ -392,8 +392,8 @@ class ScrollBarBinder : IDisposable, IScrollBarBinder
     /// </summary>
     private void UpdateScrollBar()
     {
-        ScrollHelper.ScrollInfo scrollInfo = ScrollHelper.GetScrollInfo(this._textBox, this.Orientation);
-        ScrollBars scrollBars = ScrollHelper.GetScrollBars(this._textBox);
+        ScrollBarHelper.ScrollBarState scrollInfo = ScrollBarHelper.GetScrollInfo(this._textBox, this.Orientation);
+        ScrollBars scrollBars = ScrollBarHelper.GetVisibleScrollBars(this._textBox);
         bool visible = this.HasOrientation(scrollBars);
         bool manual = this.UsesManualScrolling();
         this.PositionScrollBar(scrollBars, visible);
@@ -580,7 +580,7 @@ class ScrollBarBinder : IDisposable, IScrollBarBinder
         this.Dispose();
     }
 
-    void IScrollBarBinder.Dispose()
+    void IScrollHelper.Dispose()
     {
         this.Dispose();
     }
@@ -619,7 +619,7 @@ class ScrollBarBinder : IDisposable, IScrollBarBinder
             // The third argument packs 4 into the low 16 bits and the position into the high 16
             // bits. Position 3 gives 4 + 3 * 65536 = 196612. Because the arithmetic is checked, a
             // position of 32768 or more throws OverflowException instead of wrapping.
-            ScrollHelper.SendMessage(control.Handle, 276, checked(4 + position * 65536), 0);
+            ScrollBarHelper.SendMessage(control.Handle, 276, checked(4 + position * 65536), 0);
         }
 
         public void Measure(Control control)
@@ -659,9 +659,9 @@ class ScrollBarBinder : IDisposable, IScrollBarBinder
         public void ScrollTo(Control control, int position)
         {
             if (control is TextBox)
-                ScrollHelper.SendMessage(control.Handle, 277, checked(4 + position / this.GetLineHeight(control) * 65536), 0);
+                ScrollBarHelper.SendMessage(control.Handle, 277, checked(4 + position / this.GetLineHeight(control) * 65536), 0);
             else
-                ScrollHelper.SendMessage(control.Handle, 277, checked(4 + position * 65536), 0);
+                ScrollBarHelper.SendMessage(control.Handle, 277, checked(4 + position * 65536), 0);
         }
 
         public void Measure(Control control)

@@ -102,6 +102,16 @@ internal static class ScrollBarHelper
         IntPtr wParam,
         IntPtr lParam);
 
+    /// <summary>
+    /// The same import for callers that pass the scroll request as plain ints.
+    /// </summary>
+    [DllImport("user32.dll", CharSet = CharSet.Auto)]
+    public static extern IntPtr SendMessage(
+        IntPtr hWnd,
+        int msg,
+        int wParam,
+        int lParam);
+
     [DllImport("User32.Dll", EntryPoint = "PostMessageA")]
     public static extern bool PostScrollMessage(
         IntPtr hWnd,
@@ -237,6 +247,10 @@ internal static class ScrollBarHelper
                 this.enabled = value;
             }
         }
+
+        public int LargeChange => this.pageSize;
+
+        public int Value => this.position;
     }
 
     /// <summary>
@@ -283,6 +297,26 @@ internal static class ScrollBarHelper
             ref scrollInfo);
 
         return scrollInfo;
+    }
+
+    /// <summary>
+    /// The control's scroll range, page and positions as a ScrollBarState.
+    /// </summary>
+    public static ScrollBarState GetScrollInfo(
+        Control control,
+        ScrollOrientation orientation)
+    {
+        SCROLLINFO info = GetScrollInformation(control, orientation);
+        return new ScrollBarState { Minimum = info.nMin, Maximum = info.nMax, PageSize = info.nPage, Position = info.nPos, TrackPosition = info.nTrackPos };
+    }
+
+    /// <summary>
+    /// A text box's WordWrap; false for any other control.
+    /// </summary>
+    public static bool GetWordWrap(
+        Control control)
+    {
+        return control is TextBoxBase textBox && textBox.WordWrap;
     }
 
     public static void SetScrollInformation(

@@ -87,7 +87,7 @@ internal class TreeViewScrollHelper : IDisposable, IScrollHelper
 	{
 		get
 		{
-			return ScrollHelper.GetScrollPosition(_treeView, Orientation);
+			return ScrollBarHelper.GetScrollPosition(_treeView, Orientation);
 		}
 		set
 		{
@@ -105,7 +105,7 @@ internal class TreeViewScrollHelper : IDisposable, IScrollHelper
 			{
 				// Horizontal scrolling is passed straight through as a scroll position on the
 				// tree.
-				ScrollHelper.SetScrollPosition(_treeView, value, Orientation);
+				ScrollBarHelper.ScrollTreeViewTo(_treeView, value, Orientation);
 			}
 		}
 	}
@@ -144,7 +144,7 @@ internal class TreeViewScrollHelper : IDisposable, IScrollHelper
 			_treeView = treeView;
 			_scrollBar = scrollBar;
 			Orientation = orientation;
-			_designMode = ControlHelper.IsInDesignMode(_treeView);
+			_designMode = Guna.UI2.Licensing.DesignModeExtensions.IsInDesignMode(_treeView);
 			_autoLayout = autoLayout;
 			HookEvents(attach: true);
 			UpdateScrollBar();
@@ -271,7 +271,7 @@ internal class TreeViewScrollHelper : IDisposable, IScrollHelper
 			border = 2;
 			offset = 1;
 		}
-		if (ScrollHelper.GetVisibleScrollBars(_treeView) == ScrollBars.Both)
+		if (ScrollBarHelper.GetVisibleScrollBars(_treeView) == ScrollBars.Both)
 		{
 			// When both native bars show, the horizontal bar stops short of the corner so it does
 			// not run under the vertical one. Example: width 200, bar width 17, border on gives
@@ -364,8 +364,8 @@ internal class TreeViewScrollHelper : IDisposable, IScrollHelper
 		// The bar is moved to the tree's parent first, so the layout checks that follow can pass.
 		// Any failure, such as a missing parent, is ignored and the bar stays where it was.
 		EnsureSameParent();
-		ScrollHelper.ScrollInfo scrollInfo = ScrollHelper.GetScrollInfo(_treeView, Orientation);
-		ScrollBars scrollBars = ScrollHelper.GetVisibleScrollBars(_treeView);
+		ScrollBarHelper.ScrollBarState scrollInfo = ScrollBarHelper.GetScrollInfo(_treeView, Orientation);
+		ScrollBars scrollBars = ScrollBarHelper.GetVisibleScrollBars(_treeView);
 		bool visible = IsScrollBarShown(scrollBars);
 		UpdateLayout(scrollBars, visible);
 		// One step per arrow click; the page size and range come from the tree's own scroll info.
@@ -512,7 +512,7 @@ internal class TreeViewScrollHelper : IDisposable, IScrollHelper
 
 	private void TreeView_MouseWheel(object sender, MouseEventArgs e)
 	{
-		ScrollBars scrollBars = ScrollHelper.GetVisibleScrollBars(_treeView);
+		ScrollBars scrollBars = ScrollBarHelper.GetVisibleScrollBars(_treeView);
 		if (Orientation == ScrollOrientation.HorizontalScroll)
 		{
 			// The wheel moves the vertical axis first, so a horizontal helper only resyncs when

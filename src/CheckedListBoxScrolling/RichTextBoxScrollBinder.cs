@@ -20,12 +20,12 @@ namespace CheckedListBoxScrolling
         /// </summary>
         public RichTextBoxScrollBinder(RichTextBox richTextBox, HScrollBar hScrollBar, bool fixedLocation = true)
         {
-            BindScrollBar(richTextBox, hScrollBar, ScrollOrientation.HorizontalScroll, fixedLocation);
+            AttachTo(richTextBox, hScrollBar, ScrollOrientation.HorizontalScroll, fixedLocation);
         }
 
         public RichTextBoxScrollBinder(RichTextBox richTextBox, VScrollBar vScrollBar, bool fixedLocation = true)
         {
-            BindScrollBar(richTextBox, vScrollBar, ScrollOrientation.VerticalScroll, fixedLocation);
+            AttachTo(richTextBox, vScrollBar, ScrollOrientation.VerticalScroll, fixedLocation);
         }
 
         /// <summary>
@@ -34,12 +34,12 @@ namespace CheckedListBoxScrolling
         /// </summary>
         public RichTextBoxScrollBinder(RichTextBox richTextBox, Guna2HScrollBar guna2HScrollBar, bool fixedLocation = true)
         {
-            BindScrollBar(richTextBox, guna2HScrollBar, ScrollOrientation.HorizontalScroll, fixedLocation);
+            AttachTo(richTextBox, guna2HScrollBar, ScrollOrientation.HorizontalScroll, fixedLocation);
         }
 
         public RichTextBoxScrollBinder(RichTextBox richTextBox, Guna2VScrollBar guna2VScrollBar, bool fixedLocation = true)
         {
-            BindScrollBar(richTextBox, guna2VScrollBar, ScrollOrientation.VerticalScroll, fixedLocation);
+            AttachTo(richTextBox, guna2VScrollBar, ScrollOrientation.VerticalScroll, fixedLocation);
         }
     }
 }

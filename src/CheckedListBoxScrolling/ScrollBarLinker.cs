@@ -8,12 +8,12 @@ namespace CheckedListBoxScrolling
     {
         public ScrollBarLinker(System.Windows.Forms.UserControl userControl, System.Windows.Forms.HScrollBar hScrollBar, bool fixedLocation = true)
         {
-            G2C0208181C25050B1F17(userControl, hScrollBar, System.Windows.Forms.ScrollOrientation.VerticalScroll, fixedLocation);
+            BindScrollBar(userControl, hScrollBar, System.Windows.Forms.ScrollOrientation.HorizontalScroll, fixedLocation);
         }
 
         public ScrollBarLinker(System.Windows.Forms.UserControl userControl, System.Windows.Forms.VScrollBar vScrollBar, bool fixedLocation = true)
         {
-            G2C0208181C25050B1F17(userControl, vScrollBar, System.Windows.Forms.ScrollOrientation.VerticalScroll, fixedLocation);
+            BindScrollBar(userControl, vScrollBar, System.Windows.Forms.ScrollOrientation.VerticalScroll, fixedLocation);
         }
 
         /// <summary>
@@ -21,7 +21,7 @@ namespace CheckedListBoxScrolling
         /// </summary>
         public ScrollBarLinker(System.Windows.Forms.UserControl userControl, Guna.UI2.WinForms.Guna2HScrollBar guna2HScrollBar, bool fixedLocation = true)
         {
-            G2C0208181C25050B1F17(userControl, guna2HScrollBar, System.Windows.Forms.ScrollOrientation.HorizontalScroll, fixedLocation);
+            BindScrollBar(userControl, guna2HScrollBar, System.Windows.Forms.ScrollOrientation.HorizontalScroll, fixedLocation);
         }
 
         /// <summary>
@@ -30,7 +30,7 @@ namespace CheckedListBoxScrolling
         /// </summary>
         public ScrollBarLinker(System.Windows.Forms.UserControl userControl, Guna.UI2.WinForms.Guna2VScrollBar guna2VScrollBar, bool fixedLocation = true)
         {
-            G2C0208181C25050B1F17(userControl, guna2VScrollBar, System.Windows.Forms.ScrollOrientation.VerticalScroll, fixedLocation);
+            BindScrollBar(userControl, guna2VScrollBar, System.Windows.Forms.ScrollOrientation.VerticalScroll, fixedLocation);
         }
     }
 }

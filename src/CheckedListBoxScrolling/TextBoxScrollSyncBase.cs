@@ -1,4 +1,3 @@
-using ControlSupport;
 using ControlResizing;
 using Guna.UI2.WinForms;
 using System;
@@ -13,7 +12,7 @@ namespace CheckedListBoxScrolling
 	/// control. Attaching hooks the events and refreshes at once, and Dispose(true) unhooks them.
 	/// Each refresh copies range and steps onto the bar, and each bar Scroll moves the text.
 	/// </summary>
-	internal class TextBoxScrollSyncBase : IDisposable, IScrollBarSync
+	internal class TextBoxScrollSyncBase : IDisposable, IScrollHelper
 	{
 		private class HorizontalMetrics
 		{
@@ -315,7 +314,7 @@ namespace CheckedListBoxScrolling
 				{
 					return measuredValue;
 				}
-				return ScrollBarHelper.GetScrollPos(textControl, Orientation);
+				return ScrollBarHelper.GetScrollPosition(textControl, Orientation);
 			}
 			set
 			{
@@ -337,7 +336,7 @@ namespace CheckedListBoxScrolling
 					}
 					else
 					{
-						ScrollBarHelper.SetScrollPos(textControl, value, Orientation);
+						ScrollBarHelper.ScrollTo(textControl, value, Orientation);
 					}
 				}
 			}
@@ -367,35 +366,35 @@ namespace CheckedListBoxScrolling
 			AttachTo(textBox, guna2VScrollBar, ScrollOrientation.VerticalScroll, fixedLocation);
 		}
 
-		public TextBoxScrollSyncBase(Guna2TextBox textBox, HScrollBar hScrollBar, bool fixedLocation = true)
+		public TextBoxScrollSyncBase(HintTextControls.HintTextBox textBox, HScrollBar hScrollBar, bool fixedLocation = true)
 		{
 			AttachTo(textBox, hScrollBar, ScrollOrientation.HorizontalScroll, fixedLocation);
 		}
 
-		public TextBoxScrollSyncBase(Guna2TextBox textBox, VScrollBar vScrollBar, bool fixedLocation = true)
+		public TextBoxScrollSyncBase(HintTextControls.HintTextBox textBox, VScrollBar vScrollBar, bool fixedLocation = true)
 		{
 			AttachTo(textBox, vScrollBar, ScrollOrientation.VerticalScroll, fixedLocation);
 		}
 
-		public TextBoxScrollSyncBase(Guna2TextBox textBox, Guna2HScrollBar guna2HScrollBar, bool fixedLocation = true)
+		public TextBoxScrollSyncBase(HintTextControls.HintTextBox textBox, Guna2HScrollBar guna2HScrollBar, bool fixedLocation = true)
 		{
 			AttachTo(textBox, guna2HScrollBar, ScrollOrientation.HorizontalScroll, fixedLocation);
 		}
 
-		public TextBoxScrollSyncBase(Guna2TextBox textBox, Guna2VScrollBar guna2VScrollBar, bool fixedLocation = true)
+		public TextBoxScrollSyncBase(HintTextControls.HintTextBox textBox, Guna2VScrollBar guna2VScrollBar, bool fixedLocation = true)
 		{
 			AttachTo(textBox, guna2VScrollBar, ScrollOrientation.VerticalScroll, fixedLocation);
 		}
 
 		internal void AttachTo(Control control, Control bar, ScrollOrientation scrollOrientation, bool isFixedLocation = true)
 		{
-			Guna2TextBox gunaTextBox = default(Guna2TextBox);
+			HintTextControls.HintTextBox gunaTextBox = default(HintTextControls.HintTextBox);
 			if (control != null && bar != null)
 			{
 				Orientation = scrollOrientation;
-				// For a Guna2TextBox, events, measuring and placement use the control returned by
-				// Owner, not the Guna2TextBox itself.
-				gunaTextBox = control as Guna2TextBox;
+				// For a HintTextControls.HintTextBox, events, measuring and placement use the control returned by
+				// Owner, not the HintTextControls.HintTextBox itself.
+				gunaTextBox = control as HintTextControls.HintTextBox;
 				textControl = control;
 				if (gunaTextBox != null)
 				{
@@ -404,7 +403,7 @@ namespace CheckedListBoxScrolling
 				scrollBar = bar;
 				// Design mode is read from the resolved control. While it is true, placement never
 				// changes the bar's visibility.
-				isDesignMode = ControlHelper.IsDesignMode(textControl);
+				isDesignMode = Guna.UI2.Licensing.DesignModeExtensions.IsInDesignMode(textControl);
 				fixedLocation = isFixedLocation;
 				// Orientation, textControl, scrollBar and fixedLocation must be set before hooking
 				// and refreshing, because both read them.
@@ -500,20 +499,20 @@ namespace CheckedListBoxScrolling
 		{
 			int offset = 0;
 			int shrink = 0;
-			Guna2TextBox parentTextBox;
+			HintTextControls.HintTextBox parentTextBox;
 			TextBox textBox;
 			if (!fixedLocation)
 			{
 				return;
 			}
-			// The bar sits beside a Guna2TextBox in its container, so the parent's location is
+			// The bar sits beside a HintTextControls.HintTextBox in its container, so the parent's location is
 			// added to the inner control's. In this branch shrink and offset stay 0.
-			parentTextBox = (textControl.Parent as Guna2TextBox);
+			parentTextBox = (textControl.Parent as HintTextControls.HintTextBox);
 			if (parentTextBox != null)
 			{
 				// With both native bars shown, the bar stops short by the vertical bar width (at
 				// least 18) to leave the corner free.
-				if (ScrollBarHelper.GetScrollBars(textControl) == ScrollBars.Both)
+				if (ScrollBarHelper.GetVisibleScrollBars(textControl) == ScrollBars.Both)
 				{
 					scrollBar.Width = textControl.Width - Math.Max(18, SystemInformation.VerticalScrollBarWidth) - shrink;
 				}
@@ -556,7 +555,7 @@ namespace CheckedListBoxScrolling
 					offset = 1;
 				}
 			}
-			if (ScrollBarHelper.GetScrollBars(textControl) == ScrollBars.Both)
+			if (ScrollBarHelper.GetVisibleScrollBars(textControl) == ScrollBars.Both)
 			{
 				scrollBar.Width = textControl.Width - Math.Max(18, SystemInformation.VerticalScrollBarWidth) - shrink;
 			}
@@ -577,7 +576,7 @@ namespace CheckedListBoxScrolling
 		{
 			int offset = 0;
 			int shrink = 0;
-			Guna2TextBox parentTextBox;
+			HintTextControls.HintTextBox parentTextBox;
 			TextBox textBox;
 			// When the location isn't fixed, the bar keeps the size, position and visibility the
 			// caller gave it.
@@ -585,7 +584,7 @@ namespace CheckedListBoxScrolling
 			{
 				return;
 			}
-			parentTextBox = (textControl.Parent as Guna2TextBox);
+			parentTextBox = (textControl.Parent as HintTextControls.HintTextBox);
 			if (parentTextBox != null)
 			{
 				scrollBar.Height = textControl.Height - shrink;
@@ -701,8 +700,8 @@ namespace CheckedListBoxScrolling
 
 		private void RefreshScrollBar()
 		{
-			ScrollBarHelper.ScrollSnapshot snapshot = ScrollBarHelper.GetSnapshot(textControl, Orientation);
-			ScrollBars scrollBars = ScrollBarHelper.GetScrollBars(textControl);
+			ScrollBarHelper.ScrollBarState snapshot = ScrollBarHelper.GetScrollInfo(textControl, Orientation);
+			ScrollBars scrollBars = ScrollBarHelper.GetVisibleScrollBars(textControl);
 			bool visible = ShouldShowScrollBar(scrollBars);
 			bool measured = UsesMeasuredScrolling();
 			PlaceScrollBar(scrollBars, visible);
@@ -711,9 +710,9 @@ namespace CheckedListBoxScrolling
 				// Native mode takes the page, minimum and maximum from the box's own scroll info
 				// and steps by 1.
 				SmallChange = 1;
-				LargeChange = snapshot.Page;
-				Minimum = snapshot.Min;
-				Maximum = snapshot.Max;
+				LargeChange = snapshot.PageSize;
+				Minimum = snapshot.Minimum;
+				Maximum = snapshot.Maximum;
 			}
 			else if (Orientation == ScrollOrientation.HorizontalScroll)
 			{

@@ -190,6 +190,13 @@ namespace HintTextControls
 
         private TextBox textBox;
 
+        /// <summary>
+        /// The inner editor, which scroll binders measure and scroll; its Parent is this box.
+        /// </summary>
+        internal TextBox InnerTextBox => textBox;
+
+        internal TextBox Owner => textBox;
+
         private Color borderColor = SystemColors.ActiveBorder;
 
         private Color focusBorderColor = SystemColors.ActiveBorder;
