@@ -8,13 +8,13 @@ using System.Runtime.Versioning;
 /// Mirrors a ListBox's native scroll range onto a custom scroll bar and scrolls the list to match
 /// when the bar moves.
 /// </summary>
-internal class ListBoxScrollHelper : ScrollHelper, IDisposable
+internal class ListBoxScrollHelper : Guna.UI2.Native.WinApi.Win32_NativeWindowExtensions, IDisposable
 {
     private ListBox listBox;
     private Control scrollBar;
-    private NativeMethods.ScrollInfo lastInfo;
+    private NativeScrolling.NativeScrollApi.ScrollInfo lastInfo;
 
-    public override void Attach(Control scrollBar, Control target, ScrollOrientation orientation)
+    public override void AssignHandle(Control scrollBar, Control target, ScrollOrientation orientation)
     {
         listBox = (ListBox)target;
         this.scrollBar = scrollBar;
@@ -22,32 +22,32 @@ internal class ListBoxScrollHelper : ScrollHelper, IDisposable
         {
             listBox.HorizontalScrollbar = true;
         }
-        base.Attach(scrollBar, target, orientation);
-        SetTimer(true, 300);
+        base.AssignHandle(scrollBar, target, orientation);
+        StartValueChangedTimer(true, 300);
     }
 
-    protected override bool UsesMessageHook => false;
+    protected override bool ShowNativeScrollBars => false;
 
-    protected override void OnScrollBarScroll(EventArgs e)
+    protected override void OnScrollingControlScroll(ScrollEventArgs e)
     {
-        base.OnScrollBarScroll(e);
-        int value = ScrollHelper.GetIntValue(scrollBar, "Value");
-        ScrollTo(value);
+        base.OnScrollingControlScroll(e);
+        int value = GetPropertyValue(scrollBar, "Value");
+        SetScrollPosition(value);
     }
 
-    public override void UpdateScrollBar()
+    public override void EnableScreenImage()
     {
-        base.UpdateScrollBar();
-        NativeMethods.ScrollInfo info = GetScrollInfo();
+        base.EnableScreenImage();
+        NativeScrolling.NativeScrollApi.ScrollInfo info = GetScrollProperties();
         // Only pushes settings when range or page changes, so the bar is not reset on every
         // update.
         if (info.Minimum != lastInfo.Minimum || info.Maximum != lastInfo.Maximum || info.Page != lastInfo.Page)
         {
-            SetMaximum(info.Maximum);
-            SetMinimum(info.Minimum);
-            SetSmallChange(Orientation == ScrollOrientation.HorizontalScroll ? listBox.Font.Height : 1);
-            SetLargeChange(info.Page);
-            SetValue(info.Position);
+            SetScrollMaximum(info.Maximum);
+            SetScrollMinimum(info.Minimum);
+            SetScrollSmallChange(Orientation == ScrollOrientation.HorizontalScroll ? listBox.Font.Height : 1);
+            SetScrollLargeChange(info.Page);
+            SetScrollValue(info.Position);
             // Enabled only when a page fits inside the range, i.e. the content overflows; a zero
             // page means nothing is scrollable.
             scrollBar.Enabled = info.Page != 0 && info.Page <= info.Maximum;

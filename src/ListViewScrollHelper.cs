@@ -5,7 +5,7 @@ using System.Runtime.Versioning;
 using System.Security.Permissions;
 
 [PermissionSet(SecurityAction.Demand, Name = "FullTrust")]
-internal class ListViewScrollHelper : ScrollHelper, IDisposable
+internal class ListViewScrollEvent : Guna.UI2.Native.WinApi.Win32_NativeWindowExtensions, IDisposable
 {
     private const uint WM_HSCROLL = 0x0114;
     private const int SB_LINELEFT = 0;
@@ -15,33 +15,34 @@ internal class ListViewScrollHelper : ScrollHelper, IDisposable
 
     private ListView listView;
     private Control scrollBar;
-    private NativeMethods.ScrollInfo lastInfo;
+    private NativeScrolling.NativeScrollApi.ScrollInfo lastInfo;
     private int lastValue = -1;
 
-    protected override bool UsesMessageHook => false;
+    protected override bool ShowNativeScrollBars => false;
 
-    public override void Attach(Control scrollBar, Control target, ScrollOrientation orientation)
+    public override void AssignHandle(Control scrollBar, Control target, ScrollOrientation orientation)
     {
         listView = (ListView)target;
         this.scrollBar = scrollBar;
-        listView.ColumnWidthChanged += OnColumnWidthChanged;
-        base.Attach(scrollBar, target, orientation);
+        listView.ColumnWidthChanged += AssociatedControl_SizeChanged;
+        base.AssignHandle(scrollBar, target, orientation);
     }
 
     public override void Dispose()
     {
+        base.Dispose();
         if (listView != null)
         {
-            listView.ColumnWidthChanged -= OnColumnWidthChanged;
+            listView.ColumnWidthChanged -= AssociatedControl_SizeChanged;
         }
     }
 
-    protected override void OnScrollBarScroll(EventArgs e)
+    protected override void OnScrollingControlScroll(ScrollEventArgs e)
     {
-        base.OnScrollBarScroll(e);
+        base.OnScrollingControlScroll(e);
         try
         {
-            int value = ScrollHelper.GetIntValue(scrollBar, "Value");
+            int value = GetPropertyValue(scrollBar, "Value");
             if (Orientation != ScrollOrientation.HorizontalScroll)
             {
                 // Vertical scrolling maps the bar value straight to an item index; an out-of-range
@@ -53,7 +54,7 @@ internal class ListViewScrollHelper : ScrollHelper, IDisposable
             // offset.
             if (value == lastInfo.Minimum)
             {
-                NativeMethods.SendMessage(listView.Handle, WM_HSCROLL, (IntPtr)SB_LEFT, IntPtr.Zero);
+                NativeScrolling.NativeScrollApi.SendMessage(listView.Handle, WM_HSCROLL, (IntPtr)SB_LEFT, IntPtr.Zero);
             }
             else if (value < lastInfo.Maximum - lastInfo.Page)
             {
@@ -63,11 +64,11 @@ internal class ListViewScrollHelper : ScrollHelper, IDisposable
                 {
                     if (value < lastValue)
                     {
-                        NativeMethods.SendMessage(listView.Handle, WM_HSCROLL, (IntPtr)SB_LINELEFT, IntPtr.Zero);
+                        NativeScrolling.NativeScrollApi.SendMessage(listView.Handle, WM_HSCROLL, (IntPtr)SB_LINELEFT, IntPtr.Zero);
                     }
                     else if (value > lastValue)
                     {
-                        NativeMethods.SendMessage(listView.Handle, WM_HSCROLL, (IntPtr)SB_LINERIGHT, IntPtr.Zero);
+                        NativeScrolling.NativeScrollApi.SendMessage(listView.Handle, WM_HSCROLL, (IntPtr)SB_LINERIGHT, IntPtr.Zero);
                     }
                 }
             }
@@ -75,7 +76,7 @@ internal class ListViewScrollHelper : ScrollHelper, IDisposable
             {
                 // At or past Maximum minus Page the view is at its right end, so jump there
                 // directly.
-                NativeMethods.SendMessage(listView.Handle, WM_HSCROLL, (IntPtr)SB_RIGHT, IntPtr.Zero);
+                NativeScrolling.NativeScrollApi.SendMessage(listView.Handle, WM_HSCROLL, (IntPtr)SB_RIGHT, IntPtr.Zero);
             }
             lastValue = value;
         }
@@ -84,23 +85,23 @@ internal class ListViewScrollHelper : ScrollHelper, IDisposable
         }
     }
 
-    public override void UpdateScrollBar()
+    public override void EnableScreenImage()
     {
-        NativeMethods.ScrollInfo info = default(NativeMethods.ScrollInfo);
-        base.UpdateScrollBar();
-        info = GetScrollInfo();
+        NativeScrolling.NativeScrollApi.ScrollInfo info = default(NativeScrolling.NativeScrollApi.ScrollInfo);
+        base.EnableScreenImage();
+        info = GetScrollProperties();
         if (info.Minimum != lastInfo.Minimum || info.Maximum != lastInfo.Maximum || info.Page != lastInfo.Page)
         {
-            SetMaximum(info.Maximum);
-            SetMinimum(info.Minimum);
-            SetSmallChange(1);
-            SetLargeChange(info.Page);
-            SetValue(info.Position);
+            SetScrollMaximum(info.Maximum);
+            SetScrollMinimum(info.Minimum);
+            SetScrollSmallChange(1);
+            SetScrollLargeChange(info.Page);
+            SetScrollValue(info.Position);
             // -1 marks that no value was recorded yet, so the first comparison starts from the
             // bar's current value.
             if (lastValue == -1)
             {
-                lastValue = ScrollHelper.GetIntValue(scrollBar, "Value");
+                lastValue = GetPropertyValue(scrollBar, "Value");
             }
             lastInfo = info;
         }
@@ -114,7 +115,7 @@ internal class ListViewScrollHelper : ScrollHelper, IDisposable
         scrollBar.Enabled = true;
     }
 
-    public ListViewScrollHelper()
+    public ListViewScrollEvent()
     {
     }
 }

@@ -1,44 +1,44 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-internal class RichTextBoxScrollHelper : ScrollBarHelper, IDisposable
+internal class RichTextBoxScrollHelper : Guna.UI2.Native.WinApi.Win32_NativeWindowExtensions, IDisposable
 {
 	private RichTextBox richTextBox;
 	private Control scrollBar;
-	protected override bool RequiresNativeScroll => false;
-	public override void Attach(Control scrollBarControl, Control target, ScrollOrientation orientation)
+	protected override bool ShowNativeScrollBars => false;
+	public override void AssignHandle(Control scrollBarControl, Control target, ScrollOrientation orientation)
 	{
 		richTextBox = (RichTextBox)target;
 		scrollBar = scrollBarControl;
 		// The box's own scroll bars are hidden so the custom bar is the only one shown.
 		richTextBox.ScrollBars = RichTextBoxScrollBars.None;
-		richTextBox.TextChanged += OnTargetChanged;
+		richTextBox.TextChanged += AssociatedControl_SizeChanged;
 		if (orientation == ScrollOrientation.HorizontalScroll)
 		{
 			// Horizontal scrolling needs unwrapped text; while WordWrap is on, the horizontal bar
 			// stays disabled.
 			richTextBox.WordWrap = false;
 		}
-		base.Attach(scrollBarControl, target, orientation);
+		base.AssignHandle(scrollBarControl, target, orientation);
 	}
 	public override void Dispose()
 	{
 		base.Dispose();
 		if (richTextBox != null)
 		{
-			richTextBox.TextChanged -= OnTargetChanged;
+			richTextBox.TextChanged -= AssociatedControl_SizeChanged;
 		}
 	}
-	private ScrollMetrics.ScrollInfo GetScrollInfo()
+	private NativeScrolling.NativeScrollApi.ScrollBarState GetScrollInfo()
 	{
-		ScrollMetrics.ScrollInfo info = default(ScrollMetrics.ScrollInfo);
+		NativeScrolling.NativeScrollApi.ScrollBarState info = default(NativeScrolling.NativeScrollApi.ScrollBarState);
 		info.Maximum = 100;
 		info.Minimum = 0;
 		info.LargeChange = 0;
 		info.SmallChange = 1;
 		info.Enabled = true;
 		info.Visible = true;
-		ScrollMetrics.ScrollInfo result = info;
+		NativeScrolling.NativeScrollApi.ScrollBarState result = info;
 		if (Orientation != ScrollOrientation.VerticalScroll)
 		{
 			Size textSize = TextRenderer.MeasureText(richTextBox.Text, richTextBox.Font);
@@ -84,7 +84,7 @@ internal class RichTextBoxScrollHelper : ScrollBarHelper, IDisposable
 			{
 				result.Minimum = 0;
 				result.Maximum = lineCount;
-				result.LargeChange = CalculateLargeChange(richTextBox.Height, lineCount, lineHeight * lineCount);
+				result.LargeChange = GetTrackLength(richTextBox.Height, lineCount, lineHeight * lineCount);
 				result.SmallChange = 1;
 			}
 			else
@@ -106,27 +106,27 @@ internal class RichTextBoxScrollHelper : ScrollBarHelper, IDisposable
 			{
 				result.Minimum = 0;
 				result.Maximum = lineCount;
-				result.LargeChange = CalculateLargeChange(richTextBox.Height, lineCount, lineHeight * lineCount);
+				result.LargeChange = GetTrackLength(richTextBox.Height, lineCount, lineHeight * lineCount);
 				result.SmallChange = 1;
 			}
 		}
 		return result;
 	}
-	protected override void OnScrollBarValueChanged(EventArgs e)
+	protected override void OnScrollingControlValueChanged(EventArgs e)
 	{
 		// The bar's value is read back by property name before scrolling the text to it.
-		ScrollTo(ScrollBarHelper.GetPropertyValue(scrollBar, "Value"));
-		base.OnScrollBarValueChanged(e);
+		SetScrollPosition(GetPropertyValue(scrollBar, "Value"));
+		base.OnScrollingControlValueChanged(e);
 	}
-	public override void UpdateScrollBar()
+	public override void EnableScreenImage()
 	{
-		base.UpdateScrollBar();
-		ScrollMetrics.ScrollInfo info = GetScrollInfo();
+		base.EnableScreenImage();
+		NativeScrolling.NativeScrollApi.ScrollBarState info = GetScrollInfo();
 		// The disabled state still sets the defaults of 0 to 100 with a step of 1.
-		SetMaximum(info.Maximum);
-		SetMinimum(info.Minimum);
-		SetLargeChange(info.LargeChange);
-		SetSmallChange(info.SmallChange);
+		SetScrollMaximum(info.Maximum);
+		SetScrollMinimum(info.Minimum);
+		SetScrollLargeChange(info.LargeChange);
+		SetScrollSmallChange(info.SmallChange);
 		scrollBar.Enabled = info.Enabled;
 	}
 }

@@ -2,10 +2,10 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 
-internal class TextBoxScrollHelper : ScrollHelperBase, IDisposable {
+internal class TextBoxScrollHelper : Guna.UI2.Native.WinApi.Win32_NativeWindowExtensions, IDisposable {
     private TextBox textBox;
     private Control scrollBar;
-    protected override bool UsesScrollMessages
+    protected override bool ShowNativeScrollBars
     {
         get
         {
@@ -13,20 +13,20 @@ internal class TextBoxScrollHelper : ScrollHelperBase, IDisposable {
         }
     }
     public static readonly Size MaxMeasureSize = new Size(2147483647, 2147483647);
-    public override void Attach(Control scrollBarControl, Control target, ScrollOrientation orientation)
+    public override void AssignHandle(Control scrollBarControl, Control target, ScrollOrientation orientation)
     {
         textBox = (TextBox)target;
         scrollBar = scrollBarControl;
         // The native bars are turned off so that only the attached bar scrolls the text.
         textBox.ScrollBars = ScrollBars.None;
-        textBox.TextChanged += OnTargetContentChanged;
+        textBox.TextChanged += AssociatedControl_SizeChanged;
         if (orientation == ScrollOrientation.HorizontalScroll)
         {
             // Horizontal scrolling needs unwrapped lines, or the text never grows wider than the
             // box.
             textBox.WordWrap = false;
         }
-        base.Attach(scrollBarControl, target, orientation);
+        base.AssignHandle(scrollBarControl, target, orientation);
     }
     public override void Dispose()
     {
@@ -34,20 +34,20 @@ internal class TextBoxScrollHelper : ScrollHelperBase, IDisposable {
         if (textBox != null)
         {
             // Checked for null because Dispose can run before Attach has set the text box.
-            textBox.TextChanged -= OnTargetContentChanged;
+            textBox.TextChanged -= AssociatedControl_SizeChanged;
         }
     }
-    private ScrollHelperTypes.ScrollInfo GetScrollInfo()
+    private NativeScrolling.NativeScrollApi.ScrollBarState GetScrollInfo()
     {
-        ScrollHelperTypes.ScrollInfo b = default(ScrollHelperTypes.ScrollInfo);
+        NativeScrolling.NativeScrollApi.ScrollBarState b = default(NativeScrolling.NativeScrollApi.ScrollBarState);
         b.Maximum = 100;
         b.Minimum = 0;
         b.LargeChange = 0;
         b.SmallChange = 1;
         b.Enabled = true;
         b.Visible = true;
-        ScrollHelperTypes.ScrollInfo a = b;
-        if (Direction == ScrollOrientation.VerticalScroll)
+        NativeScrolling.NativeScrollApi.ScrollBarState a = b;
+        if (Orientation == ScrollOrientation.VerticalScroll)
         {
             if (!textBox.Multiline)
             {
@@ -73,7 +73,7 @@ internal class TextBoxScrollHelper : ScrollHelperBase, IDisposable {
                 if (num2 * num3 + num2 > textBox.Height)
                 {
                     a.Maximum = num3;
-                    a.LargeChange = CalculateLargeChange(textBox.Height, num3, num2 * num3);
+                    a.LargeChange = GetTrackLength(textBox.Height, num3, num2 * num3);
                     a.SmallChange = 1;
                     a.Minimum = 0;
                 }
@@ -91,7 +91,7 @@ internal class TextBoxScrollHelper : ScrollHelperBase, IDisposable {
                 if (num5 * num4 + num5 > textBox.Height)
                 {
                     a.Maximum = num4;
-                    a.LargeChange = CalculateLargeChange(textBox.Height, num4, num5 * num4);
+                    a.LargeChange = GetTrackLength(textBox.Height, num4, num5 * num4);
                     a.SmallChange = 1;
                     a.Minimum = 0;
                 }
@@ -127,21 +127,21 @@ internal class TextBoxScrollHelper : ScrollHelperBase, IDisposable {
         }
         return a;
     }
-    protected override void OnScrollBarValueChanged(EventArgs a)
+    protected override void OnScrollingControlValueChanged(EventArgs a)
     {
-        base.OnScrollBarValueChanged(a);
-        int num = ScrollHelperBase.GetIntProperty(scrollBar, "Value");
-        ScrollTo(num);
+        base.OnScrollingControlValueChanged(a);
+        int num = GetPropertyValue(scrollBar, "Value");
+        SetScrollPosition(num);
     }
-    public override void UpdateScrollBar()
+    public override void EnableScreenImage()
     {
-        ScrollHelperTypes.ScrollInfo a = default(ScrollHelperTypes.ScrollInfo);
-        base.UpdateScrollBar();
+        NativeScrolling.NativeScrollApi.ScrollBarState a = default(NativeScrolling.NativeScrollApi.ScrollBarState);
+        base.EnableScreenImage();
         a = GetScrollInfo();
         scrollBar.Enabled = a.Enabled;
-        SetMaximum(a.Maximum);
-        SetMinimum(a.Minimum);
-        SetSmallChange(a.SmallChange);
-        SetLargeChange(a.LargeChange);
+        SetScrollMaximum(a.Maximum);
+        SetScrollMinimum(a.Minimum);
+        SetScrollSmallChange(a.SmallChange);
+        SetScrollLargeChange(a.LargeChange);
     }
 }

@@ -63,6 +63,8 @@ namespace NativeScrolling
             public int Value { readonly get => _value; set => _value = value; }
             public bool IsVisible { readonly get => _isVisible; set => _isVisible = value; }
             public bool IsEnabled { readonly get => _isEnabled; set => _isEnabled = value; }
+            public bool Visible { readonly get => _isVisible; set => _isVisible = value; }
+            public bool Enabled { readonly get => _isEnabled; set => _isEnabled = value; }
         }
 
         public const int ScrollLineDown = 1;

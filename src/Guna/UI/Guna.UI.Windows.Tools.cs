@@ -11,7 +11,7 @@ namespace Guna.UI
     /// </summary>
     class ScrollBarEventBridge : IDisposable
     {
-        ControlScrollEvent _cs;
+        Guna.UI2.Native.WinApi.Win32_NativeWindowExtensions _cs;
         public ScrollBarEventBridge(HScrollBar origin, Control ctrl)
         {
             setupEvents(origin, ctrl, ScrollOrientation.HorizontalScroll);
@@ -39,11 +39,11 @@ namespace Guna.UI
         {
             // Guna2TextBox is tested first and bridged to its InnerTextBox, since the wrapper
             // itself matches none of the cases below.
-            var txt = ctrl as Guna2TextBox;
+            var txt = ctrl as HintTextControls.HintTextBox;
             if (txt != null)
             {
-                _cs = new TextBoxScrollEvent();
-                _cs.SetValue(origin, txt.InnerTextBox, direction);
+                _cs = new TextBoxScrollHelper();
+                _cs.AssignHandle(origin, txt.InnerTextBox, direction);
                 return;
             }
             switch (ctrl)
@@ -52,13 +52,13 @@ namespace Guna.UI
                 // Control, and ScrollableControl is a broad base, so specific types must come
                 // before it.
                 case TextBox _:
-                    _cs = new TextBoxScrollEvent();
+                    _cs = new TextBoxScrollHelper();
                     break;
                 case RichTextBox _:
-                    _cs = new RichTextBoxScrollEvent();
+                    _cs = new RichTextBoxScrollHelper();
                     break;
                 case ListBox _:
-                    _cs = new ListBoxScrollEvent();
+                    _cs = new ListBoxScrollHelper();
                     break;
                 case ListView _:
                     _cs = new ListViewScrollEvent();
@@ -67,24 +67,24 @@ namespace Guna.UI
                     _cs = new TreeViewScrollEvent();
                     break;
                 case DataGridView _:
-                    _cs = new DataGridViewScrollEvent();
+                    _cs = new Guna.UI2.WinForms.Suite.DataGridViewScrollHelper();
                     break;
                 case ScrollableControl _:
-                    _cs = new ScrollableControlScrollEvent();
+                    _cs = new GunaScrollPainter();
                     break;
                 case ScrollBar _:
-                    _cs = new ScrollBarScrollEvent();
+                    _cs = new GunaScrollBarPainter();
                     break;
                 // Guna scroll bars are not WinForms ScrollBar subclasses, so they are caught here
                 // instead.
                 default:
                     if (ctrl is Guna2HScrollBar || ctrl is Guna2VScrollBar)
-                        _cs = new ScrollBarScrollEvent();
+                        _cs = new GunaScrollBarPainter();
                     break;
             }
             // An unsupported target leaves _cs null, so nothing is wired and Dispose does nothing.
             if (_cs != null)
-                _cs.SetValue(origin, ctrl, direction);
+                _cs.AssignHandle(origin, ctrl, direction);
         }
 
         public void Dispose()

@@ -3,68 +3,68 @@ using System.Windows.Forms;
 
 namespace Guna.UI.WinForms
 {
-    class TreeViewScrollEvent : ControlScrollEvent, IDisposable
+    class TreeViewScrollEvent : Guna.UI2.Native.WinApi.Win32_NativeWindowExtensions, IDisposable
     {
         TreeView tv;
         Control origin;
-        ScrollHelper.ScrollInfo lastInfo;
+        ScrollBarHelper.ScrollBarState lastInfo;
 
-        public override void SetValue(Control origin, Control ctrl, ScrollOrientation o)
+        public override void AssignHandle(Control origin, Control ctrl, ScrollOrientation o)
         {
             tv = (TreeView)ctrl;
             this.origin = origin;
 
             // Expanding, collapsing or adding child controls changes the tree's scroll range, so
             // each of these refreshes the bar.
-            tv.ControlAdded += SetScrollvalue;
-            tv.ControlRemoved += SetScrollvalue;
-            tv.AfterCollapse += SetScrollvalue;
-            tv.AfterExpand += SetScrollvalue;
+            tv.ControlAdded += AssociatedControl_SizeChanged;
+            tv.ControlRemoved += AssociatedControl_SizeChanged;
+            tv.AfterCollapse += AssociatedControl_SizeChanged;
+            tv.AfterExpand += AssociatedControl_SizeChanged;
 
-            base.SetValue(origin, ctrl, o);
-            MessageIncoming(true, 300);
+            base.AssignHandle(origin, ctrl, o);
+            StartValueChangedTimer(true, 300);
         }
         public override void Dispose()
         {
             // Every handler added in SetValue is removed here; a handler left attached would keep
             // this object alive with the tree.
             base.Dispose();
-            tv.ControlAdded -= SetScrollvalue;
-            tv.ControlRemoved -= SetScrollvalue;
-            tv.AfterCollapse -= SetScrollvalue;
-            tv.AfterExpand -= SetScrollvalue;
+            tv.ControlAdded -= AssociatedControl_SizeChanged;
+            tv.ControlRemoved -= AssociatedControl_SizeChanged;
+            tv.AfterCollapse -= AssociatedControl_SizeChanged;
+            tv.AfterExpand -= AssociatedControl_SizeChanged;
         }
-        protected override bool OpInvisolate => false;
+        protected override bool ShowNativeScrollBars => false;
 
-        protected override void SelectedValue(EventArgs e)
+        protected override void OnScrollingControlValueChanged(EventArgs e)
         {
-            base.SelectedValue(e);
+            base.OnScrollingControlValueChanged(e);
             try
             {
                 int val = GetPropertyValue(origin, "Value");
-                if (Direction == ScrollOrientation.HorizontalScroll)
-                    ScrollHelper.SetScrollPos(tv, val, Direction);
+                if (Orientation == ScrollOrientation.HorizontalScroll)
+                    ScrollBarHelper.ScrollTreeViewTo(tv, val, Orientation);
                 else
                     tv.TopNode = tv.Nodes[val];
             }
             catch { }
         }
-        public override void LeaveOperation()
+        public override void EnableScreenImage()
         {
-            base.LeaveOperation();
+            base.EnableScreenImage();
 
-            var info = GetScrollInfo();
+            var info = ScrollBarHelper.GetScrollInfo(tv, Orientation);
 
             // The bar is only rewritten when value, maximum or page size changed, so repeated
             // calls do not reset it.
             if (info.Value != lastInfo.Value || info.Maximum != lastInfo.Maximum || info.LargeChange != lastInfo.LargeChange)
             {
-                SetMaximum(info.Maximum);
+                SetScrollMaximum(info.Maximum);
                 SetScrollValue(info.Value);
                 // Horizontal steps move one font line height; vertical steps move one node.
-                SetSmallChange(Direction == ScrollOrientation.HorizontalScroll ? tv.Font.Height : 1);
-                SetLargeChange(info.LargeChange);
-                SetMinimum(info.Minimum);
+                SetScrollSmallChange(Orientation == ScrollOrientation.HorizontalScroll ? tv.Font.Height : 1);
+                SetScrollLargeChange(info.LargeChange);
+                SetScrollMinimum(info.Minimum);
                 lastInfo = info;
             }
 

@@ -7,15 +7,15 @@ namespace Guna.UI2.WinForms
     /// Mirrors a control's own Minimum, Maximum, LargeChange, SmallChange and Value onto the drawn
     /// bar, and bar changes back onto the control.
     /// </summary>
-    internal class GunaScrollBarPainter : GunaScrollPainterBase, IDisposable
+    internal class GunaScrollBarPainter : Guna.UI2.Native.WinApi.Win32_NativeWindowExtensions, IDisposable
     {
         private Control target;
         private Control scrollBar;
         private bool lockValChange;
 
-        public override void Refresh()
+        public override void EnableScreenImage()
         {
-            base.Refresh();
+            base.EnableScreenImage();
 
             int maximum = GetPropertyValue(target, "Maximum");
             int minimum = GetPropertyValue(target, "Minimum");
@@ -23,49 +23,49 @@ namespace Guna.UI2.WinForms
             int smallChange = GetPropertyValue(target, "SmallChange");
             int value = GetPropertyValue(target, "Value");
 
-            SetPropertyValue(scrollBar, "Maximum", maximum);
-            SetPropertyValue(scrollBar, "Minimum", minimum);
-            SetPropertyValue(scrollBar, "LargeChange", largeChange);
-            SetPropertyValue(scrollBar, "SmallChange", smallChange);
+            SetProperty(scrollBar, "Maximum", maximum);
+            SetProperty(scrollBar, "Minimum", minimum);
+            SetProperty(scrollBar, "LargeChange", largeChange);
+            SetProperty(scrollBar, "SmallChange", smallChange);
             // Set before copying Value so the resulting change event does not write the same value
-            // back to the target.
-            lockValChange = true;
-            SetPropertyValue(scrollBar, "Value", value);
+            // back to the target. An unchanged value raises no change event to clear it.
+            lockValChange = GetPropertyValue(scrollBar, "Value") != value;
+            SetProperty(scrollBar, "Value", value);
         }
 
-        protected override void OnSucceededEventHandling(EventArgs e)
+        protected override void OnScrollingControlValueChanged(EventArgs e)
         {
             // A change raised by Refresh or TargetScroll skips the write-back once; the flag is
             // then cleared so later user moves reach the target.
             if (!lockValChange)
-                SetPropertyValue(target, "Value", GetPropertyValue(scrollBar, "Value"));
+                SetProperty(target, "Value", GetPropertyValue(scrollBar, "Value"));
 
             lockValChange = false;
-            base.OnSucceededEventHandling(e);
+            base.OnScrollingControlValueChanged(e);
         }
 
-        public override void Paint(Control ctrl, Control scCtrl, ScrollOrientation location)
+        public override void AssignHandle(Control ctrl, Control scCtrl, ScrollOrientation location)
         {
             target = scCtrl;
             scrollBar = ctrl;
 
-            EventHelper.SetEventHandler(this, target, new Action<object, ScrollEventArgs>(TargetScroll).Method, "Scroll", true);
-            base.Paint(ctrl, scCtrl, location);
+            ReflectionHelper.SetEventHandler(this, target, new Action<object, ScrollEventArgs>(TargetScroll).Method, "Scroll", true);
+            base.AssignHandle(ctrl, scCtrl, location);
 
-            Refresh();
+            EnableScreenImage();
         }
 
         public override void Dispose()
         {
             base.Dispose();
-            EventHelper.SetEventHandler(this, target, new Action<object, ScrollEventArgs>(TargetScroll).Method, "Scroll", false);
+            ReflectionHelper.SetEventHandler(this, target, new Action<object, ScrollEventArgs>(TargetScroll).Method, "Scroll", false);
         }
 
         private void TargetScroll(object sender, ScrollEventArgs e)
         {
             // The value came from the target, so the echo back to it is suppressed.
-            lockValChange = true;
-            SetPropertyValue(scrollBar, "Value", e.NewValue);
+            lockValChange = GetPropertyValue(scrollBar, "Value") != e.NewValue;
+            SetProperty(scrollBar, "Value", e.NewValue);
         }
     }
 }

@@ -8,68 +8,68 @@ namespace Guna.UI2.WinForms
     /// Drives a drawn scroll bar from a ScrollableControl's native scroll info and scrolls the
     /// container when the bar moves.
     /// </summary>
-    internal class GunaScrollPainter : GunaScrollPainterBase, IDisposable
+    internal class GunaScrollPainter : Guna.UI2.Native.WinApi.Win32_NativeWindowExtensions, IDisposable
     {
         private ScrollableControl sc;
         private Control scrollBar;
-        private NativeMethods.SCROLLINFO lastInfo;
+        private NativeScrolling.NativeScrollApi.ScrollInfo lastInfo;
 
-        public override void Paint(Control ctrl, Control scCtrl, ScrollOrientation location)
+        public override void AssignHandle(Control ctrl, Control scCtrl, ScrollOrientation location)
         {
             sc = (ScrollableControl)scCtrl;
             scrollBar = ctrl;
 
             // AutoScroll must be on so the container keeps native scroll info for Refresh to read.
             sc.AutoScroll = true;
-            sc.ControlAdded += ControlAddedOrRemoved;
-            sc.ControlRemoved += ControlAddedOrRemoved;
+            sc.ControlAdded += AssociatedControl_SizeChanged;
+            sc.ControlRemoved += AssociatedControl_SizeChanged;
 
-            base.Paint(ctrl, scCtrl, location);
-            SetRefreshTimer(true, 300);
+            base.AssignHandle(ctrl, scCtrl, location);
+            StartValueChangedTimer(true, 300);
         }
 
         public override void Dispose()
         {
             base.Dispose();
-            sc.ControlAdded -= ControlAddedOrRemoved;
-            sc.ControlRemoved -= ControlAddedOrRemoved;
+            sc.ControlAdded -= AssociatedControl_SizeChanged;
+            sc.ControlRemoved -= AssociatedControl_SizeChanged;
         }
 
-        protected override bool OverrideBarInitialValue => false;
+        protected override bool ShowNativeScrollBars => false;
 
-        protected override void OnSucceededEventHandling(EventArgs e)
+        protected override void OnScrollingControlValueChanged(EventArgs e)
         {
-            base.OnSucceededEventHandling(e);
+            base.OnScrollingControlValueChanged(e);
             int value = GetPropertyValue(scrollBar, "Value");
             // AutoScrollPosition reads back negative but is set with positive offsets, so the kept
             // axis is negated.
-            if (barLocation == ScrollOrientation.VerticalScroll)
+            if (Orientation == ScrollOrientation.VerticalScroll)
                 sc.AutoScrollPosition = new Point(-sc.AutoScrollPosition.X, value);
             else
                 sc.AutoScrollPosition = new Point(value, -sc.AutoScrollPosition.Y);
         }
 
-        public override void Refresh()
+        public override void EnableScreenImage()
         {
-            base.Refresh();
+            base.EnableScreenImage();
 
-            NativeMethods.SCROLLINFO info = GetScrollInfo();
+            NativeScrolling.NativeScrollApi.ScrollInfo info = GetScrollProperties();
 
             // Range, page and position are pushed only when min, max or page change, so a refresh
             // does not reset the bar while the user drags it.
-            if (info.nMin != lastInfo.nMin || info.nMax != lastInfo.nMax || info.nPage != lastInfo.nPage)
+            if (info.Minimum != lastInfo.Minimum || info.Maximum != lastInfo.Maximum || info.Page != lastInfo.Page)
             {
-                SetMaximum(info.nMax);
-                SetMinimum(info.nMin);
-                SetSmallChange(barLocation == ScrollOrientation.HorizontalScroll ? sc.Font.Height : 1);
-                SetLargeChange(info.nPage);
-                SetValue(info.nPos);
+                SetScrollMaximum(info.Maximum);
+                SetScrollMinimum(info.Minimum);
+                SetScrollSmallChange(Orientation == ScrollOrientation.HorizontalScroll ? sc.Font.Height : 1);
+                SetScrollLargeChange(info.Page);
+                SetScrollValue(info.Position);
                 lastInfo = info;
             }
 
             // Disabled when the page is zero, the page exceeds the maximum, or the container has
             // no child controls.
-            scrollBar.Enabled = info.nPage != 0 && info.nPage <= info.nMax && sc.Controls.Count != 0;
+            scrollBar.Enabled = info.Page != 0 && info.Page <= info.Maximum && sc.Controls.Count != 0;
         }
     }
 }

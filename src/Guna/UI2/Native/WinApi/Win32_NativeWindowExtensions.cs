@@ -153,8 +153,8 @@ namespace Guna.UI2.Native.WinApi
         protected bool ScrollingControlValid
             => IsValidOnAssociatedControl && IsScrollingControlAlive;
 
-        protected NativeMethods.ScrollInfo GetScrollProperties()
-            => NativeMethods.GetScrollInfo(associatedControl, Orientation);
+        protected NativeScrolling.NativeScrollApi.ScrollInfo GetScrollProperties()
+            => NativeScrolling.NativeScrollApi.GetScrollInfoFor(associatedControl, Orientation);
 
         protected virtual ScrollOrientation Orientation
         {
@@ -209,7 +209,7 @@ namespace Guna.UI2.Native.WinApi
             // them again whenever its content changes; 3 is passed as the bar selector on the
             // control's own handle.
             if (!ShowNativeScrollBars)
-                NativeMethods.ShowScrollBar(Handle, 3, 0);
+                NativeScrolling.NativeScrollApi.ShowScrollBar(Handle, 3, 0);
 
             if (!(associatedControl is ListView))
                 return;
@@ -254,11 +254,11 @@ namespace Guna.UI2.Native.WinApi
             {
                 if (Orientation != ScrollOrientation.HorizontalScroll)
                     position = position * associatedRichTextBox.Font.Height;
-                NativeMethods.ScrollRichTextBox(associatedRichTextBox, position, Orientation);
+                NativeScrolling.NativeScrollApi.SyncRichTextBoxScroll(associatedRichTextBox, position, Orientation);
             }
             else
             {
-                NativeMethods.SetScrollPosition(associatedControl, position, Orientation);
+                NativeScrolling.NativeScrollApi.SyncScrollThumb(associatedControl, position, Orientation);
             }
         }
 

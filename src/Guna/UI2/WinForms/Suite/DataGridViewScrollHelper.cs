@@ -11,35 +11,35 @@ namespace Guna.UI2.WinForms.Suite
    /// and the custom bar's range and step sizes follow either the rows or the columns, depending on
    /// orientation.
    /// </summary>
-   internal class                                             DataGridViewScrollHelper  : ScrollHelperBase ,System.IDisposable
+   internal class                                             DataGridViewScrollHelper  : Guna.UI2.Native.WinApi.Win32_NativeWindowExtensions ,System.IDisposable
    {
       private              System.Windows.Forms.DataGridView                                  dataGridView;
       private              System.Windows.Forms.Control                                       scrollBarControl;
 
-      public override void                                                                    Initialize (System.Windows.Forms.Control scrollBar, System.Windows.Forms.Control target, System.Windows.Forms.ScrollOrientation orientation)
+      public override void                                                                    AssignHandle (System.Windows.Forms.Control scrollBar, System.Windows.Forms.Control target, System.Windows.Forms.ScrollOrientation orientation)
       {
          dataGridView                        = (System.Windows.Forms.DataGridView)target;
          scrollBarControl                    = scrollBar;
          // The grid's native scroll bars are turned off so that only the custom bar scrolls the
          // grid.
          dataGridView.ScrollBars             = System.Windows.Forms.ScrollBars.None;
-         base.Initialize(scrollBar, target, orientation);
+         base.AssignHandle(scrollBar, target, orientation);
          // Only the events for the chosen axis are watched. Column layout drives the horizontal
          // range and row count or height drives the vertical one.
          if (orientation == System.Windows.Forms.ScrollOrientation.HorizontalScroll)
          {
-            dataGridView.ColumnWidthChanged        += new System.Windows.Forms.DataGridViewColumnEventHandler(OnTargetChanged);
-            dataGridView.ColumnDividerWidthChanged += new System.Windows.Forms.DataGridViewColumnEventHandler(OnTargetChanged);
-            dataGridView.ColumnAdded               += new System.Windows.Forms.DataGridViewColumnEventHandler(OnTargetChanged);
-            dataGridView.ColumnRemoved             += new System.Windows.Forms.DataGridViewColumnEventHandler(OnTargetChanged);
+            dataGridView.ColumnWidthChanged        += new System.Windows.Forms.DataGridViewColumnEventHandler(AssociatedControl_SizeChanged);
+            dataGridView.ColumnDividerWidthChanged += new System.Windows.Forms.DataGridViewColumnEventHandler(AssociatedControl_SizeChanged);
+            dataGridView.ColumnAdded               += new System.Windows.Forms.DataGridViewColumnEventHandler(AssociatedControl_SizeChanged);
+            dataGridView.ColumnRemoved             += new System.Windows.Forms.DataGridViewColumnEventHandler(AssociatedControl_SizeChanged);
          }
          else
          {
-            dataGridView.RowHeightChanged    += new System.Windows.Forms.DataGridViewRowEventHandler(OnTargetChanged);
-            dataGridView.RowsAdded           += new System.Windows.Forms.DataGridViewRowsAddedEventHandler(OnTargetChanged);
-            dataGridView.RowsRemoved         += new System.Windows.Forms.DataGridViewRowsRemovedEventHandler(OnTargetChanged);
-            dataGridView.UserAddedRow        += new System.Windows.Forms.DataGridViewRowEventHandler(OnTargetChanged);
-            dataGridView.UserDeletedRow      += new System.Windows.Forms.DataGridViewRowEventHandler(OnTargetChanged);
+            dataGridView.RowHeightChanged    += new System.Windows.Forms.DataGridViewRowEventHandler(AssociatedControl_SizeChanged);
+            dataGridView.RowsAdded           += new System.Windows.Forms.DataGridViewRowsAddedEventHandler(AssociatedControl_SizeChanged);
+            dataGridView.RowsRemoved         += new System.Windows.Forms.DataGridViewRowsRemovedEventHandler(AssociatedControl_SizeChanged);
+            dataGridView.UserAddedRow        += new System.Windows.Forms.DataGridViewRowEventHandler(AssociatedControl_SizeChanged);
+            dataGridView.UserDeletedRow      += new System.Windows.Forms.DataGridViewRowEventHandler(AssociatedControl_SizeChanged);
          }
       }
 
@@ -51,25 +51,25 @@ namespace Guna.UI2.WinForms.Suite
          // target and method.
          if (Orientation == System.Windows.Forms.ScrollOrientation.HorizontalScroll)
          {
-            dataGridView.ColumnWidthChanged        -= new System.Windows.Forms.DataGridViewColumnEventHandler(OnTargetChanged);
-            dataGridView.ColumnDividerWidthChanged -= new System.Windows.Forms.DataGridViewColumnEventHandler(OnTargetChanged);
-            dataGridView.ColumnAdded               -= new System.Windows.Forms.DataGridViewColumnEventHandler(OnTargetChanged);
-            dataGridView.ColumnRemoved             -= new System.Windows.Forms.DataGridViewColumnEventHandler(OnTargetChanged);
+            dataGridView.ColumnWidthChanged        -= new System.Windows.Forms.DataGridViewColumnEventHandler(AssociatedControl_SizeChanged);
+            dataGridView.ColumnDividerWidthChanged -= new System.Windows.Forms.DataGridViewColumnEventHandler(AssociatedControl_SizeChanged);
+            dataGridView.ColumnAdded               -= new System.Windows.Forms.DataGridViewColumnEventHandler(AssociatedControl_SizeChanged);
+            dataGridView.ColumnRemoved             -= new System.Windows.Forms.DataGridViewColumnEventHandler(AssociatedControl_SizeChanged);
          }
          else
          {
-            dataGridView.RowHeightChanged    -= new System.Windows.Forms.DataGridViewRowEventHandler(OnTargetChanged);
-            dataGridView.RowsAdded           -= new System.Windows.Forms.DataGridViewRowsAddedEventHandler(OnTargetChanged);
-            dataGridView.RowsRemoved         -= new System.Windows.Forms.DataGridViewRowsRemovedEventHandler(OnTargetChanged);
-            dataGridView.UserAddedRow        -= new System.Windows.Forms.DataGridViewRowEventHandler(OnTargetChanged);
-            dataGridView.UserDeletedRow      -= new System.Windows.Forms.DataGridViewRowEventHandler(OnTargetChanged);
+            dataGridView.RowHeightChanged    -= new System.Windows.Forms.DataGridViewRowEventHandler(AssociatedControl_SizeChanged);
+            dataGridView.RowsAdded           -= new System.Windows.Forms.DataGridViewRowsAddedEventHandler(AssociatedControl_SizeChanged);
+            dataGridView.RowsRemoved         -= new System.Windows.Forms.DataGridViewRowsRemovedEventHandler(AssociatedControl_SizeChanged);
+            dataGridView.UserAddedRow        -= new System.Windows.Forms.DataGridViewRowEventHandler(AssociatedControl_SizeChanged);
+            dataGridView.UserDeletedRow      -= new System.Windows.Forms.DataGridViewRowEventHandler(AssociatedControl_SizeChanged);
          }
       }
 
-      private          ScrollStructs.ScrollInfo                        GetScrollInfo()
+      private          NativeScrolling.NativeScrollApi.ScrollBarState                        GetScrollInfo()
       {
-         ScrollStructs.ScrollInfo info  = default;
-         ScrollStructs.ScrollInfo defaults  = default(ScrollStructs.ScrollInfo);
+         NativeScrolling.NativeScrollApi.ScrollBarState info  = default;
+         NativeScrolling.NativeScrollApi.ScrollBarState defaults  = default(NativeScrolling.NativeScrollApi.ScrollBarState);
          defaults.Maximum         = 100;
          defaults.Minimum      = 0;
          defaults.LargeChange      = 0;
@@ -123,16 +123,16 @@ namespace Guna.UI2.WinForms.Suite
          return info;
       }
 
-      protected override void                                                                 OnScrollBarValueChanged(System.EventArgs e)
+      protected override void                                                                 OnScrollingControlValueChanged(System.EventArgs e)
       {
-         base.OnScrollBarValueChanged(e);
+         base.OnScrollingControlValueChanged(e);
          // Any failure when applying the value is swallowed, for example a row index the grid
          // rejects. In that case the grid keeps its current position.
          try
          {
             // The bar's Value is read through a property lookup. On the vertical axis it is a row
             // index and on the horizontal axis it is a pixel offset.
-            var       value = ScrollHelperBase                                       .                                                                                                                                                                                                                                                     GetPropertyValue(scrollBarControl, "Value");
+            var       value = GetPropertyValue(scrollBarControl, "Value");
             if (Orientation == System.Windows.Forms.ScrollOrientation.HorizontalScroll)
             {
                dataGridView.HorizontalScrollingOffset = value;
@@ -148,22 +148,22 @@ namespace Guna.UI2.WinForms.Suite
          }
       }
 
-      public override void                                                                    UpdateScrollBar()
+      public override void                                                                    EnableScreenImage()
       {
-         base.UpdateScrollBar();
+         base.EnableScreenImage();
 
-         ScrollStructs.ScrollInfo info =
+         NativeScrolling.NativeScrollApi.ScrollBarState info =
                                                                                                          GetScrollInfo();
 
          // Maximum is set before Minimum and the step sizes, so the later values are applied
          // against the new range.
-         SetMaximum(info.Maximum);
+         SetScrollMaximum(info.Maximum);
 
-         SetMinimum(info.Minimum);
+         SetScrollMinimum(info.Minimum);
 
-         SetSmallChange(info.SmallChange);
+         SetScrollSmallChange(info.SmallChange);
 
-         SetLargeChange(info.LargeChange);
+         SetScrollLargeChange(info.LargeChange);
 
          scrollBarControl                       .Enabled                      = info.Enabled;
       }
