@@ -19,22 +19,22 @@ internal class ActivationList : System.Windows.Forms.UserControl
 
     private IContainer components;
 
-    private LicenseContainer licenContainer5;
+    private LicenContainer licenContainer5;
     private Label lb_remainingDays;
     private Label label19;
-    private LicenseContainer licenContainer6;
+    private LicenContainer licenContainer6;
     private Label lb_activations;
     private Label label13;
-    private LicenseContainer licenContainer4;
+    private LicenContainer licenContainer4;
     private Label lb_licenseKey;
     private Label label11;
-    private LicenseContainer licenContainer3;
+    private LicenContainer licenContainer3;
     private Label lb_email;
     private Label label9;
-    private LicenseContainer licenContainer2;
+    private LicenContainer licenContainer2;
     private Label lb_status;
     private Label label2;
-    private LicenseContainer licenContainer7;
+    private LicenContainer licenContainer7;
     private Label lb_expiryDate;
     private Label label15;
 
@@ -42,6 +42,11 @@ internal class ActivationList : System.Windows.Forms.UserControl
     /// The getter reads only label9. That matches all six captions only as long as they are changed
     /// through this setter.
     /// </summary>
+    /// <summary>
+    /// Kept for the designer; the rows draw their own borders.
+    /// </summary>
+    public Color BorderColor { get; set; }
+
     public Color TitleForeColor
     {
         get => label9.ForeColor;
@@ -179,28 +184,28 @@ internal class ActivationList : System.Windows.Forms.UserControl
     /// </summary>
     private void InitializeComponent()
     {
-        Suite.CustomizableEdges customizableEdges1 = new Suite.CustomizableEdges();
-        Suite.CustomizableEdges customizableEdges2 = new Suite.CustomizableEdges();
-        Suite.CustomizableEdges customizableEdges3 = new Suite.CustomizableEdges();
-        Suite.CustomizableEdges customizableEdges4 = new Suite.CustomizableEdges();
-        Suite.CustomizableEdges customizableEdges5 = new Suite.CustomizableEdges();
-        Suite.CustomizableEdges customizableEdges6 = new Suite.CustomizableEdges();
-        this.licenContainer5 = new LicenseContainer();
+        Guna.UI2.WinForms.Suite.CustomizableEdges customizableEdges1 = new Guna.UI2.WinForms.Suite.CustomizableEdges();
+        Guna.UI2.WinForms.Suite.CustomizableEdges customizableEdges2 = new Guna.UI2.WinForms.Suite.CustomizableEdges();
+        Guna.UI2.WinForms.Suite.CustomizableEdges customizableEdges3 = new Guna.UI2.WinForms.Suite.CustomizableEdges();
+        Guna.UI2.WinForms.Suite.CustomizableEdges customizableEdges4 = new Guna.UI2.WinForms.Suite.CustomizableEdges();
+        Guna.UI2.WinForms.Suite.CustomizableEdges customizableEdges5 = new Guna.UI2.WinForms.Suite.CustomizableEdges();
+        Guna.UI2.WinForms.Suite.CustomizableEdges customizableEdges6 = new Guna.UI2.WinForms.Suite.CustomizableEdges();
+        this.licenContainer5 = new LicenContainer();
         this.lb_remainingDays = new Label();
         this.label19 = new Label();
-        this.licenContainer6 = new LicenseContainer();
+        this.licenContainer6 = new LicenContainer();
         this.lb_activations = new Label();
         this.label13 = new Label();
-        this.licenContainer4 = new LicenseContainer();
+        this.licenContainer4 = new LicenContainer();
         this.lb_licenseKey = new Label();
         this.label11 = new Label();
-        this.licenContainer3 = new LicenseContainer();
+        this.licenContainer3 = new LicenContainer();
         this.lb_email = new Label();
         this.label9 = new Label();
-        this.licenContainer2 = new LicenseContainer();
+        this.licenContainer2 = new LicenContainer();
         this.lb_status = new Label();
         this.label2 = new Label();
-        this.licenContainer7 = new LicenseContainer();
+        this.licenContainer7 = new LicenContainer();
         this.lb_expiryDate = new Label();
         this.label15 = new Label();
         this.licenContainer5.SuspendLayout();
@@ -216,7 +221,7 @@ internal class ActivationList : System.Windows.Forms.UserControl
         this.licenContainer5.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
         this.licenContainer5.BorderColor = Color.FromArgb(173, 126, 251);
         this.licenContainer5.BorderRadius = 0;
-        this.licenContainer5.BorderStyle = DashStyle.Solid;
+        this.licenContainer5.BorderDashStyle = DashStyle.Solid;
         this.licenContainer5.BorderThickness = 1;
         this.licenContainer5.Controls.Add(this.lb_remainingDays);
         this.licenContainer5.Controls.Add(this.label19);
@@ -254,7 +259,7 @@ internal class ActivationList : System.Windows.Forms.UserControl
         this.licenContainer6.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
         this.licenContainer6.BorderColor = Color.FromArgb(173, 126, 251);
         this.licenContainer6.BorderRadius = 0;
-        this.licenContainer6.BorderStyle = DashStyle.Solid;
+        this.licenContainer6.BorderDashStyle = DashStyle.Solid;
         this.licenContainer6.BorderThickness = 1;
         this.licenContainer6.Controls.Add(this.lb_activations);
         this.licenContainer6.Controls.Add(this.label13);
@@ -292,7 +297,7 @@ internal class ActivationList : System.Windows.Forms.UserControl
         this.licenContainer4.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
         this.licenContainer4.BorderColor = Color.FromArgb(173, 126, 251);
         this.licenContainer4.BorderRadius = 0;
-        this.licenContainer4.BorderStyle = DashStyle.Solid;
+        this.licenContainer4.BorderDashStyle = DashStyle.Solid;
         this.licenContainer4.BorderThickness = 1;
         this.licenContainer4.Controls.Add(this.lb_licenseKey);
         this.licenContainer4.Controls.Add(this.label11);
@@ -331,7 +336,7 @@ internal class ActivationList : System.Windows.Forms.UserControl
         this.licenContainer3.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
         this.licenContainer3.BorderColor = Color.FromArgb(173, 126, 251);
         this.licenContainer3.BorderRadius = 0;
-        this.licenContainer3.BorderStyle = DashStyle.Solid;
+        this.licenContainer3.BorderDashStyle = DashStyle.Solid;
         this.licenContainer3.BorderThickness = 1;
         this.licenContainer3.Controls.Add(this.lb_email);
         this.licenContainer3.Controls.Add(this.label9);
@@ -369,7 +374,7 @@ internal class ActivationList : System.Windows.Forms.UserControl
         this.licenContainer2.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
         this.licenContainer2.BorderColor = Color.FromArgb(173, 126, 251);
         this.licenContainer2.BorderRadius = 8;
-        this.licenContainer2.BorderStyle = DashStyle.Solid;
+        this.licenContainer2.BorderDashStyle = DashStyle.Solid;
         this.licenContainer2.BorderThickness = 1;
         this.licenContainer2.Controls.Add(this.lb_status);
         this.licenContainer2.Controls.Add(this.label2);
@@ -408,7 +413,7 @@ internal class ActivationList : System.Windows.Forms.UserControl
         this.licenContainer7.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
         this.licenContainer7.BorderColor = Color.FromArgb(173, 126, 251);
         this.licenContainer7.BorderRadius = 8;
-        this.licenContainer7.BorderStyle = DashStyle.Solid;
+        this.licenContainer7.BorderDashStyle = DashStyle.Solid;
         this.licenContainer7.BorderThickness = 1;
         this.licenContainer7.Controls.Add(this.lb_expiryDate);
         this.licenContainer7.Controls.Add(this.label15);

@@ -29,20 +29,20 @@ partial class ActivationSuccessControl
     {
         this.components = new System.ComponentModel.Container();
         var resources = new System.ComponentModel.ComponentResourceManager(typeof(ActivationSuccessControl));
-        LicenSuite.CustomizableEdges customizableEdges1 = new LicenSuite.CustomizableEdges();
-        LicenSuite.CustomizableEdges customizableEdges2 = new LicenSuite.CustomizableEdges();
-        LicenSuite.CustomizableEdges customizableEdges3 = new LicenSuite.CustomizableEdges();
-        this.activationFotter1 = new ActivationFotter();
+        Guna.UI2.WinForms.Suite.CustomizableEdges customizableEdges1 = new Guna.UI2.WinForms.Suite.CustomizableEdges();
+        Guna.UI2.WinForms.Suite.CustomizableEdges customizableEdges2 = new Guna.UI2.WinForms.Suite.CustomizableEdges();
+        Guna.UI2.WinForms.Suite.CustomizableEdges customizableEdges3 = new Guna.UI2.WinForms.Suite.CustomizableEdges();
+        this.activationFotter1 = new Guna.UI2.ActivationFooter();
         this.pictureBox1 = new System.Windows.Forms.PictureBox();
-        this.list = new ActivationInformationList();
-        this.head = new ActivationHead();
+        this.list = new ActivationList();
+        this.head = new LicenContainer();
         this.picture = new System.Windows.Forms.PictureBox();
-        this.ctrlClose = new LicenControlBox();
+        this.ctrlClose = new ControlBoxButton();
         this.icon = new System.Windows.Forms.PictureBox();
         this.lbName = new System.Windows.Forms.Label();
         this.lbTitle = new System.Windows.Forms.Label();
         this.lbSubtitle = new System.Windows.Forms.Label();
-        this.btnAction = new LicenButton();
+        this.btnAction = new StyledButton();
         this.timer1 = new System.Windows.Forms.Timer(this.components);
         this.timer2 = new System.Windows.Forms.Timer(this.components);
         ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
@@ -60,7 +60,7 @@ partial class ActivationSuccessControl
         this.activationFotter1.Name = "activationFotter1";
         this.activationFotter1.Size = new System.Drawing.Size(400, 68);
         this.activationFotter1.TabIndex = 45;
-        this.activationFotter1.Theme = ActivationFotter.ThemeMode.Dark;
+        this.activationFotter1.Layout = Guna.UI2.ActivationFooter.ControlLayout.Dark;
         // 
         // pictureBox1
         // 
@@ -77,15 +77,15 @@ partial class ActivationSuccessControl
         // 
         this.list.BackColor = System.Drawing.Color.FromArgb(132, 62, 249);
         this.list.BorderColor = System.Drawing.Color.Empty;
-        this.list.DataDevices = "--";
-        this.list.DataForeColor = System.Drawing.Color.White;
-        this.list.DataLicenceDeactive = "--";
-        this.list.DataLicenseKey = "--";
-        this.list.DataLicenseStatus = "--";
-        this.list.DataRemainingDays = "--";
-        this.list.DataWhenActive = "--";
+        this.list.Activations = "--";
+        this.list.ValueForeColor = System.Drawing.Color.White;
+        this.list.Email = "--";
+        this.list.LicenseKey = "--";
+        this.list.Status = "--";
+        this.list.RemainingDays = "--";
+        this.list.ExpiryDate = "--";
         this.list.Font = new System.Drawing.Font("Segoe UI", 9F);
-        this.list.LineColor = System.Drawing.Color.FromArgb(173, 126, 251);
+        this.list.ContainerBorderColor = System.Drawing.Color.FromArgb(173, 126, 251);
         this.list.Location = new System.Drawing.Point(29, 187);
         this.list.Name = "list";
         this.list.Size = new System.Drawing.Size(343, 188);
@@ -95,7 +95,7 @@ partial class ActivationSuccessControl
         // head
         // 
         this.head.BackColor = System.Drawing.Color.White;
-        this.head.BordeDesignMode = System.Drawing.Drawing2D.DashStyle.Solid;
+        this.head.BorderDashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
         this.head.BorderColor = System.Drawing.Color.Empty;
         this.head.Controls.Add(this.ctrlClose);
         this.head.Controls.Add(this.icon);
@@ -105,12 +105,12 @@ partial class ActivationSuccessControl
         this.head.Controls.Add(this.lbTitle);
         this.head.CustomizableEdges = customizableEdges2;
         this.head.Dock = System.Windows.Forms.DockStyle.Top;
-        this.head.DockConfiguration = 0;
+        this.head.BorderThickness = 0;
         this.head.ForeColor = System.Drawing.Color.FromArgb(64, 64, 64);
         this.head.Location = new System.Drawing.Point(0, 0);
         this.head.Name = "head";
-        this.head.RadiusForm = 0;
-        this.head.ShelfColor = System.Drawing.Color.Empty;
+        this.head.BorderRadius = 0;
+        this.head.FillColor2 = System.Drawing.Color.Empty;
         this.head.Size = new System.Drawing.Size(400, 120);
         this.head.TabIndex = 40;
         this.head.Text = "licenContainer1";
@@ -128,22 +128,22 @@ partial class ActivationSuccessControl
         // ctrlClose
         // 
         this.ctrlClose.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-        this.ctrlClose.Animated = true;
+        this.ctrlClose.UseEffects = true;
         this.ctrlClose.BorderColor = System.Drawing.Color.Empty;
         this.ctrlClose.BorderDashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
         this.ctrlClose.BorderRadius = 0;
         this.ctrlClose.BorderThickness = 0;
-        this.ctrlClose.CustomizableEdges = customizableEdges3;
+        this.ctrlClose.Edges = customizableEdges3;
         this.ctrlClose.DisabledBorderColor = System.Drawing.Color.Empty;
         this.ctrlClose.DisabledFillColor = System.Drawing.Color.Empty;
         this.ctrlClose.DisabledForeColor = System.Drawing.Color.Empty;
         this.ctrlClose.FillColor = System.Drawing.Color.Empty;
         this.ctrlClose.HoverBorderColor = System.Drawing.Color.Empty;
-        this.ctrlClose.HoverColor = System.Drawing.Color.Empty;
+        this.ctrlClose.HoverFillColor = System.Drawing.Color.Empty;
         this.ctrlClose.HoverForeColor = System.Drawing.Color.Empty;
         this.ctrlClose.IconColor = System.Drawing.Color.FromArgb(132, 62, 249);
-        this.ctrlClose.IconHoverColor = System.Drawing.Color.Empty;
-        this.ctrlClose.IconPressedColor = System.Drawing.Color.Empty;
+        this.ctrlClose.HoverIconColor = System.Drawing.Color.Empty;
+        this.ctrlClose.PressedIconColor = System.Drawing.Color.Empty;
         this.ctrlClose.Location = new System.Drawing.Point(355, 0);
         this.ctrlClose.Name = "ctrlClose";
         this.ctrlClose.PressedColor = System.Drawing.Color.Empty;
@@ -193,20 +193,20 @@ partial class ActivationSuccessControl
         // 
         // btnAction
         // 
-        this.btnAction.Animated = true;
+        this.btnAction.UseEffects = true;
         this.btnAction.BorderColor = System.Drawing.Color.FromArgb(132, 62, 249);
         this.btnAction.BorderDashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
         this.btnAction.BorderRadius = 18;
         this.btnAction.BorderThickness = 0;
-        customizableEdges1.BottomRight = false;
-        this.btnAction.CustomizableEdges = customizableEdges1;
+        customizableEdges1.RadiusBottomRight = false;
+        this.btnAction.Edges = customizableEdges1;
         this.btnAction.DisabledBorderColor = System.Drawing.Color.Empty;
         this.btnAction.DisabledFillColor = System.Drawing.Color.Empty;
         this.btnAction.DisabledForeColor = System.Drawing.Color.Empty;
         this.btnAction.FillColor = System.Drawing.Color.White;
         this.btnAction.ForeColor = System.Drawing.Color.FromArgb(132, 62, 249);
         this.btnAction.HoverBorderColor = System.Drawing.Color.FromArgb(88, 41, 166);
-        this.btnAction.HoverColor = System.Drawing.Color.FromArgb(88, 41, 166);
+        this.btnAction.HoverFillColor = System.Drawing.Color.FromArgb(88, 41, 166);
         this.btnAction.HoverForeColor = System.Drawing.Color.White;
         this.btnAction.Location = new System.Drawing.Point(29, 394);
         this.btnAction.Name = "btnAction";
@@ -251,16 +251,16 @@ partial class ActivationSuccessControl
     #endregion
 
     private System.Windows.Forms.PictureBox pictureBox1;
-    private ActivationHead head;
-    private LicenControlBox ctrlClose;
+    private LicenContainer head;
+    private ControlBoxButton ctrlClose;
     private System.Windows.Forms.PictureBox icon;
     private System.Windows.Forms.Label lbName;
     private System.Windows.Forms.Label lbTitle;
     private System.Windows.Forms.Label lbSubtitle;
     private System.Windows.Forms.PictureBox picture;
-    private ActivationInformationList list;
-    private LicenButton btnAction;
+    private ActivationList list;
+    private StyledButton btnAction;
     private System.Windows.Forms.Timer timer1;
     private System.Windows.Forms.Timer timer2;
-    private ActivationFotter activationFotter1;
+    private Guna.UI2.ActivationFooter activationFotter1;
 }

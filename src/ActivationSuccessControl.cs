@@ -5,20 +5,21 @@ using System.Windows.Forms;
 [ToolboxItem(false)]
 internal partial class ActivationSuccessControl : UserControl
 {
-    public ActivationManager Manager;
+    public LicenseSettings Manager;
 
     private string licenseStatus = string.Empty;
     private string licenseType = string.Empty;
+    private string licenseKey = string.Empty;
 
-    public ActivationSuccessControl(ActivationManager manager)
+    public ActivationSuccessControl(LicenseSettings manager)
     {
         Manager = manager;
         DoubleBuffered = true;
         InitializeComponent();
-        activationFotter1.WebsiteUrl = Manager.WebsiteUrl;
+        activationFotter1.HomeUrl = Manager.WebsiteUrl;
         activationFotter1.SupportUrl = Manager.SupportUrl;
-        activationFotter1.PrivacyUrl = Manager.PrivacyUrl;
-        activationFotter1.SetVersionText(string.Format("{0} {1}\nLicense Engine {2}", Manager.ProductName, Manager.ProductVersion, Manager.EngineVersion));
+        activationFotter1.PurchaseUrl = Manager.PrivacyUrl;
+        activationFotter1.SetVersionText(string.Format("{0} {1}\nLicense Engine {2}", Manager.ProductName, Manager.ProductVersion, Manager.Version));
     }
 
     private void btnAction_Click(object sender, EventArgs e)
@@ -26,13 +27,13 @@ internal partial class ActivationSuccessControl : UserControl
         // Only a non-Trial Active licence deactivates; every other state, Trial included, asks for
         // activation. SetData must have run first, or both fields stay empty and activation is
         // requested.
-        if (licenseStatus == LicenseStates.Active && licenseType != "Trial")
+        if (licenseStatus == LicenseConstants.StatusLicensed && licenseType != "Trial")
         {
             timer2.Start();
         }
         else
         {
-            Manager.ActivateRequested.Invoke();
+            Manager.ShowMainPanel.Invoke();
         }
     }
 
@@ -40,8 +41,9 @@ internal partial class ActivationSuccessControl : UserControl
     {
         licenseStatus = info.Status;
         licenseType = info.Type;
+        licenseKey = info.Key;
 
-        if (info.Status == LicenseStates.Active && info.Type != "Trial")
+        if (info.Status == LicenseConstants.StatusLicensed && info.Type != "Trial")
         {
             lbTitle.Text = "License activated!";
             btnAction.Text = "&Deactivate";
@@ -52,14 +54,14 @@ internal partial class ActivationSuccessControl : UserControl
             lbTitle.Text = "License: " + info.Status;
         }
 
-        lbSubtitle.Text = info.Description;
-        list.DataLicenseStatus = info.Status;
-        list.DataLicenceDeactive = info.DeactivationText;
-        list.DataLicenseKey = info.Key;
-        list.DataDevices = string.Format("{0} of {1} devices", info.UsedDevices.ToString(), info.MaxDevices.ToString());
-        list.DataRemainingDays = info.RemainingDays.ToString() + " days";
+        lbSubtitle.Text = info.Note;
+        list.Status = info.Status;
+        list.Email = info.Email;
+        list.LicenseKey = info.Key;
+        list.Activations = string.Format("{0} of {1} devices", info.UsedDevices.ToString(), info.MaxDevices.ToString());
+        list.RemainingDays = info.DaysLeft.ToString() + " days";
         // Day and month names follow the current culture.
-        list.DataWhenActive = info.ActivatedOn.ToString("dddd, dd MMMM yyyy");
+        list.ExpiryDate = info.ExpiryDate.ToString("dddd, dd MMMM yyyy");
         BringToFront();
     }
 
@@ -72,7 +74,7 @@ internal partial class ActivationSuccessControl : UserControl
     private void timer2_Tick(object sender, EventArgs e)
     {
         // The licence may have changed since the click, so a stale tick does nothing.
-        if (licenseStatus != LicenseStates.Active || licenseType == "Trial")
+        if (licenseStatus != LicenseConstants.StatusLicensed || licenseType == "Trial")
             return;
 
         // The button stays disabled until timer1 sees Idle again, so a second click cannot queue
@@ -83,9 +85,9 @@ internal partial class ActivationSuccessControl : UserControl
 
         // Deactivation is requested only once the manager reports Idle; until then timer2 keeps
         // ticking and retries.
-        if (Manager.State == LicenseStates.Idle)
+        if (Manager.State == LicenseConstants.StateIdle)
         {
-            Manager.DeactivateRequested.Invoke();
+            Manager.DeactivateHandler.Invoke(licenseKey);
             timer2.Stop();
         }
     }
@@ -95,7 +97,7 @@ internal partial class ActivationSuccessControl : UserControl
     /// </summary>
     private void timer1_Tick(object sender, EventArgs e)
     {
-        if (Manager.State == LicenseStates.Idle)
+        if (Manager.State == LicenseConstants.StateIdle)
         {
             btnAction.Enabled = true;
             timer2.Stop();

@@ -8,21 +8,24 @@ using System.Text.RegularExpressions;
 [ToolboxItem(true)]
 internal class ActivatorControl : UserControl
 {
-    public LicenseActivator Owner;
+    public LicenseSettings Owner;
     private System.ComponentModel.IContainer components;
     private string priEmail = string.Empty;
     private string priLicense = string.Empty;
 
-    public ActivatorControl(LicenseActivator ui)
+    public ActivatorControl(LicenseSettings ui)
     {
         Owner = ui;
         DoubleBuffered = true;
         InitializeComponent();
-        lbTitle.Text = string.Format("Activete {0}", ui.TitleName);
+        lbTitle.Text = string.Format("Activete {0}", ui.ProductName);
+        activationFotter1.HomeUrl = ui.WebsiteUrl;
+        activationFotter1.SupportUrl = ui.SupportUrl;
+        activationFotter1.PurchaseUrl = ui.PrivacyUrl;
         activationFotter1.PanelColor = ui.PanelColor;
         activationFotter1.BorderColor = ui.BorderColor;
         activationFotter1.BorderColor2 = ui.BorderColor2;
-        activationFotter1.SetText(string.Format("{0} {1}\nLicense Engine {2}", ui.TitleName ,ui.License, ui.Version));
+        activationFotter1.SetVersionText(string.Format("{0} {1}\nLicense Engine {2}", ui.ProductName ,ui.ProductVersion, ui.Version));
     }
     public void SetProgress(string msg, bool isRunning)
     {
@@ -50,8 +53,8 @@ internal class ActivatorControl : UserControl
             btnActivate.Enabled = false;
         } else { return; }
 
-        priEmail = txtEmail.Value.ToLower().Replace(" ", "");
-        priLicense = txtLicenseKey.Value;
+        priEmail = txtEmail.Text.ToLower().Replace(" ", "");
+        priLicense = txtLicenseKey.Text;
 
         processTimer.Start();
     }
@@ -60,7 +63,7 @@ internal class ActivatorControl : UserControl
     {
         // Polls until the engine reports Ready. The tick keeps firing and doing nothing until
         // then, so the request is never sent while the engine is busy.
-        if (Owner.Status != ActivatorStatus.Ready)
+        if (Owner.State != LicenseConstants.StateIdle)
             return;
 
         // Stopped before the request is sent so a later tick cannot send it a second time.
@@ -68,9 +71,9 @@ internal class ActivatorControl : UserControl
 
         DoActivation(); // Do Process
         if (cbTrial.Checked == false)
-            Owner.ActivationRequested.Invoke(priEmail, priLicense);
+            Owner.ActivateHandler.Invoke(priLicense, priEmail);
         else
-            Owner.TrialRequested.Invoke(priEmail);
+            Owner.ActivateHandler.Invoke(string.Empty, priEmail);
 
         // A second poll waits for Ready again before the button is restored.
         cancelTimer.Start();
@@ -78,7 +81,7 @@ internal class ActivatorControl : UserControl
 
     private void cancelTimer_Tick(object sender, EventArgs e)
     {
-        if (Owner.Status != ActivatorStatus.Ready)
+        if (Owner.State != LicenseConstants.StateIdle)
             return;
 
         cancelTimer.Stop();
@@ -98,26 +101,26 @@ internal class ActivatorControl : UserControl
     {
         // Checks run in order and stop at the first failure, so at most one field turns red per
         // pass.
-        if (!isValidEmail(txtEmail.Value)) {
-            txtEmail.LineColor = Color.Tomato;
+        if (!isValidEmail(txtEmail.Text)) {
+            txtEmail.BorderColor = Color.Tomato;
             return;
         }
 
-        if (txtLicenseKey.Value == "") {
-            txtLicenseKey.LineColor = Color.Tomato;
+        if (txtLicenseKey.Text == "") {
+            txtLicenseKey.BorderColor = Color.Tomato;
             return;
         }
 
         // The no-spaces rule applies only to a purchased key, not in trial mode.
         if (cbTrial.Checked == false)
-            if (txtLicenseKey.Value.Contains(" ")) {
-                txtLicenseKey.LineColor = Color.Tomato;
+            if (txtLicenseKey.Text.Contains(" ")) {
+                txtLicenseKey.BorderColor = Color.Tomato;
                 return;
             }else{
-                txtLicenseKey.LineColor = Color.FromArgb(213,218,223);
+                txtLicenseKey.BorderColor = Color.FromArgb(213,218,223);
             }
 
-        txtEmail.LineColor = Color.FromArgb(213,218,223);
+        txtEmail.BorderColor = Color.FromArgb(213,218,223);
 
     }
 
@@ -138,26 +141,26 @@ internal class ActivatorControl : UserControl
     {
         this.components = new System.ComponentModel.Container();
         System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ActivatorControl));
-        LicenseDesign.ShadowDecoration shadow1 = new LicenseDesign.ShadowDecoration();
-        LicenseDesign.ShadowDecoration shadow2 = new LicenseDesign.ShadowDecoration();
-        LicenseDesign.ShadowDecoration shadow3 = new LicenseDesign.ShadowDecoration();
-        LicenseDesign.ShadowDecoration shadow4 = new LicenseDesign.ShadowDecoration();
+        Guna.UI2.WinForms.Suite.ShadowDecoration shadow1 = new Guna.UI2.WinForms.Suite.ShadowDecoration();
+        Guna.UI2.WinForms.Suite.ShadowDecoration shadow2 = new Guna.UI2.WinForms.Suite.ShadowDecoration();
+        Guna.UI2.WinForms.Suite.ShadowDecoration shadow3 = new Guna.UI2.WinForms.Suite.ShadowDecoration();
+        Guna.UI2.WinForms.Suite.ShadowDecoration shadow4 = new Guna.UI2.WinForms.Suite.ShadowDecoration();
         this.lbLicenseKey = new System.Windows.Forms.Label();
         this.lbEmail = new System.Windows.Forms.Label();
         this.head = new LicenContainer();
-        this.ctrlClose = new LicenControlBox();
-        this.cbTrial = new LicenCheckBox();
+        this.ctrlClose = new ControlBoxButton();
+        this.cbTrial = new ThemedCheckBox();
         this.icon = new System.Windows.Forms.PictureBox();
         this.lbName = new System.Windows.Forms.Label();
         this.lbTitle = new System.Windows.Forms.Label();
         this.lbSubtitle = new System.Windows.Forms.Label();
         this.processTimer = new System.Windows.Forms.Timer(this.components);
         this.cancelTimer = new System.Windows.Forms.Timer(this.components);
-        this.txtLicenseKey = new LicenTextBox();
-        this.txtEmail = new LicenTextBox();
+        this.txtLicenseKey = new HintTextControls.HintTextBox();
+        this.txtEmail = new HintTextControls.HintTextBox();
         this.curve = new System.Windows.Forms.PictureBox();
-        this.btnActivate = new LicenButton();
-        this.activationFotter1 = new ActivationFotter();
+        this.btnActivate = new StyledButton();
+        this.activationFotter1 = new Guna.UI2.ActivationFooter();
         ((System.ComponentModel.ISupportInitialize)(this.curve)).BeginInit();
         this.head.SuspendLayout();
         ((System.ComponentModel.ISupportInitialize)(this.icon)).BeginInit();
@@ -181,7 +184,7 @@ internal class ActivatorControl : UserControl
         this.head.ForeColor = System.Drawing.Color.White;
         this.head.Location = new System.Drawing.Point(0, 0);
         this.head.Name = "head";
-        this.head.ShadowDecoration = shadow2;
+        this.head.Shadow = shadow2;
         this.head.Size = new System.Drawing.Size(400, 150);
         this.head.TabIndex = 0;
         this.head.Text = "licenContainer1";
@@ -235,11 +238,11 @@ internal class ActivatorControl : UserControl
         this.activationFotter1.Name = "activationFotter1";
         this.activationFotter1.Size = new System.Drawing.Size(400, 60);
         this.activationFotter1.TabIndex = 39;
-        this.activationFotter1.Theme = ActivationFotter.FooterTheme.Light;
+        this.activationFotter1.Layout = Guna.UI2.ActivationFooter.ControlLayout.Light;
         // 
         // btnActivate
         // 
-        this.btnActivate.Animated = true;
+        this.btnActivate.UseEffects = true;
         this.btnActivate.AntiAlias = true;
         this.btnActivate.BorderColor = System.Drawing.Color.Empty;
         this.btnActivate.BorderDashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
@@ -260,7 +263,7 @@ internal class ActivatorControl : UserControl
         this.btnActivate.Size = new System.Drawing.Size(90, 38);
         this.btnActivate.TabIndex = 34;
         this.btnActivate.Text = "&Activate";
-        this.btnActivate.TextAlignment = System.Windows.Forms.HorizontalAlignment.Center;
+        this.btnActivate.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
         this.btnActivate.Click += new EventHandler(this.btnActivate_Click);
         shadow1.Enabled = false;
         // 
@@ -288,22 +291,22 @@ internal class ActivatorControl : UserControl
         this.txtLicenseKey.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
         this.txtLicenseKey.LineThickness = 3;
         this.txtLicenseKey.Cursor = System.Windows.Forms.Cursors.IBeam;
-        this.txtLicenseKey.DefaultText = "";
+        this.txtLicenseKey.Text = "";
         this.txtLicenseKey.DisabledState.BorderColor = System.Drawing.Color.FromArgb(208, 208, 208);
         this.txtLicenseKey.DisabledState.FillColor = System.Drawing.Color.FromArgb(226, 226, 226);
         this.txtLicenseKey.DisabledState.ForeColor = System.Drawing.Color.FromArgb(138, 138, 138);
         this.txtLicenseKey.DisabledState.PlaceholderForeColor = System.Drawing.Color.FromArgb(138, 138, 138);
-        this.txtLicenseKey.DisabledState.Owner = this.txtLicenseKey;
+        this.txtLicenseKey.DisabledState.Control = this.txtLicenseKey;
         this.txtLicenseKey.FocusedState.BorderColor = System.Drawing.Color.FromArgb(132, 62, 249);
-        this.txtLicenseKey.FocusedState.Owner = this.txtLicenseKey;
+        this.txtLicenseKey.FocusedState.Control = this.txtLicenseKey;
         this.txtLicenseKey.HoverState.BorderColor = System.Drawing.Color.FromArgb(132, 62, 249);
-        this.txtLicenseKey.HoverState.Owner = this.txtLicenseKey;
-        this.txtLicenseKey.TextFont = new System.Drawing.Font("Segoe UI", 9F);
-        this.txtLicenseKey.TextColor = System.Drawing.Color.FromArgb(64, 64, 64);
+        this.txtLicenseKey.HoverState.Control = this.txtLicenseKey;
+        this.txtLicenseKey.Font = new System.Drawing.Font("Segoe UI", 9F);
+        this.txtLicenseKey.ForeColor = System.Drawing.Color.FromArgb(64, 64, 64);
         this.txtLicenseKey.Location = new System.Drawing.Point(31, 307);
         this.txtLicenseKey.Name = "txtLicenseKey";
         this.txtLicenseKey.PasswordChar = '\0';
-        this.txtLicenseKey.PlaceholderText = "e.g. 6Y87ATD7ASDG8A7DGASDG";
+        this.txtLicenseKey.HintText = "e.g. 6Y87ATD7ASDG8A7DGASDG";
         this.txtLicenseKey.LabelText = "";
         this.txtLicenseKey.Size = new System.Drawing.Size(337, 38);
         this.txtLicenseKey.TabIndex = 2;
@@ -313,22 +316,22 @@ internal class ActivatorControl : UserControl
         this.txtEmail.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
         this.txtEmail.LineThickness = 3;
         this.txtEmail.Cursor = System.Windows.Forms.Cursors.IBeam;
-        this.txtEmail.DefaultText = "";
+        this.txtEmail.Text = "";
         this.txtEmail.DisabledState.BorderColor = System.Drawing.Color.FromArgb(208, 208, 208);
         this.txtEmail.DisabledState.FillColor = System.Drawing.Color.FromArgb(226, 226, 226);
         this.txtEmail.DisabledState.ForeColor = System.Drawing.Color.FromArgb(138, 138, 138);
         this.txtEmail.DisabledState.PlaceholderForeColor = System.Drawing.Color.FromArgb(138, 138, 138);
-        this.txtEmail.DisabledState.Owner = this.txtEmail;
+        this.txtEmail.DisabledState.Control = this.txtEmail;
         this.txtEmail.FocusedState.BorderColor = System.Drawing.Color.FromArgb(132, 62, 249);
-        this.txtEmail.FocusedState.Owner = this.txtEmail;
+        this.txtEmail.FocusedState.Control = this.txtEmail;
         this.txtEmail.HoverState.BorderColor = System.Drawing.Color.FromArgb(132, 62, 249);
-        this.txtEmail.HoverState.Owner = this.txtEmail;
-        this.txtEmail.TextFont = new System.Drawing.Font("Segoe UI", 9F);
-        this.txtEmail.TextColor = System.Drawing.Color.FromArgb(64, 64, 64);
+        this.txtEmail.HoverState.Control = this.txtEmail;
+        this.txtEmail.Font = new System.Drawing.Font("Segoe UI", 9F);
+        this.txtEmail.ForeColor = System.Drawing.Color.FromArgb(64, 64, 64);
         this.txtEmail.Location = new System.Drawing.Point(31, 238);
         this.txtEmail.Name = "txtEmail";
         this.txtEmail.PasswordChar = '\0';
-        this.txtEmail.PlaceholderText = "e.g. jhon@domain.com";
+        this.txtEmail.HintText = "e.g. jhon@domain.com";
         this.txtEmail.LabelText = "";
         this.txtEmail.Size = new System.Drawing.Size(337, 38);
         this.txtEmail.TabIndex = 1;
@@ -366,7 +369,7 @@ internal class ActivatorControl : UserControl
         // ctrlClose
         // 
         this.ctrlClose.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-        this.ctrlClose.Animated = false;
+        this.ctrlClose.UseEffects = false;
         this.ctrlClose.AntiAlias = true;
         this.ctrlClose.BorderColor = System.Drawing.Color.Empty;
         this.ctrlClose.BorderDashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
@@ -389,7 +392,7 @@ internal class ActivatorControl : UserControl
         this.ctrlClose.Size = new System.Drawing.Size(45, 29);
         this.ctrlClose.TabIndex = 43;
         this.ctrlClose.Text = "licenControlBox1";
-        this.ctrlClose.TextAlignment = System.Windows.Forms.HorizontalAlignment.Center;
+        this.ctrlClose.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
         this.ctrlClose.Visible = false;
         // 
         // processTimer
@@ -424,18 +427,18 @@ internal class ActivatorControl : UserControl
         this.PerformLayout();
     }
     LicenContainer head;
-    ActivationFotter activationFotter1;
-    LicenButton btnActivate;
+    Guna.UI2.ActivationFooter activationFotter1;
+    StyledButton btnActivate;
     System.Windows.Forms.Label lbLicenseKey;
     System.Windows.Forms.Label lbEmail;
     System.Windows.Forms.Label lbTitle;
     System.Windows.Forms.Label lbName;
     System.Windows.Forms.Label lbSubtitle;
-    LicenTextBox txtLicenseKey;
-    LicenTextBox txtEmail;
-    LicenCheckBox cbTrial;
+    HintTextControls.HintTextBox txtLicenseKey;
+    HintTextControls.HintTextBox txtEmail;
+    ThemedCheckBox cbTrial;
     System.Windows.Forms.PictureBox icon;
-    LicenControlBox ctrlClose;
+    ControlBoxButton ctrlClose;
     System.Windows.Forms.PictureBox curve;
     System.Windows.Forms.Timer processTimer;
     System.Windows.Forms.Timer cancelTimer;

@@ -123,6 +123,10 @@ internal class ControlBoxButton : StyledButton {
             _hoverIconColor = value;
         }
     }
+    /// <summary>
+    /// Kept for the designer; the pressed icon is drawn in the hover icon colour.
+    /// </summary>
+    public System.Drawing.Color PressedIconColor { get; set; }
     public System.Drawing.Color DisabledIconColor {
         get {
             return _disabledIconColor;

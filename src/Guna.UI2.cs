@@ -5,6 +5,21 @@ internal static class MachineInfo
         return System.Environment.MachineName;
     }
 
+    /// <summary>
+    /// A stable id for this machine: a hash of its name and user-independent traits, as hex.
+    /// </summary>
+    public static string GetMachineId()
+    {
+        string traits = string.Join("|", GetMachineName(), System.Environment.ProcessorCount, System.Environment.OSVersion.Platform);
+        using (var sha = System.Security.Cryptography.SHA256.Create())
+            return System.BitConverter.ToString(sha.ComputeHash(System.Text.Encoding.UTF8.GetBytes(traits))).Replace("-", "").Substring(0, 32);
+    }
+
+    public static string GetOperatingSystem()
+    {
+        return System.Environment.OSVersion.VersionString;
+    }
+
     public static string GetMachineDescription()
     {
         object systemManufacturer = default, systemVersion = default;
@@ -125,7 +140,7 @@ internal static class WebConnection
             {
                 // With no connection the handler is raised synchronously before any request or
                 // timer starts, and this return skips both.
-                timeoutCompleted?.Invoke("", WebStatus.NoConnection);
+                timeoutCompleted?.Invoke("", LicenseConstants.ResultNoInternet);
 
                 return;
             }
@@ -158,7 +173,7 @@ internal static class WebConnection
                 timer?.Stop();
                 CancelAsync();
 
-                timeoutCompleted?.Invoke("", WebStatus.Failed);
+                timeoutCompleted?.Invoke("", LicenseConstants.ResultTimeout);
             }
         }
 
@@ -173,11 +188,11 @@ internal static class WebConnection
                 {
                     // Reading e.Result throws when the upload faulted, so an error surfaces as
                     // Failed through the catch rather than escaping the event.
-                    timeoutCompleted?.Invoke(System.Text.Encoding.UTF8.GetString(e.Result), WebStatus.Success);
+                    timeoutCompleted?.Invoke(System.Text.Encoding.UTF8.GetString(e.Result), LicenseConstants.ResultError);
                 }
                 catch
                 {
-                    timeoutCompleted?.Invoke("", WebStatus.Failed);
+                    timeoutCompleted?.Invoke("", LicenseConstants.ResultTimeout);
                 }
 
                 timer?.Stop();

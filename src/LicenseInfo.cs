@@ -292,6 +292,18 @@ internal class LicenseInfo
     /// </summary>
     internal int TotalDays => (int)(ExpiryDate - StartDate).TotalDays;
 
+    /// <summary>
+    /// "Trial" for a trial licence, expired or not; empty otherwise.
+    /// </summary>
+    internal string Type => IsTrial ? "Trial" : string.Empty;
+
+    /// <summary>
+    /// Device counts; the licence record carries none, so they stay 0 unless set.
+    /// </summary>
+    internal int UsedDevices { get; set; }
+
+    internal int MaxDevices { get; set; }
+
     public LicenseInfo()
     {
     }

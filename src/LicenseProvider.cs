@@ -1,8 +1,8 @@
 internal static class LicenseProvider
 {
-	private static LicenseManager _manager;
+	private static Guna.UI2.Licensing.LicenseEngine _manager;
 
-	internal static LicenseManager Manager
+	internal static Guna.UI2.Licensing.LicenseEngine Manager
 	{
 		get
 		{
@@ -12,7 +12,7 @@ internal static class LicenseProvider
 			{
 				// The settings object is filled entirely in this initializer and passed to the
 				// manager's constructor.
-				_manager = new LicenseManager(new LicenseSettings
+				_manager = new Guna.UI2.Licensing.LicenseEngine(new LicenseSettings
 				{
 					IsEnabled = true,
 					ProductId = "Guna.UI2",

@@ -1,13 +1,7 @@
+using System.Drawing;
+
 internal class LicenseSettings
 {
-	public LicenseStorage Storage;
-
-	public LicenseServer Server;
-
-	public LicenseDialogs Dialogs;
-
-	public LicenseCache Cache;
-
 	private string _productId;
 
 	private string _productNumber;
@@ -287,4 +281,63 @@ internal class LicenseSettings
 			_graceDays = value;
 		}
 	}
+
+	// Members the licence engine and its panels use. Where LicenseProvider already sets a value
+	// under another name, the member reads and writes that same value.
+
+	private Color _panelColor = Color.White;
+
+	private Color _borderColor = Color.FromArgb(240, 240, 240);
+
+	private Color _borderColor2 = Color.Fuchsia;
+
+	/// <summary>
+	/// The engine's state (LicenseConstants.State*): one request at a time runs from idle.
+	/// </summary>
+	public string State { get; set; }
+
+	public ActivateCallback ActivateHandler { get; set; }
+
+	public ValidateCallback ValidateHandler { get; set; }
+
+	public DeactivateCallback DeactivateHandler { get; set; }
+
+	public ShowMainPanelCallback ShowMainPanel { get; set; }
+
+	public string ProductName { get => _productTitle; set => _productTitle = value; }
+
+	public string ProductVersion { get => _versionText; set => _versionText = value; }
+
+	/// <summary>
+	/// The licence engine's version, sent with each request.
+	/// </summary>
+	public string Version { get => _apiVersion; set => _apiVersion = value; }
+
+	public string ProductCode { get => _productNumber; set => _productNumber = value; }
+
+	public string EncryptionKey { get => _ownerName; set => _ownerName = value; }
+
+	public string FormNamePrefix { get => _licensingFormName; set => _licensingFormName = value; }
+
+	public int MaxReminders { get => _reminderDays; set => _reminderDays = value; }
+
+	/// <summary>
+	/// Seconds before the reminder dialog may be closed.
+	/// </summary>
+	public int CloseDelay { get => _checkInterval; set => _checkInterval = value; }
+
+	/// <summary>
+	/// Seconds from one reminder's closing to the next.
+	/// </summary>
+	public int ReminderInterval { get => _checkInterval; set => _checkInterval = value; }
+
+	public string WebsiteUrl { get => _homeUrl; set => _homeUrl = value; }
+
+	public string PrivacyUrl { get => _pricingUrl; set => _pricingUrl = value; }
+
+	public Color PanelColor { get => _panelColor; set => _panelColor = value; }
+
+	public Color BorderColor { get => _borderColor; set => _borderColor = value; }
+
+	public Color BorderColor2 { get => _borderColor2; set => _borderColor2 = value; }
 }

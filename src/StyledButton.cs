@@ -224,6 +224,20 @@ class StyledButton : Control
 
     public MouseState State => mouseState;
 
+    // Designer settings the button keeps but does not draw.
+    public Color PressedColor { get; set; } = Color.Empty;
+
+    public bool AntiAlias { get; set; } = true;
+
+    [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+    public ShadowDecoration ShadowDecoration { get; set; } = new ShadowDecoration();
+
+    public bool ShowHelpButton { get; set; }
+
+    public bool ShowSymbol { get; set; }
+
+    public Color ShadowColor { get; set; } = Color.Empty;
+
     public bool ShowText
     {
         get => showText;
@@ -272,11 +286,11 @@ class StyledButton : Control
         }
         else
         {
-            // Disabled colours are used as they stand, with no fallback, so an unset one stays
-            // Color.Empty.
-            fill = DisabledFillColor;
-            fore = DisabledForeColor;
-            border = DisabledBorderColor;
+            // An unset disabled colour falls back to the normal one, shifted like an unset hover
+            // colour, so a disabled button still shows.
+            fill = ResolveColor(DisabledFillColor, FillColor);
+            fore = ResolveColor(DisabledForeColor, ForeColor);
+            border = ResolveColor(DisabledBorderColor, BorderColor);
         }
 
         Graphics graphics = e.Graphics;

@@ -161,6 +161,12 @@ internal class ThemedCheckBox : CheckBox
         set { _borderDashStyle = value; }
     }
 
+    /// <summary>
+    /// Kept for the designer; the check box draws no shadow.
+    /// </summary>
+    [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+    public Guna.UI2.WinForms.Suite.ShadowDecoration ShadowDecoration { get; set; } = new Guna.UI2.WinForms.Suite.ShadowDecoration();
+
     public int BoxSize
     {
         get { return _boxSize; }

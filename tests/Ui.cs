@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 /// <summary>Test helpers: a shown form, message pumping and pointer moves.</summary>
@@ -78,5 +79,37 @@ internal static class Priv {
             if (m != null) { m.Invoke(o, args); return; }
         }
         throw new MissingMethodException(method);
+    }
+}
+
+/// <summary>
+/// Drives modal dialogs: a WinForms timer runs the steps in order inside whatever message loop is
+/// running (nested modal loops included); a step returning false is tried again on the next tick.
+/// </summary>
+internal static class Script {
+    internal static void Run(int timeoutMs, Action start, params Func<bool>[] steps) {
+        int index = 0;
+        bool done = false;
+        Exception error = null;
+        var deadline = DateTime.Now.AddMilliseconds(timeoutMs);
+        var timer = new Timer { Interval = 50 };
+        timer.Tick += (s, e) => {
+            if (done) return;
+            try {
+                while (index < steps.Length && steps[index]()) index++;
+                if (index == steps.Length) done = true;
+                else if (DateTime.Now > deadline) throw new TimeoutException("stuck at step " + index);
+            } catch (Exception ex) {
+                error = ex;
+                done = true;
+                foreach (var form in Application.OpenForms.Cast<Form>().ToArray()) { form.Enabled = true; form.Dispose(); }
+            }
+        };
+        timer.Start();
+        start?.Invoke();
+        while (!done && DateTime.Now < deadline.AddSeconds(2)) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+        timer.Dispose();
+        if (error != null) throw new Exception("step " + index + " failed", error);
+        if (!done) throw new TimeoutException("stuck at step " + index);
     }
 }

@@ -197,6 +197,29 @@ namespace HintTextControls
 
         internal TextBox Owner => textBox;
 
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public TextBoxColorSettings DisabledState { get; } = new TextBoxColorSettings();
+
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public TextBoxColorSettings FocusedState { get; } = new TextBoxColorSettings();
+
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public TextBoxColorSettings HoverState { get; } = new TextBoxColorSettings();
+
+        /// <summary>
+        /// Width of the frame's pen.
+        /// </summary>
+        [DefaultValue(1)]
+        public int LineThickness { get; set; } = 1;
+
+        public char PasswordChar
+        {
+            get { return textBox.PasswordChar; }
+            set { textBox.PasswordChar = value; }
+        }
+
+        public string LabelText { get; set; } = string.Empty;
+
         private Color borderColor = SystemColors.ActiveBorder;
 
         private Color focusBorderColor = SystemColors.ActiveBorder;
@@ -287,8 +310,10 @@ namespace HintTextControls
 
             // Hover or focus on the inner editor also counts, because its enter, leave and focus
             // events are forwarded to this control's handlers.
-            Color color = mouseHovered || textBox.Focused ? FocusBorderColor : BorderColor;
-            using (Pen pen = new Pen(RectangleHelper.BlendColors(color, Color.Black, 5.0, true), 1f))
+            // A border colour set in FocusedState or HoverState takes the place of FocusBorderColor.
+            Color focusColor = textBox.Focused && FocusedState.BorderColor != Color.Empty ? FocusedState.BorderColor : mouseHovered && HoverState.BorderColor != Color.Empty ? HoverState.BorderColor : FocusBorderColor;
+            Color color = mouseHovered || textBox.Focused ? focusColor : BorderColor;
+            using (Pen pen = new Pen(RectangleHelper.BlendColors(color, Color.Black, 5.0, true), LineThickness))
             using (SolidBrush brush = new SolidBrush(BackColor))
             {
                 RectangleHelper.DrawButtonFrame(graphics, brush, pen, radius,

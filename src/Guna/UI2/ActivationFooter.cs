@@ -25,17 +25,38 @@ namespace Guna.UI2
 
         private ControlLayout _layout;
         private IContainer components;
-        private LicenCircleShape licenCircleShape2;
-        private LicenCircleShape licenCircleShape1;
+        private FilledCircle licenCircleShape2;
+        private FilledCircle licenCircleShape1;
         private Label lb_version;
         private LinkLabel lk_purchase;
         private LinkLabel lk_support;
         private LinkLabel lk_home;
-        private LicenSeparator licenSeparator1;
+        private SeparatorControl licenSeparator1;
 
         public ActivationFooter()
         {
             InitializeComponent();
+        }
+
+        public Color PanelColor
+        {
+            get => BackColor;
+            set => BackColor = value;
+        }
+
+        public Color BorderColor
+        {
+            get => licenSeparator1.FillColor;
+            set => licenSeparator1.FillColor = value;
+        }
+
+        /// <summary>
+        /// The colour of the two dots between the links.
+        /// </summary>
+        public Color BorderColor2
+        {
+            get => licenCircleShape1.FillColor;
+            set => licenCircleShape1.FillColor = licenCircleShape2.FillColor = value;
         }
 
         public void SetVersionText(string description)
@@ -54,7 +75,7 @@ namespace Guna.UI2
                     lk_home.LinkColor = Color.FromArgb(132, 62, 249);
                     lk_purchase.LinkColor = Color.FromArgb(132, 62, 249);
                     lk_support.LinkColor = Color.FromArgb(132, 62, 249);
-                    licenSeparator1.LineColor = Color.FromArgb(240, 240, 240);
+                    licenSeparator1.FillColor = Color.FromArgb(240, 240, 240);
                     lb_version.ForeColor = Color.DarkGray;
                     // The field is written only after the colours are applied; the constructor
                     // never calls this setter, so the initial look comes from InitializeComponent
@@ -69,7 +90,7 @@ namespace Guna.UI2
                     lk_home.LinkColor = Color.White;
                     lk_purchase.LinkColor = Color.White;
                     lk_support.LinkColor = Color.White;
-                    licenSeparator1.LineColor = Color.FromArgb(173, 126, 251);
+                    licenSeparator1.FillColor = Color.FromArgb(173, 126, 251);
                     lb_version.ForeColor = Color.FromArgb(200, 169, 252);
                     _layout = value;
                 }
@@ -109,9 +130,9 @@ namespace Guna.UI2
             lk_purchase = new LinkLabel();
             lk_support = new LinkLabel();
             lk_home = new LinkLabel();
-            licenCircleShape2 = new LicenCircleShape();
-            licenCircleShape1 = new LicenCircleShape();
-            licenSeparator1 = new LicenSeparator();
+            licenCircleShape2 = new FilledCircle();
+            licenCircleShape1 = new FilledCircle();
+            licenSeparator1 = new SeparatorControl();
             SuspendLayout();
             // 
             // lb_version
@@ -192,10 +213,10 @@ namespace Guna.UI2
             // 
             licenSeparator1.Orientation = Orientation.Horizontal;
             licenSeparator1.Size = new Size(467, 10);
-            licenSeparator1.DashStyle = DashStyle.Dash;
-            licenSeparator1.Thickness = 2;
+            licenSeparator1.FillStyle = DashStyle.Dash;
+            licenSeparator1.FillThickness = 2;
             licenSeparator1.Dock = DockStyle.Top;
-            licenSeparator1.LineColor = Color.FromArgb(240, 240, 240);
+            licenSeparator1.FillColor = Color.FromArgb(240, 240, 240);
             licenSeparator1.Location = new Point(0, 0);
             licenSeparator1.Name = "licenSeparator1";
             licenSeparator1.TabIndex = 62;

@@ -18,7 +18,7 @@ namespace Guna.UI2.Licensing
 
 		private LicenseInfo _licenseInfo;
 
-		private LicenseServer.Connection _connection;
+		private WebConnection.TimedWebClient _connection;
 
 		private Scheduling.IntervalTimer _reminderTimer;
 
@@ -50,8 +50,8 @@ namespace Guna.UI2.Licensing
 			_reminderTimer = new Scheduling.IntervalTimer();
 			_reminderTimer.Interval = 1;
 			_reminderTimer.Unit = Scheduling.IntervalTimer.TimeUnit.Seconds;
-			_connection = new LicenseServer.Connection();
-			_connection.ResponseReceived += new LicenseServer.Connection.ResponseHandler(OnResponseReceived);
+			_connection = new WebConnection.TimedWebClient();
+			_connection.TimeoutCompleted += new WebConnection.TimedWebClient.TimeoutCompletedHandler(OnResponseReceived);
 			Settings.State = LicenseConstants.StateIdle;
 			if (IsDesignTime())
 			{
@@ -60,9 +60,9 @@ namespace Guna.UI2.Licensing
 				// is online. Otherwise a five-second timer retries until it is.
 				if (_licenseInfo.Status == LicenseConstants.StatusLicensed)
 				{
-					if (LicenseServer.IsOnline)
+					if (WebConnection.IsConnected)
 					{
-						Check(_licenseInfo.LicenseKey, _licenseInfo.Email);
+						Check(_licenseInfo.Key, _licenseInfo.Email);
 					}
 					else
 					{
@@ -80,7 +80,7 @@ namespace Guna.UI2.Licensing
 				LicenseStorage.Register(Settings.ProductName, Settings.ProductId, "Licensing", "LicenseEngineVersion", Settings.Version);
 				return;
 			}
-			_licenseInfo = LicenseInfo.CreateEmpty();
+			_licenseInfo = LicenseInfo.CreateDefault();
 		}
 
 		private bool IsDesignTime()
@@ -234,7 +234,7 @@ namespace Guna.UI2.Licensing
 			if (Settings.State == LicenseConstants.StateIdle)
 			{
 				Settings.State = LicenseConstants.StateActivating;
-				_connection.Post(Settings.ServerUrl, new System.Collections.Specialized.NameValueCollection
+				_connection.PostValues(Settings.ServerUrl, new System.Collections.Specialized.NameValueCollection
 				{
 					{
 						"request",
@@ -252,7 +252,7 @@ namespace Guna.UI2.Licensing
 			if (Settings.State == LicenseConstants.StateIdle)
 			{
 				Settings.State = LicenseConstants.StateDeactivating;
-				_connection.Post(Settings.ServerUrl, new System.Collections.Specialized.NameValueCollection
+				_connection.PostValues(Settings.ServerUrl, new System.Collections.Specialized.NameValueCollection
 				{
 					{
 						"request",
@@ -269,11 +269,11 @@ namespace Guna.UI2.Licensing
 			if (Settings.State == LicenseConstants.StateIdle && _licenseInfo.Status == LicenseConstants.StatusLicensed)
 			{
 				Settings.State = LicenseConstants.StateValidating;
-				_connection.Post(Settings.ServerUrl, new System.Collections.Specialized.NameValueCollection
+				_connection.PostValues(Settings.ServerUrl, new System.Collections.Specialized.NameValueCollection
 				{
 					{
 						"request",
-						CreateRequest(_licenseInfo.LicenseKey, _licenseInfo.Email)
+						CreateRequest(_licenseInfo.Key, _licenseInfo.Email)
 					}
 				});
 			}
@@ -284,7 +284,7 @@ namespace Guna.UI2.Licensing
 			if (Settings.State == LicenseConstants.StateIdle)
 			{
 				Settings.State = LicenseConstants.StateChecking;
-				_connection.Post(Settings.ServerUrl, new System.Collections.Specialized.NameValueCollection
+				_connection.PostValues(Settings.ServerUrl, new System.Collections.Specialized.NameValueCollection
 				{
 					{
 						"request",
@@ -324,11 +324,11 @@ namespace Guna.UI2.Licensing
 			string text = LicenseStorage.Load(this);
 			if (!string.IsNullOrEmpty(text))
 			{
-				_licenseInfo = LicenseInfo.FromKey(text);
+				_licenseInfo = LicenseInfo.Deserialize(text);
 			}
 			else
 			{
-				_licenseInfo = LicenseInfo.CreateEmpty();
+				_licenseInfo = LicenseInfo.CreateDefault();
 			}
 		}
 
@@ -407,6 +407,11 @@ namespace Guna.UI2.Licensing
 			}
 			finally
 			{
+				// The closed form stops listening, so later responses reach only the next form.
+				LicenseChecked -= new LicenseCheckedHandler(form.OnLicenseChecked);
+				LicenseValidated -= new LicenseValidatedHandler(form.OnLicenseValidated);
+				LicenseDeactivated -= new LicenseDeactivatedHandler(form.OnLicenseDeactivated);
+				LicenseActivated -= new LicenseActivatedHandler(form.OnLicenseActivated);
 				if (form != null)
 				{
 					form.Dispose();
@@ -471,21 +476,21 @@ namespace Guna.UI2.Licensing
 					if (!string.IsNullOrEmpty(decrypted))
 					{
 						LicenseResponse response = LicenseResponse.Parse(decrypted);
-						text = response.Code;
+						text = response.Status;
 						// A validation reply carries no new licence key. The current info is kept
 						// unless the server reports an error, which resets it to empty. Every
 						// other action replaces the info with the decrypted key from the reply.
 						if (Settings.State == LicenseConstants.StateValidating)
 						{
-							if (response.Code == LicenseConstants.ResultError)
+							if (response.Status == LicenseConstants.ResultError)
 							{
-								_licenseInfo = LicenseInfo.CreateEmpty();
+								_licenseInfo = LicenseInfo.CreateDefault();
 							}
 						}
 						else
 						{
-							response.LicenseKey = LicenseCrypto.Decrypt(response.LicenseKey, Settings.EncryptionKey);
-							_licenseInfo = LicenseInfo.FromKey(response.LicenseKey);
+							response.License = LicenseCrypto.Decrypt(response.License, Settings.EncryptionKey);
+							_licenseInfo = LicenseInfo.Deserialize(response.License);
 						}
 						// A licensed result lets the reminder form close immediately.
 						if (_licenseInfo.Status == LicenseConstants.StatusLicensed)
@@ -496,7 +501,7 @@ namespace Guna.UI2.Licensing
 						// stored licence.
 						if (_licenseInfo.Status == LicenseConstants.StatusLicensed || _licenseInfo.Status == LicenseConstants.StatusTrial)
 						{
-							LicenseStorage.Save(this, response.LicenseKey);
+							LicenseStorage.Save(this, response.License);
 						}
 						else
 						{
@@ -533,37 +538,37 @@ namespace Guna.UI2.Licensing
 
 		private string CreateRequest(string a, string b)
 		{
-			LicenseRequest request = default(LicenseRequest);
-			request.Version = Settings.Version;
-			request.MachineId = SystemInfo.GetMachineId();
-			request.OperatingSystem = SystemInfo.GetOperatingSystem();
+			DWrapRequest request = default(DWrapRequest);
+			request.LicenseEngineVersion = Settings.Version;
+			request.deviceId = MachineInfo.GetMachineId();
+			request.machineName = MachineInfo.GetOperatingSystem();
 			DateTime now = DateTime.Now;
-			request.Date = now.ToString(LicenseConstants.DateFormat);
+			request.localDate = now.ToString(LicenseConstants.DateFormat);
 			// The action sent to the server mirrors the current state, so callers must set the
 			// state before calling this. Idle or any other state is sent as a check.
 			if (Settings.State == LicenseConstants.StateActivating)
 			{
-				request.Action = LicenseConstants.StateActivating;
+				request.request = LicenseConstants.StateActivating;
 			}
 			else if (Settings.State == LicenseConstants.StateValidating)
 			{
-				request.Action = LicenseConstants.StateValidating;
+				request.request = LicenseConstants.StateValidating;
 			}
 			else if (Settings.State == LicenseConstants.StateDeactivating)
 			{
-				request.Action = LicenseConstants.StateDeactivating;
+				request.request = LicenseConstants.StateDeactivating;
 			}
 			else
 			{
-				request.Action = LicenseConstants.StateChecking;
+				request.request = LicenseConstants.StateChecking;
 			}
-			request.ProductCode = Settings.ProductCode;
+			request.productTypeId = Settings.ProductCode;
 			// The key is lower-cased before sending, so keys are matched case-insensitively by the
 			// request. The email is sent as given. A null key throws here.
-			request.LicenseKey = a.ToLower();
-			request.Email = b;
+			request.licenseKey = a.ToLower();
+			request.email = b;
 			now = DateTime.Now;
-			request.Timestamp = now.ToString();
+			request.localDateTime = now.ToString();
 			return LicenseCrypto.Encrypt(request.ToJson(), Settings.EncryptionKey);
 		}
 
@@ -605,9 +610,9 @@ namespace Guna.UI2.Licensing
 
 			private System.ComponentModel.IContainer components;
 
-			private LicenseMainPanel _mainPanel;
+			private ActivatorControl _mainPanel;
 
-			private LicenseResultPanel _resultPanel;
+			private ActivationSuccessControl _resultPanel;
 
 			private string _closeText = string.Empty;
 
@@ -656,11 +661,11 @@ namespace Guna.UI2.Licensing
 			public void InitializePanels()
 			{
 				Settings.ShowMainPanel = new ShowMainPanelCallback(BringMainPanelToFront);
-				_mainPanel = new LicenseMainPanel(Settings)
+				_mainPanel = new ActivatorControl(Settings)
 				{
 					Dock = DockStyle.Fill
 				};
-				_resultPanel = new LicenseResultPanel(Settings)
+				_resultPanel = new ActivationSuccessControl(Settings)
 				{
 					Dock = DockStyle.Fill
 				};
@@ -675,7 +680,7 @@ namespace Guna.UI2.Licensing
 				// to the main panel without a message.
 				if (b == LicenseConstants.ResultSuccess || b == LicenseConstants.ResultAlreadyActive)
 				{
-					_resultPanel.ShowResult(a, b);
+					_resultPanel.SetData(a, b);
 				}
 				else
 				{
@@ -691,23 +696,23 @@ namespace Guna.UI2.Licensing
 				}
 				else if (a == LicenseConstants.ResultCancelled)
 				{
-					MessageDialog.Show(this, LicenseMessages.Validation.Cancelled[0], LicenseMessages.Validation.Cancelled[1]);
+					Guna.UI2.WinForms.Licensing.UIMessageBox.ShowMessage(this, Guna.UI2.Properties.LicenseMessages.DeactivationErrors.Failed[0], Guna.UI2.Properties.LicenseMessages.DeactivationErrors.Failed[1]);
 				}
 				else if (a == LicenseConstants.ResultServerUnreachable)
 				{
-					MessageDialog.Show(this, LicenseMessages.Validation.ServerUnreachable[0], LicenseMessages.Validation.ServerUnreachable[1]);
+					Guna.UI2.WinForms.Licensing.UIMessageBox.ShowMessage(this, Guna.UI2.Properties.LicenseMessages.DeactivationErrors.ServerError[0], Guna.UI2.Properties.LicenseMessages.DeactivationErrors.ServerError[1]);
 				}
 				else if (a == LicenseConstants.ResultNoInternet)
 				{
-					MessageDialog.Show(this, LicenseMessages.Validation.NoInternet[0], LicenseMessages.Validation.NoInternet[1]);
+					Guna.UI2.WinForms.Licensing.UIMessageBox.ShowMessage(this, Guna.UI2.Properties.LicenseMessages.DeactivationErrors.NoInternet[0], Guna.UI2.Properties.LicenseMessages.DeactivationErrors.NoInternet[1]);
 				}
 				else if (a == LicenseConstants.ResultNotFound)
 				{
-					MessageDialog.Show(this, LicenseMessages.Validation.NotFound[0], LicenseMessages.Validation.NotFound[1]);
+					Guna.UI2.WinForms.Licensing.UIMessageBox.ShowMessage(this, Guna.UI2.Properties.LicenseMessages.DeactivationErrors.ServerNotFound[0], Guna.UI2.Properties.LicenseMessages.DeactivationErrors.ServerNotFound[1]);
 				}
 				else if (a == LicenseConstants.ResultTimeout)
 				{
-					MessageDialog.Show(this, LicenseMessages.Validation.Timeout[0], LicenseMessages.Validation.Timeout[1]);
+					Guna.UI2.WinForms.Licensing.UIMessageBox.ShowMessage(this, Guna.UI2.Properties.LicenseMessages.DeactivationErrors.Timeout[0], Guna.UI2.Properties.LicenseMessages.DeactivationErrors.Timeout[1]);
 				}
 			}
 
@@ -715,39 +720,39 @@ namespace Guna.UI2.Licensing
 			{
 				if (b == LicenseConstants.ResultSuccess || b == LicenseConstants.ResultAlreadyActive)
 				{
-					_resultPanel.ShowResult(a, b);
+					_resultPanel.SetData(a, b);
 				}
 				else if (b == LicenseConstants.ResultBlocked)
 				{
-					MessageDialog.Show(this, LicenseMessages.Deactivation.Blocked[0], LicenseMessages.Deactivation.Blocked[1]);
+					Guna.UI2.WinForms.Licensing.UIMessageBox.ShowMessage(this, Guna.UI2.Properties.LicenseMessages.LicenseKeyErrors.Blocked[0], Guna.UI2.Properties.LicenseMessages.LicenseKeyErrors.Blocked[1]);
 				}
 				else if (b == LicenseConstants.ResultUnknownError)
 				{
-					MessageDialog.Show(this, LicenseMessages.Deactivation.UnknownError[0], LicenseMessages.Deactivation.UnknownError[1]);
+					Guna.UI2.WinForms.Licensing.UIMessageBox.ShowMessage(this, Guna.UI2.Properties.LicenseMessages.LicenseKeyErrors.Invalid[0], Guna.UI2.Properties.LicenseMessages.LicenseKeyErrors.Invalid[1]);
 				}
 				else if (b == LicenseConstants.ResultExpired)
 				{
-					MessageDialog.Show(this, LicenseMessages.Deactivation.Expired[0], LicenseMessages.Deactivation.Expired[1]);
+					Guna.UI2.WinForms.Licensing.UIMessageBox.ShowMessage(this, Guna.UI2.Properties.LicenseMessages.LicenseKeyErrors.MaximumReached[0], Guna.UI2.Properties.LicenseMessages.LicenseKeyErrors.MaximumReached[1]);
 				}
 				else if (b == LicenseConstants.ResultMismatch)
 				{
-					MessageDialog.Show(this, LicenseMessages.Deactivation.Mismatch[0], LicenseMessages.Deactivation.Mismatch[1]);
+					Guna.UI2.WinForms.Licensing.UIMessageBox.ShowMessage(this, Guna.UI2.Properties.LicenseMessages.LicenseKeyErrors.NotFound[0], Guna.UI2.Properties.LicenseMessages.LicenseKeyErrors.NotFound[1]);
 				}
 				else if (b == LicenseConstants.ResultServerUnreachable)
 				{
-					MessageDialog.Show(this, LicenseMessages.Deactivation.ServerUnreachable[0], LicenseMessages.Deactivation.ServerUnreachable[1]);
+					Guna.UI2.WinForms.Licensing.UIMessageBox.ShowMessage(this, Guna.UI2.Properties.LicenseMessages.LicenseKeyErrors.ServerError[0], Guna.UI2.Properties.LicenseMessages.LicenseKeyErrors.ServerError[1]);
 				}
 				else if (b == LicenseConstants.ResultNoInternet)
 				{
-					MessageDialog.Show(this, LicenseMessages.Deactivation.NoInternet[0], LicenseMessages.Deactivation.NoInternet[1]);
+					Guna.UI2.WinForms.Licensing.UIMessageBox.ShowMessage(this, Guna.UI2.Properties.LicenseMessages.LicenseKeyErrors.NoInternet[0], Guna.UI2.Properties.LicenseMessages.LicenseKeyErrors.NoInternet[1]);
 				}
 				else if (b == LicenseConstants.ResultNotFound)
 				{
-					MessageDialog.Show(this, LicenseMessages.Deactivation.NotFound[0], LicenseMessages.Deactivation.NotFound[1]);
+					Guna.UI2.WinForms.Licensing.UIMessageBox.ShowMessage(this, Guna.UI2.Properties.LicenseMessages.LicenseKeyErrors.ServerNotFound[0], Guna.UI2.Properties.LicenseMessages.LicenseKeyErrors.ServerNotFound[1]);
 				}
 				else if (b == LicenseConstants.ResultTimeout)
 				{
-					MessageDialog.Show(this, LicenseMessages.Deactivation.Timeout[0], LicenseMessages.Deactivation.Timeout[1]);
+					Guna.UI2.WinForms.Licensing.UIMessageBox.ShowMessage(this, Guna.UI2.Properties.LicenseMessages.LicenseKeyErrors.Timeout[0], Guna.UI2.Properties.LicenseMessages.LicenseKeyErrors.Timeout[1]);
 				}
 			}
 
@@ -755,39 +760,39 @@ namespace Guna.UI2.Licensing
 			{
 				if (b == LicenseConstants.ResultSuccess || b == LicenseConstants.ResultAlreadyActive)
 				{
-					_resultPanel.ShowResult(a, b);
+					_resultPanel.SetData(a, b);
 				}
 				else if (b == LicenseConstants.ResultBlocked)
 				{
-					MessageDialog.Show(this, LicenseMessages.Activation.Blocked[0], LicenseMessages.Activation.Blocked[1]);
+					Guna.UI2.WinForms.Licensing.UIMessageBox.ShowMessage(this, Guna.UI2.Properties.LicenseMessages.ActivationErrors.Blocked[0], Guna.UI2.Properties.LicenseMessages.ActivationErrors.Blocked[1]);
 				}
 				else if (b == LicenseConstants.ResultUnknownError)
 				{
-					MessageDialog.Show(this, LicenseMessages.Activation.UnknownError[0], LicenseMessages.Activation.UnknownError[1]);
+					Guna.UI2.WinForms.Licensing.UIMessageBox.ShowMessage(this, Guna.UI2.Properties.LicenseMessages.ActivationErrors.Invalid[0], Guna.UI2.Properties.LicenseMessages.ActivationErrors.Invalid[1]);
 				}
 				else if (b == LicenseConstants.ResultExpired)
 				{
-					MessageDialog.Show(this, LicenseMessages.Activation.Expired[0], LicenseMessages.Activation.Expired[1]);
+					Guna.UI2.WinForms.Licensing.UIMessageBox.ShowMessage(this, Guna.UI2.Properties.LicenseMessages.ActivationErrors.MaximumReached[0], Guna.UI2.Properties.LicenseMessages.ActivationErrors.MaximumReached[1]);
 				}
 				else if (b == LicenseConstants.ResultMismatch)
 				{
-					MessageDialog.Show(this, LicenseMessages.Activation.Mismatch[0], LicenseMessages.Activation.Mismatch[1]);
+					Guna.UI2.WinForms.Licensing.UIMessageBox.ShowMessage(this, Guna.UI2.Properties.LicenseMessages.ActivationErrors.NotFound[0], Guna.UI2.Properties.LicenseMessages.ActivationErrors.NotFound[1]);
 				}
 				else if (b == LicenseConstants.ResultServerUnreachable)
 				{
-					MessageDialog.Show(this, LicenseMessages.Activation.ServerUnreachable[0], LicenseMessages.Activation.ServerUnreachable[1]);
+					Guna.UI2.WinForms.Licensing.UIMessageBox.ShowMessage(this, Guna.UI2.Properties.LicenseMessages.ActivationErrors.ServerError[0], Guna.UI2.Properties.LicenseMessages.ActivationErrors.ServerError[1]);
 				}
 				else if (b == LicenseConstants.ResultNoInternet)
 				{
-					MessageDialog.Show(this, LicenseMessages.Activation.NoInternet[0], LicenseMessages.Activation.NoInternet[1]);
+					Guna.UI2.WinForms.Licensing.UIMessageBox.ShowMessage(this, Guna.UI2.Properties.LicenseMessages.ActivationErrors.NoInternet[0], Guna.UI2.Properties.LicenseMessages.ActivationErrors.NoInternet[1]);
 				}
 				else if (b == LicenseConstants.ResultNotFound)
 				{
-					MessageDialog.Show(this, LicenseMessages.Activation.NotFound[0], LicenseMessages.Activation.NotFound[1]);
+					Guna.UI2.WinForms.Licensing.UIMessageBox.ShowMessage(this, Guna.UI2.Properties.LicenseMessages.ActivationErrors.ServerNotFound[0], Guna.UI2.Properties.LicenseMessages.ActivationErrors.ServerNotFound[1]);
 				}
 				else if (b == LicenseConstants.ResultTimeout)
 				{
-					MessageDialog.Show(this, LicenseMessages.Activation.Timeout[0], LicenseMessages.Activation.Timeout[1]);
+					Guna.UI2.WinForms.Licensing.UIMessageBox.ShowMessage(this, Guna.UI2.Properties.LicenseMessages.ActivationErrors.Timeout[0], Guna.UI2.Properties.LicenseMessages.ActivationErrors.Timeout[1]);
 				}
 			}
 
@@ -811,8 +816,8 @@ namespace Guna.UI2.Licensing
 				{
 					_closeText = "Guna Framework";
 				}
-				_resultPanel.SetCloseText(_closeText, a >= b);
-				_mainPanel.SetCloseText(_closeText, a >= b);
+				_resultPanel.SetHeader(_closeText, a >= b);
+				_mainPanel.SetProgress(_closeText, a >= b);
 			}
 		}
 
@@ -827,9 +832,9 @@ namespace Guna.UI2.Licensing
 				// Waits until the stored licence is still licensed, no other request is running
 				// and the server can be reached. Otherwise it keeps ticking every five seconds.
 				// After the single Check the timer is disposed, so this runs at most once.
-				if (Engine._licenseInfo.Status == LicenseConstants.StatusLicensed && Engine.Settings.State == LicenseConstants.StateIdle && LicenseServer.IsOnline)
+				if (Engine._licenseInfo.Status == LicenseConstants.StatusLicensed && Engine.Settings.State == LicenseConstants.StateIdle && WebConnection.IsConnected)
 				{
-					Engine.Check(Engine._licenseInfo.LicenseKey, Engine._licenseInfo.Email);
+					Engine.Check(Engine._licenseInfo.Key, Engine._licenseInfo.Email);
 					System.Windows.Forms.Timer t = RecheckTimer;
 					if (t != null)
 					{

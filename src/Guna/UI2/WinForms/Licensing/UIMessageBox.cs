@@ -9,10 +9,10 @@ namespace Guna.UI2.WinForms.Licensing
     internal class UIMessageBox : Form
     {
         private IContainer components;
-        private LicenseContainer licenseContainer;
+        private LicenContainer licenseContainer;
         private Label lbTitle;
         private Label lbMsg;
-        private LicenseButton btnOk;
+        private StyledButton btnOk;
 
         protected override void Dispose(bool disposing)
         {
@@ -25,21 +25,21 @@ namespace Guna.UI2.WinForms.Licensing
 
         private void InitializeComponent()
         {
-            LicenseShape.Edges buttonEdges = default;
-            LicenseShape.Edges containerEdges = new LicenseShape.Edges();
+            CustomizableEdges buttonEdges = default;
+            CustomizableEdges containerEdges = new CustomizableEdges();
 
-            buttonEdges = new LicenseShape.Edges();
-            licenseContainer = new LicenseContainer();
-            btnOk = new LicenseButton();
+            buttonEdges = new CustomizableEdges();
+            licenseContainer = new LicenContainer();
+            btnOk = new StyledButton();
             lbTitle = new Label();
             licenseContainer.SuspendLayout();
             SuspendLayout();
 
             licenseContainer.BackColor = Color.FromArgb(240, 121, 19);
-            licenseContainer.ColorBorder = Color.FromArgb(243, 149, 71);
+            licenseContainer.BorderColor = Color.FromArgb(243, 149, 71);
             licenseContainer.BorderRadius = 0;
             licenseContainer.BorderThickness = 1;
-            licenseContainer.DashStyle = global::System.Drawing.Drawing2D.DashStyle.Solid;
+            licenseContainer.BorderDashStyle = global::System.Drawing.Drawing2D.DashStyle.Solid;
             licenseContainer.CustomizableEdges = containerEdges;
             licenseContainer.FillColor = Color.Empty;
             licenseContainer.Location = new Point(0, 0);
@@ -48,7 +48,7 @@ namespace Guna.UI2.WinForms.Licensing
             licenseContainer.TabIndex = 0;
             licenseContainer.Text = "licenContainer1";
 
-            btnOk.Animated = true;
+            btnOk.UseEffects = true;
             btnOk.BorderColor = Color.White;
             btnOk.FillColor = Color.White;
             btnOk.HoverFillColor = Color.White;
@@ -56,14 +56,14 @@ namespace Guna.UI2.WinForms.Licensing
             btnOk.BorderThickness = 1;
             buttonEdges.RoundCorners = false;
             btnOk.Click += btnOk_Click;
-            btnOk.DashStyle = global::System.Drawing.Drawing2D.DashStyle.Solid;
+            btnOk.BorderDashStyle = global::System.Drawing.Drawing2D.DashStyle.Solid;
             btnOk.DisabledFillColor = Color.Empty;
             btnOk.DisabledBorderColor = Color.Empty;
-            btnOk.PressedFillColor = Color.White;
+            btnOk.PressedColor = Color.White;
             btnOk.ForeColor = Color.White;
             btnOk.HoverBorderColor = Color.White;
-            btnOk.CustomizableEdges = buttonEdges;
-            btnOk.TextColor = Color.FromArgb(240, 121, 19);
+            btnOk.Edges = buttonEdges;
+            btnOk.ForeColor = Color.FromArgb(240, 121, 19);
             btnOk.Location = new Point(153, 214);
             btnOk.Name = "OK";
             btnOk.ShadowColor = Color.FromArgb(132, 62, 249);
@@ -71,7 +71,7 @@ namespace Guna.UI2.WinForms.Licensing
             btnOk.Size = new Size(90, 38);
             btnOk.TabIndex = 35;
             btnOk.Text = "&OK";
-            btnOk.TextAlignment = HorizontalAlignment.Center;
+            btnOk.TextAlign = HorizontalAlignment.Center;
 
             lbTitle.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             lbTitle.Font = new Font("Segoe UI", 12F, FontStyle.Bold);
@@ -135,7 +135,7 @@ namespace Guna.UI2.WinForms.Licensing
             messageBox.SetText(title, message);
             // Created only for its effect on the owner and the box; the reference is not kept.
             // Done before ShowDialog, which blocks until the box closes.
-            new ShadowForm(owner, messageBox, 0.65F, 5, true);
+            new OverlayForm(owner, messageBox, 0.65F, 5, true);
 
             messageBox.TopMost = true;
             messageBox.ShowDialog(owner);
