@@ -64,6 +64,16 @@ internal static class Program {
         new DataGridViewScrollHelper(grid, vBar);
         new ListBoxScrollBarBinder(list, hBar);
 
+        // The forms designer's part of the licence check: a design-time context, the provider's
+        // engine, and the licence server pointed at the stand-in on this machine
+        // (./run-license-server.sh). The reminder then opens by itself; the button opens it by hand.
+        System.ComponentModel.LicenseManager.CurrentContext = new System.ComponentModel.Design.DesigntimeLicenseContext();
+        var licensing = LicenseProvider.Manager;
+        licensing.Settings.ServerUrl = "http://127.0.0.1:8765/";
+        var licence = new Button { Location = new Point(600, 330), Size = new Size(200, 30), Text = "Licence..." };
+        licence.Click += (s, e) => licensing.ShowLicenseForm(true);
+        form.Controls.Add(licence);
+
         Application.Run(form);
     }
 }
