@@ -16,13 +16,6 @@ internal class TestVScrollBar : VScrollBar {
 }
 
 public class BinderTests {
-    private static Form Host(params Control[] controls) {
-        var form = Ui.ShowForm(700, 600);
-        form.Controls.AddRange(controls);
-        Ui.Pump();
-        return form;
-    }
-
     [Fact]
     public void TextBoxBindersLayTheBarOnTheEdgeAndMeasureTheRange() {
         var box = new TextBox { Multiline = true, Bounds = new Rectangle(10, 10, 200, 120), ScrollBars = ScrollBars.None, WordWrap = false };
@@ -30,7 +23,7 @@ public class BinderTests {
         var laidBar = new VScrollBar();
         var hintBar = new VScrollBar();
         var measuredBar = new Guna2VScrollBar();
-        using (Host(box, hint, laidBar, hintBar, measuredBar)) {
+        using (Ui.Host(box, hint, laidBar, hintBar, measuredBar)) {
             using (var sync = new TextBoxScrollSyncBase(box, laidBar)) {
                 Assert.Equal(new Point(box.Right - laidBar.Width - 1, box.Top + 1), laidBar.Location);
                 Assert.Equal(box.Height - 2, laidBar.Height);
@@ -54,7 +47,7 @@ public class BinderTests {
     public void RichTextBoxBinderMeasuresItsText() {
         var box = new RichTextBox { Bounds = new Rectangle(10, 10, 200, 120), ScrollBars = RichTextBoxScrollBars.None, WordWrap = false };
         var bar = new Guna2VScrollBar();
-        using (Host(box, bar)) {
+        using (Ui.Host(box, bar)) {
             box.Text = string.Join("\n", Enumerable.Range(0, 100).Select(i => "line " + i));
             using (new RichTextBoxScrollBinder(box, bar, false)) {
                 Assert.True(bar.Maximum > bar.LargeChange);
@@ -72,7 +65,7 @@ public class BinderTests {
         var bar = new Guna2VScrollBar();
         var hBar = new HScrollBar();
         panel.Controls.Add(bar);
-        using (Host(list, panel, hBar)) {
+        using (Ui.Host(list, panel, hBar)) {
             using (new ListBoxScrollBarBinder(list, bar)) {
                 Assert.Same(list.Parent, bar.Parent);
                 Assert.Equal(list.Right - bar.Width - 1, bar.Left);
@@ -88,7 +81,7 @@ public class BinderTests {
         view.Columns.Add("Name", 200);
         for (int i = 0; i < 100; i++) view.Items.Add("Item " + i);
         var bar = new TestVScrollBar { Maximum = 100 };
-        using (Host(view, bar)) {
+        using (Ui.Host(view, bar)) {
             using (new ListViewScrollHelper(view, bar)) {
                 bar.Maximum = 100; // the stand-in reports no native range
                 bar.ScrollTo(40);
@@ -102,7 +95,7 @@ public class BinderTests {
         var tree = new TreeView { Bounds = new Rectangle(10, 10, 200, 200) };
         for (int i = 0; i < 100; i++) tree.Nodes.Add("Node " + i);
         var bar = new TestVScrollBar { Maximum = 100 };
-        using (Host(tree, bar)) {
+        using (Ui.Host(tree, bar)) {
             using (new TreeViewScrollHelper(tree, bar)) {
                 Assert.Equal(tree.Right - bar.Width - 1, bar.Left);
                 bar.Maximum = 100; // the stand-in reports no native range
@@ -117,7 +110,7 @@ public class BinderTests {
         var grid = new DataGridView { Bounds = new Rectangle(10, 10, 300, 200), ColumnCount = 2 };
         for (int i = 0; i < 60; i++) grid.Rows.Add("Row " + i, i);
         var bar = new TestVScrollBar();
-        using (Host(grid, bar)) {
+        using (Ui.Host(grid, bar)) {
             using (var binder = new DataGridViewScrollHelper(grid, bar)) {
                 Assert.Equal(grid.RowCount, bar.Maximum);
                 Assert.Equal(grid.Right - bar.Width - 1, bar.Left);
@@ -138,7 +131,7 @@ public class BinderTests {
         var user = new UserControl { Bounds = new Rectangle(10, 300, 200, 200) };
         var containers = new ScrollableControl[] { panel, flow, user };
         var bars = containers.Select(c => new TestVScrollBar()).ToArray();
-        using (Host(containers.Concat<Control>(bars).ToArray())) {
+        using (Ui.Host(containers.Concat<Control>(bars).ToArray())) {
             foreach (var c in containers) {
                 c.AutoScroll = true;
                 c.Controls.Add(new Button { Size = new Size(50, 600) });
@@ -166,7 +159,7 @@ public class BinderTests {
         var user = new UserControl { Bounds = new Rectangle(300, 10, 200, 200), AutoScroll = true };
         var bar = new Guna2HScrollBar();
         var linkerBar = new HScrollBar();
-        using (Host(panel, user, bar, linkerBar)) {
+        using (Ui.Host(panel, user, bar, linkerBar)) {
             panel.Controls.Add(new Button { Location = new Point(500, 0) });
             user.Controls.Add(new Button { Location = new Point(500, 0) });
             Ui.Pump();

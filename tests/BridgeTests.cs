@@ -7,13 +7,6 @@ using Guna.UI2.WinForms;
 using Xunit;
 
 public class BridgeTests {
-    private static Form Host(params Control[] controls) {
-        var form = Ui.ShowForm(700, 600);
-        form.Controls.AddRange(controls);
-        Ui.Pump();
-        return form;
-    }
-
     private static object Adapter(ScrollBarEventBridge bridge) => Priv.Field<object>(bridge, "_cs");
 
     [Fact]
@@ -25,7 +18,7 @@ public class BridgeTests {
         var hintBar = new Guna2VScrollBar();
         var hBar = new Guna2HScrollBar();
         var richBar = new VScrollBar();
-        using (Host(box, hint, rich, bar, hintBar, hBar, richBar)) {
+        using (Ui.Host(box, hint, rich, bar, hintBar, hBar, richBar)) {
             using (new ScrollBarEventBridge(bar, box)) {
                 Assert.Equal(ScrollBars.None, box.ScrollBars);
                 box.AppendText(string.Join(Environment.NewLine, Enumerable.Range(0, 100).Select(i => "line " + i)));
@@ -59,7 +52,7 @@ public class BridgeTests {
         var listBar = new HScrollBar { Maximum = 77 };
         var viewBar = new TestVScrollBar();
         var treeBar = new Guna2VScrollBar();
-        using (Host(list, view, tree, listBar, viewBar, treeBar)) {
+        using (Ui.Host(list, view, tree, listBar, viewBar, treeBar)) {
             using (new ScrollBarEventBridge(listBar, list)) {
                 Assert.True(list.HorizontalScrollbar);
                 Ui.Pump(400);
@@ -87,7 +80,7 @@ public class BridgeTests {
         var panel = new Panel { Bounds = new Rectangle(350, 10, 200, 200) };
         var gridBar = new Guna2VScrollBar();
         var panelBar = new Guna2VScrollBar();
-        using (Host(grid, panel, gridBar, panelBar)) {
+        using (Ui.Host(grid, panel, gridBar, panelBar)) {
             panel.Controls.Add(new Button { Location = new Point(0, 600) });
             using (new ScrollBarEventBridge(gridBar, grid)) {
                 for (int i = 0; i < 60; i++) grid.Rows.Add("Row " + i, i);
@@ -111,7 +104,7 @@ public class BridgeTests {
     public void ScrollBarTargetIsMirroredBothWaysAndDisposeUnbinds() {
         var target = new TestVScrollBar { Maximum = 500, LargeChange = 20, SmallChange = 5 };
         var bar = new Guna2VScrollBar();
-        using (Host(target, bar)) {
+        using (Ui.Host(target, bar)) {
             var bridge = new ScrollBarEventBridge(bar, target);
             Assert.Equal(new[] { 500, 20, 5 }, new[] { bar.Maximum, bar.LargeChange, bar.SmallChange });
             bar.Value = 150; // the first move after binding reaches the target
@@ -128,7 +121,7 @@ public class BridgeTests {
     public void AdapterIsChosenByTargetTypeAndUnsupportedTargetsWireNothing() {
         var bar = new VScrollBar();
         var targets = new Control[] { new TextBox(), new RichTextBox(), new ListBox(), new ListView(), new TreeView(), new DataGridView(), new FlowLayoutPanel(), new HScrollBar(), new Guna2HScrollBar(), new MaskedTextBox() };
-        using (Host(targets.Concat(new Control[] { bar }).ToArray())) {
+        using (Ui.Host(targets.Concat(new Control[] { bar }).ToArray())) {
             var expected = new[] { typeof(TextBoxScrollHelper), typeof(RichTextBoxScrollHelper), typeof(ListBoxScrollHelper), typeof(ListViewScrollEvent), typeof(Guna.UI.WinForms.TreeViewScrollEvent), typeof(Guna.UI2.WinForms.Suite.DataGridViewScrollHelper), typeof(GunaScrollPainter), typeof(GunaScrollBarPainter), typeof(GunaScrollBarPainter), null };
             for (int i = 0; i < targets.Length; i++) {
                 var bridge = new ScrollBarEventBridge(bar, targets[i]);

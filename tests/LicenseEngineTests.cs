@@ -34,7 +34,9 @@ public class LicenseEngineTests : IDisposable {
         foreach (var settings in created) settings.MaxReminders = 0;
         server.Close();
         LicenseManager.CurrentContext = null;
+        var scratch = Environment.CurrentDirectory;
         Environment.CurrentDirectory = previousDirectory;
+        Directory.Delete(scratch, true);
     }
 
     private static int FreePort() {

@@ -12,6 +12,14 @@ internal static class Ui {
         return form;
     }
 
+    /// <summary>A shown form holding the given controls.</summary>
+    internal static Form Host(params Control[] controls) {
+        var form = ShowForm(700, 600);
+        form.Controls.AddRange(controls);
+        Pump();
+        return form;
+    }
+
     internal static void Pump(int milliseconds = 30) {
         var end = DateTime.Now.AddMilliseconds(milliseconds);
         do {
