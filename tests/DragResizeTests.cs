@@ -33,7 +33,8 @@ public class DragResizeTests {
             h => { var d = new DragController(false); d.Attach(h); return () => d.Detach(h); },
             h => { var d = new DragController(); d.InitializeDrag(h); return () => d.EndDrag(new Control[] { h }); },
             h => { var d = new Guna.UI2.Guna2DragControl(h); Ui.Pump(400); return () => d.TargetControl = null; },
-            h => { var m = new ControlResizing.MoveManager(); m.UpdateHandler(h, true); return () => m.Dispose(); },
+            h => { var m = new ControlResizing.MoveManager(); m.UpdateHandler(h, true); return () => m.UpdateHandler(h, false); },
+            h => { var m = new ControlResizing.MoveManager(); m.Attach(h); return () => m.Dispose(); },
         };
         foreach (var start in starts) {
             using (var form = NewForm(out var handle)) {

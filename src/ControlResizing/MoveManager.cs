@@ -59,13 +59,13 @@ namespace ControlResizing
 
         public void Attach(Control control)
         {
-            UpdateHandler(control, register: false);
+            UpdateHandler(control, register: true);
         }
 
         /// <summary>
         /// Any existing handler is disposed first so the control's mouse events are not hooked
-        /// twice. The new handler hooks them when HandledControl is set. It is stored only when
-        /// register is true; otherwise the entry is removed.
+        /// twice. With register true a new handler hooks them when HandledControl is set and is
+        /// stored, so Dispose can unhook it; otherwise the entry is removed.
         /// </summary>
         public void UpdateHandler(Control control, Boolean register)
         {
@@ -78,14 +78,13 @@ namespace ControlResizing
                 handler.Dispose();
             }
 
-            handler =
-                new MoveHandler(this)
-                {
-                    HandledControl = control
-                };
-
             if (register == true)
             {
+                handler =
+                    new MoveHandler(this)
+                    {
+                        HandledControl = control
+                    };
                 Handlers[control] = handler;
             }
             else
