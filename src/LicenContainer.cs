@@ -53,13 +53,13 @@ internal class LicenContainer : App.Controls.NumericEdges.ShadowPanel
         graphics.SmoothingMode = SmoothingMode.AntiAlias;
         if (fillColor != Color.Empty && Width > 1 && Height > 1)
         {
-            RectangleF bounds = GraphicsHelper.ExpandRectangleFToPan(ClientRectangle);
-            using (GraphicsPath path = BorderRadius > 0 ? GraphicsHelper.GetRoundedRectPath(bounds, BorderRadius * 2, customizableEdges) : new GraphicsPath())
             using (Brush brush = fillColor2 == Color.Empty ? (Brush)new SolidBrush(fillColor) : new LinearGradientBrush(ClientRectangle, fillColor, fillColor2, LinearGradientMode.Horizontal))
             {
-                if (BorderRadius <= 0)
-                    path.AddRectangle(ClientRectangle);
-                graphics.FillPath(brush, path);
+                if (BorderRadius > 0)
+                    using (GraphicsPath path = GraphicsHelper.GetRoundedRectPath(GraphicsHelper.ExpandRectangleFToPan(ClientRectangle), BorderRadius * 2, customizableEdges))
+                        graphics.FillPath(brush, path);
+                else
+                    graphics.FillRectangle(brush, ClientRectangle);
             }
         }
         if (BorderColor != Color.Empty)

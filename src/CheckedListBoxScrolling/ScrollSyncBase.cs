@@ -46,7 +46,7 @@ namespace CheckedListBoxScrolling
                 scrollControl.ControlAdded += OnControlChanged;
                 scrollControl.ControlRemoved += OnControlChanged;
                 scrollControl.MouseWheel += OnControlChanged;
-                scrollControl.Scroll += OnControlScroll;
+                scrollControl.Scroll += OnControlChanged;
             }
             else
             {
@@ -55,20 +55,16 @@ namespace CheckedListBoxScrolling
                 scrollControl.ControlAdded -= OnControlChanged;
                 scrollControl.ControlRemoved -= OnControlChanged;
                 scrollControl.MouseWheel -= OnControlChanged;
-                scrollControl.Scroll -= OnControlScroll;
+                scrollControl.Scroll -= OnControlChanged;
             }
             // Each bar type is hooked through its own Scroll event.
             if (scrollBar is ScrollBar standardBar)
             {
                 if (attach) standardBar.Scroll += OnScrollBarScroll; else standardBar.Scroll -= OnScrollBarScroll;
             }
-            else if (scrollBar is Guna2VScrollBar verticalBar)
+            else if (scrollBar is Guna2ScrollBarBase styledBar)
             {
-                if (attach) verticalBar.Scroll += OnScrollBarScroll; else verticalBar.Scroll -= OnScrollBarScroll;
-            }
-            else if (scrollBar is Guna2HScrollBar horizontalBar)
-            {
-                if (attach) horizontalBar.Scroll += OnScrollBarScroll; else horizontalBar.Scroll -= OnScrollBarScroll;
+                if (attach) styledBar.Scroll += OnScrollBarScroll; else styledBar.Scroll -= OnScrollBarScroll;
             }
         }
 
@@ -133,11 +129,6 @@ namespace CheckedListBoxScrolling
                 scrollControl.AutoScrollPosition = new Point(-scrollControl.AutoScrollPosition.X, e.NewValue);
             else
                 scrollControl.AutoScrollPosition = new Point(e.NewValue, -scrollControl.AutoScrollPosition.Y);
-        }
-
-        private void OnControlScroll(object sender, ScrollEventArgs e)
-        {
-            UpdateScrollBar();
         }
 
         private void OnControlChanged(object sender, EventArgs e)
