@@ -308,6 +308,7 @@ internal class ActivatorControl : UserControl
         this.txtLicenseKey.PasswordChar = '\0';
         this.txtLicenseKey.HintText = "e.g. 6Y87ATD7ASDG8A7DGASDG";
         this.txtLicenseKey.LabelText = "";
+        this.txtLicenseKey.InnerPadding = new System.Windows.Forms.Padding(10, 12, 10, 12);
         this.txtLicenseKey.Size = new System.Drawing.Size(337, 38);
         this.txtLicenseKey.TabIndex = 2;
         // 
@@ -333,6 +334,7 @@ internal class ActivatorControl : UserControl
         this.txtEmail.PasswordChar = '\0';
         this.txtEmail.HintText = "e.g. jhon@domain.com";
         this.txtEmail.LabelText = "";
+        this.txtEmail.InnerPadding = new System.Windows.Forms.Padding(10, 12, 10, 12);
         this.txtEmail.Size = new System.Drawing.Size(337, 38);
         this.txtEmail.TabIndex = 1;
         // 

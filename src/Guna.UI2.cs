@@ -184,6 +184,8 @@ internal static class WebConnection
             // call per post.
             if (!e.Cancelled && !Timeout.IsExpired)
             {
+                timer?.Stop();
+
                 try
                 {
                     // Reading e.Result throws when the upload faulted, so an error surfaces as
@@ -194,8 +196,6 @@ internal static class WebConnection
                 {
                     timeoutCompleted?.Invoke("", LicenseConstants.ResultTimeout);
                 }
-
-                timer?.Stop();
             }
         }
     }

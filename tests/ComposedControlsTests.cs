@@ -104,26 +104,19 @@ public class ComposedControlsTests {
             form.Controls.AddRange(new Control[] { other, box });
             other.Focus();
             Ui.Pump(100);
-            Func<int> hintPixels = () => { Ui.Pump(50); return Input.Count(Screen(box), Color.Red, 90); };
+            Func<int> hintPixels = () => { Ui.Pump(50); return Input.Count(Input.Screen(box), Color.Red, 90); };
             Assert.True(hintPixels() > 20);
             box.Text = "typed";
             Assert.Equal(0, hintPixels());
             box.Text = "";
             Assert.True(hintPixels() > 20);
 
-            Assert.Equal(0, Input.Count(Screen(box), p => p.B - p.R > 60));
+            Assert.Equal(0, Input.Count(Input.Screen(box), p => p.B - p.R > 60));
             Priv.Field<TextBox>(box, "textBox").Focus();
             Ui.Pump(100);
             box.Refresh();
-            Assert.True(Input.Count(Screen(box), p => p.B - p.R > 60) > 100);
+            Assert.True(Input.Count(Input.Screen(box), p => p.B - p.R > 60) > 100);
         }
-    }
-
-    private static Bitmap Screen(Control control) {
-        var bitmap = new Bitmap(control.Width, control.Height);
-        using (var g = Graphics.FromImage(bitmap))
-            g.CopyFromScreen(control.PointToScreen(Point.Empty), Point.Empty, control.Size);
-        return bitmap;
     }
 
     [Fact]

@@ -145,9 +145,10 @@ public class LicenseEngineTests : IDisposable {
         Assert.Equal(LicenseConstants.StatusUnlicensed, Priv.Field<LicenseInfo>(engine, "_licenseInfo").Status);
         Script.Run(10000, null, () => Dialog != null && Dialog.Visible, () => { settings.CloseDelay = 0; return Part<ControlBoxButton>("ctrlClose").Visible; }, () => { Dialog.Close(); return Dialog == null; });
 
-        LicenseStorage.Save(engine, record); // what the engine itself stores does count
+        var unlicensed = record.Replace(LicenseConstants.StatusLicensed, LicenseConstants.StatusUnlicensed);
+        LicenseStorage.Save(engine, unlicensed); // what the engine itself stores is encrypted and loads back
         Assert.DoesNotContain("ABC", File.ReadAllText(Directory.GetFiles(".", "*").Concat(Directory.GetFiles(".", "*", SearchOption.AllDirectories)).First(f => f.Contains("Licensing") && f.EndsWith(".license"))));
-        Assert.Equal(record, LicenseStorage.Load(engine));
+        Assert.Equal(unlicensed, LicenseStorage.Load(engine));
     }
 
     [Fact]

@@ -28,6 +28,7 @@ public class LicensePanelTests {
             Assert.False(button.Enabled);
             Ui.Pump(400);
             Assert.Equal(Color.Tomato, email.BorderColor);
+            Assert.True(Input.Count(Input.Screen(email), Color.Tomato) > 100); // the frame shows the mark
             Assert.True(button.Enabled);
 
             email.Text = "Jo@Example.com";

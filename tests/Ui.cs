@@ -66,6 +66,14 @@ internal static class Input {
         return bitmap;
     }
 
+    /// <summary>What the screen shows where the control stands.</summary>
+    internal static Bitmap Screen(Control control) {
+        var bitmap = new Bitmap(control.Width, control.Height);
+        using (var g = Graphics.FromImage(bitmap))
+            g.CopyFromScreen(control.PointToScreen(Point.Empty), Point.Empty, control.Size);
+        return bitmap;
+    }
+
     internal static int Count(Bitmap bitmap, Color color, int tolerance = 8) =>
         Count(bitmap, p => Math.Abs(p.R - color.R) <= tolerance && Math.Abs(p.G - color.G) <= tolerance && Math.Abs(p.B - color.B) <= tolerance);
 
