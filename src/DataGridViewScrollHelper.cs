@@ -255,7 +255,10 @@ internal class DataGridViewScrollHelper : IDisposable, IScrollHelper
                         }
 
                         if (rowIndex <= _dataGridView.Rows.Count)
+                        {
                             _dataGridView.FirstDisplayedScrollingRowIndex = rowIndex;
+                            ShowGridPosition(_dataGridView, Orientation);
+                        }
                     }
                     // now if there are no rows exception then catch
                     // this prevents the error of setting up scrollbar Index value to "-1" which is invalid and thus throws another error
@@ -265,7 +268,10 @@ internal class DataGridViewScrollHelper : IDisposable, IScrollHelper
                         // grid rejects. Falling back to row 0 keeps the grid usable, and the row
                         // count check avoids setting an index on an empty grid.
                         if (_dataGridView.Rows.Count != 0)
+                        {
                             _dataGridView.FirstDisplayedScrollingRowIndex = 0;
+                            ShowGridPosition(_dataGridView, Orientation);
+                        }
                     }
                 }
             }
@@ -275,11 +281,30 @@ internal class DataGridViewScrollHelper : IDisposable, IScrollHelper
                 // The horizontal bar's range mirrors the native horizontal bar, so its value can
                 // be used directly as the grid's pixel offset.
                 _dataGridView.HorizontalScrollingOffset = _values.Value;
+                ShowGridPosition(_dataGridView, Orientation);
             }
         }
         catch
         {
         }
+    }
+
+    /// <summary>
+    /// Raises Scroll (ThumbPosition) on the grid's own bar of that axis at the grid's pixel offset:
+    /// the heights of the visible rows above the first displayed row, or HorizontalScrollingOffset.
+    /// A grid that moves its view only when its own bar scrolls then shows the position just set;
+    /// one already there changes nothing.
+    /// </summary>
+    internal static void ShowGridPosition(DataGridView dataGridView, ScrollOrientation orientation)
+    {
+        var vertical = orientation == ScrollOrientation.VerticalScroll;
+        int offset = vertical ? 0 : dataGridView.HorizontalScrollingOffset;
+        for (int i = 0; vertical && i < dataGridView.FirstDisplayedScrollingRowIndex; i++)
+            if (dataGridView.Rows[i].Visible)
+                offset += dataGridView.Rows[i].Height;
+
+        var nativeBar = ReflectionHelper.GetProperty(dataGridView, vertical ? "VerticalScrollBar" : "HorizontalScrollBar");
+        ReflectionHelper.InvokeMethod(nativeBar, "OnScroll", new object[] { new ScrollEventArgs(ScrollEventType.ThumbPosition, offset, orientation) });
     }
 
     // wants to access much owned Non Shared Field

@@ -114,8 +114,11 @@ public class BinderTests {
             using (var binder = new DataGridViewScrollHelper(grid, bar)) {
                 Assert.Equal(grid.RowCount, bar.Maximum);
                 Assert.Equal(grid.Right - bar.Width - 1, bar.Left);
+                int underHeaders = grid.GetRowDisplayRectangle(0, false).Top;
                 bar.ScrollTo(20);
                 Assert.Equal(21, grid.FirstDisplayedScrollingRowIndex); // the bar maps value v to row v+1
+                Assert.Equal(underHeaders, grid.GetRowDisplayRectangle(21, false).Top); // the view moved
+                Assert.Equal(grid.Rows.Cast<DataGridViewRow>().Take(21).Sum(r => r.Height), grid.VerticalScrollingOffset);
                 grid.FirstDisplayedScrollingRowIndex = 10;
                 binder.Refresh();
                 Assert.Equal(10, bar.Value);

@@ -84,10 +84,14 @@ public class BridgeTests {
             panel.Controls.Add(new Button { Location = new Point(0, 600) });
             using (new ScrollBarEventBridge(gridBar, grid)) {
                 for (int i = 0; i < 60; i++) grid.Rows.Add("Row " + i, i);
+                Ui.Pump();
                 Assert.Equal(ScrollBars.None, grid.ScrollBars);
                 Assert.Equal(grid.RowCount, gridBar.Maximum);
+                int underHeaders = grid.GetRowDisplayRectangle(0, false).Top;
                 gridBar.Value = 30;
                 Assert.Equal(30, grid.FirstDisplayedScrollingRowIndex);
+                Assert.Equal(underHeaders, grid.GetRowDisplayRectangle(30, false).Top); // the view moved
+                Assert.Equal(grid.Rows.Cast<DataGridViewRow>().Take(30).Sum(r => r.Height), grid.VerticalScrollingOffset);
             }
             using (new ScrollBarEventBridge(panelBar, panel)) {
                 Assert.True(panel.AutoScroll);

@@ -141,6 +141,7 @@ namespace Guna.UI2.WinForms.Suite
             {
                dataGridView.FirstDisplayedScrollingRowIndex     = value;
             }
+            global::DataGridViewScrollHelper.ShowGridPosition(dataGridView, Orientation);
          }
          catch
          {
