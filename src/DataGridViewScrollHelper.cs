@@ -255,10 +255,7 @@ internal class DataGridViewScrollHelper : IDisposable, IScrollHelper
                         }
 
                         if (rowIndex <= _dataGridView.Rows.Count)
-                        {
                             _dataGridView.FirstDisplayedScrollingRowIndex = rowIndex;
-                            ShowGridPosition(_dataGridView, Orientation);
-                        }
                     }
                     // now if there are no rows exception then catch
                     // this prevents the error of setting up scrollbar Index value to "-1" which is invalid and thus throws another error
@@ -268,11 +265,10 @@ internal class DataGridViewScrollHelper : IDisposable, IScrollHelper
                         // grid rejects. Falling back to row 0 keeps the grid usable, and the row
                         // count check avoids setting an index on an empty grid.
                         if (_dataGridView.Rows.Count != 0)
-                        {
                             _dataGridView.FirstDisplayedScrollingRowIndex = 0;
-                            ShowGridPosition(_dataGridView, Orientation);
-                        }
                     }
+
+                    ShowGridPosition(_dataGridView, Orientation);
                 }
             }
             else if (_updateCount <= 0)
