@@ -84,9 +84,9 @@ class Animations : Component
         {
             if (ctrl.TargetControl == control) { return; }
         }
-        // Duplicates are ignored. AINS is assigned before Animation because the Animation setter
-        // uses AINS. The new entry starts from the current shared state.
-        CTRLCOMPS.Add(new Components() { AINS = this, TargetControl = control, Animation = AnimationType });
+        // Duplicates are ignored. The new entry starts OUT, as it is not hovered until its
+        // MouseEnter.
+        lock (CTRLCOMPS) { CTRLCOMPS.Add(new Components() { AINS = this, TargetControl = control }); }
     }
     public void RemoveDecoration(Control control) 
     {
@@ -103,7 +103,7 @@ class Animations : Component
         {
             // Setting null unhooks the mouse handlers before the entry is dropped.
             ctrl.TargetControl = null;
-            CTRLCOMPS.Remove(ctrl);
+            lock (CTRLCOMPS) { CTRLCOMPS.Remove(ctrl); }
         }
     }
     public void ClearDecorations() 
@@ -112,7 +112,7 @@ class Animations : Component
         {
             control.TargetControl = null;
         }
-        CTRLCOMPS.Clear();
+        lock (CTRLCOMPS) { CTRLCOMPS.Clear(); }
     }
 
     private class Components
@@ -207,13 +207,17 @@ class Animations : Component
         private void AF() 
         {
             Thread.Sleep(10);
-            int count = AINS.CTRLCOMPS.Count;
-            int countOUT = 0;
-            foreach (var ctrl in AINS.CTRLCOMPS)
+            int count, countOUT = 0;
+            // The UI thread adds and removes entries under the same lock.
+            lock (AINS.CTRLCOMPS)
             {
-                if (ctrl.Animation == MouseState.OUT) 
+                count = AINS.CTRLCOMPS.Count;
+                foreach (var ctrl in AINS.CTRLCOMPS)
                 {
-                    countOUT++;
+                    if (ctrl.Animation == MouseState.OUT) 
+                    {
+                        countOUT++;
+                    }
                 }
             }
             // Invoke throws if the control has no handle or is disposed. The result is then

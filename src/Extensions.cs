@@ -118,8 +118,8 @@ internal static class Extensions
         FillRoundedRectangle(graphics, brush, rect, radius);
 
         // -1 is accepted as well as a positive uniform value; any other uneven Padding skips the
-        // border overlay entirely.
-        if (border.All > 0 || border.All == -1)
+        // border overlay entirely. An empty rect has nothing to border, as the fill above.
+        if ((border.All > 0 || border.All == -1) && rect.Width > 0 && rect.Height > 0)
         {
             using (Bitmap borderImage = CreateBorderBitmap(rect.Size, border, radius, borderBrush))
             {

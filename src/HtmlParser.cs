@@ -20,10 +20,10 @@ internal static class HtmlParser
 			if (tagIdx >= 0 && tagIdx < source.Length)
 			{
 				AddTextBox(source, startIdx, tagIdx, ref curBox);
-				// Reading at tagIdx + 1 and + 2 requires those characters to exist after a '<'.
-				if (source[tagIdx + 1] == '!')
+				// A '<' or "<!" that ends the document is read as a tag with no '>'.
+				if (tagIdx + 1 < source.Length && source[tagIdx + 1] == '!')
 				{
-					if (source[tagIdx + 2] == '-')
+					if (tagIdx + 2 < source.Length && source[tagIdx + 2] == '-')
 					{
 						startIdx = source.IndexOf("-->", tagIdx + 2);
 						// When "-->" is missing, scanning stops and the text after the comment is
@@ -39,6 +39,11 @@ internal static class HtmlParser
 				else
 				{
 					endIdx = ParseHtmlTag(source, tagIdx, ref curBox) + 1;
+					// A tag with no closing '>' runs to the end of the document.
+					if (endIdx == 0)
+					{
+						endIdx = source.Length;
+					}
 					if (curBox.HtmlTag != null && curBox.HtmlTag.Name.Equals("style", StringComparison.OrdinalIgnoreCase))
 					{
 						int styleStart = endIdx;
@@ -202,7 +207,8 @@ internal static class HtmlParser
 					num++;
 				}
 				bool flag = false;
-				if (num < textPosition + length)
+				// A value is read only where an '=' was skipped to reach it; a name alone keeps "".
+				if (num < textPosition + length && s.IndexOf('=', num2, num - num2) >= 0)
 				{
 					char c = s[num];
 					if (c == '"' || c == '\'')

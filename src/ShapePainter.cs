@@ -3,7 +3,11 @@ internal static class ShapePainter
 	public static void DrawPolygon(System.Drawing.Graphics graphics, System.Drawing.Color fillColor, System.Drawing.Color borderColor, int borderThickness, System.Drawing.Drawing2D.DashStyle borderStyle, int pointCount, int skip, System.Drawing.Rectangle rectangle)
 	{
 		graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-		PaintPolygon(graphics, new System.Drawing.SolidBrush(borderColor), borderThickness, borderStyle, new System.Drawing.SolidBrush(fillColor), pointCount, skip, rectangle);
+		using (System.Drawing.SolidBrush borderBrush = new System.Drawing.SolidBrush(borderColor))
+		using (System.Drawing.SolidBrush fillBrush = new System.Drawing.SolidBrush(fillColor))
+		{
+			PaintPolygon(graphics, borderBrush, borderThickness, borderStyle, fillBrush, pointCount, skip, rectangle);
+		}
 	}
 
 	public static void DrawLine(System.Drawing.Graphics graphics, System.Drawing.Color color, int thickness, System.Drawing.Drawing2D.DashStyle dashStyle, System.Windows.Forms.Orientation orientation, System.Drawing.Drawing2D.LineCap startCap, System.Drawing.Drawing2D.LineCap endCap, System.Drawing.Rectangle rectangle)
@@ -32,11 +36,15 @@ internal static class ShapePainter
 	public static void DrawEllipse(System.Drawing.Graphics graphics, System.Drawing.Color fillColor, System.Drawing.Color borderColor, int borderThickness, System.Drawing.Drawing2D.DashStyle borderStyle, System.Drawing.Rectangle rectangle)
 	{
 		graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-		System.Drawing.Drawing2D.GraphicsPath graphicsPath = new System.Drawing.Drawing2D.GraphicsPath();
-		graphicsPath.AddEllipse(Guna.UI2.WinForms.Helpers.GraphicsHelper.ExpandRectangleFToPan((System.Drawing.RectangleF)rectangle));
-		graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-		graphics.FillPath(new System.Drawing.SolidBrush(fillColor), graphicsPath);
-		Extensions.DrawCircle(graphics, new System.Drawing.SolidBrush(borderColor), (System.Drawing.RectangleF)rectangle, borderThickness, borderStyle);
+		using (System.Drawing.Drawing2D.GraphicsPath graphicsPath = new System.Drawing.Drawing2D.GraphicsPath())
+		using (System.Drawing.SolidBrush fillBrush = new System.Drawing.SolidBrush(fillColor))
+		using (System.Drawing.SolidBrush borderBrush = new System.Drawing.SolidBrush(borderColor))
+		{
+			graphicsPath.AddEllipse(Guna.UI2.WinForms.Helpers.GraphicsHelper.ExpandRectangleFToPan((System.Drawing.RectangleF)rectangle));
+			graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
+			graphics.FillPath(fillBrush, graphicsPath);
+			Extensions.DrawCircle(graphics, borderBrush, (System.Drawing.RectangleF)rectangle, borderThickness, borderStyle);
+		}
 	}
 
 	public static void DrawRoundedRectangle(System.Drawing.Graphics graphics, System.Drawing.Color fillColor, System.Drawing.Color borderColor, int borderThickness, System.Drawing.Drawing2D.DashStyle borderStyle, int borderRadius, Guna.UI2.WinForms.Suite.CustomizableEdges customizableEdges, System.Drawing.Rectangle rectangle)
@@ -44,9 +52,13 @@ internal static class ShapePainter
 		graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 		// The path is built from `borderRadius * 2`, while the border helper gets `borderRadius`
 		// itself. Keep the two in step when changing either.
-		System.Drawing.Drawing2D.GraphicsPath path = Guna.UI2.WinForms.Helpers.GraphicsHelper.GetRoundedRectPath(Guna.UI2.WinForms.Helpers.GraphicsHelper.ExpandRectangleFToPan((System.Drawing.RectangleF)rectangle), borderRadius * 2, customizableEdges);
-		graphics.FillPath(new System.Drawing.SolidBrush(fillColor), path);
-		Guna.UI2.WinForms.Helpers.GraphicsHelper.DrawRoundedRectangle(graphics, new System.Drawing.SolidBrush(borderColor), rectangle, borderRadius, borderThickness, borderStyle, customizableEdges);
+		using (System.Drawing.Drawing2D.GraphicsPath path = Guna.UI2.WinForms.Helpers.GraphicsHelper.GetRoundedRectPath(Guna.UI2.WinForms.Helpers.GraphicsHelper.ExpandRectangleFToPan((System.Drawing.RectangleF)rectangle), borderRadius * 2, customizableEdges))
+		using (System.Drawing.SolidBrush fillBrush = new System.Drawing.SolidBrush(fillColor))
+		using (System.Drawing.SolidBrush borderBrush = new System.Drawing.SolidBrush(borderColor))
+		{
+			graphics.FillPath(fillBrush, path);
+			Guna.UI2.WinForms.Helpers.GraphicsHelper.DrawRoundedRectangle(graphics, borderBrush, rectangle, borderRadius, borderThickness, borderStyle, customizableEdges);
+		}
 	}
 
 	public static void DrawRectangle(System.Drawing.Graphics graphics, System.Drawing.Color fillColor, System.Drawing.Color borderColor, int borderThickness, System.Drawing.Drawing2D.DashStyle borderStyle, System.Drawing.Rectangle rectangle)
@@ -54,8 +66,12 @@ internal static class ShapePainter
 		// Unlike the other shapes, this one is painted without antialiasing. Axis-aligned edges
 		// therefore fall on whole pixels.
 		graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.Default;
-		graphics.FillRectangle(new System.Drawing.SolidBrush(fillColor), rectangle);
-		Guna.UI2.WinForms.Helpers.GraphicsHelper.DrawRoundedRectangle(graphics, new System.Drawing.SolidBrush(borderColor), rectangle, borderThickness, borderStyle);
+		using (System.Drawing.SolidBrush fillBrush = new System.Drawing.SolidBrush(fillColor))
+		using (System.Drawing.SolidBrush borderBrush = new System.Drawing.SolidBrush(borderColor))
+		{
+			graphics.FillRectangle(fillBrush, rectangle);
+			Guna.UI2.WinForms.Helpers.GraphicsHelper.DrawRoundedRectangle(graphics, borderBrush, rectangle, borderThickness, borderStyle);
+		}
 	}
 
 	private static void PaintPolygon(System.Drawing.Graphics graphics, System.Drawing.Brush borderBrush, int borderThickness, System.Drawing.Drawing2D.DashStyle borderStyle, System.Drawing.Brush fillBrush, int pointCount, int skip, System.Drawing.Rectangle rectangle)
@@ -164,9 +180,9 @@ internal static class ShapePainter
 		float dy34 = point4.Y - point3.Y;
 		float denominator = dy12 * dx34 - dx12 * dy34;
 		float t1 = ((point1.X - point3.X) * dy34 + (point3.Y - point1.Y) * dx34) / denominator;
-		// A zero denominator means the lines are parallel. Every output is then NaN and both flags
-		// are false.
-		if (float.IsInfinity(t1))
+		// A zero denominator means the lines are parallel or the same line. Every output is then
+		// NaN and both flags are false.
+		if (float.IsInfinity(t1) || float.IsNaN(t1))
 		{
 			linesIntersect = false;
 			segmentsIntersect = false;

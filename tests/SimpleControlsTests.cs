@@ -154,6 +154,9 @@ public class SimpleControlsTests {
             g.Clear(Color.White);
             ShapePainter.DrawPolygon(g, Color.Red, Color.Black, 1, DashStyle.Solid, 5, 1, rect);
             Assert.True(Input.Count(bitmap, Color.Red) > star); // a pentagon fills the star's notches
+            g.Clear(Color.White);
+            BorderPainting.BorderPainter.DrawPolygonWithBorder(g, Color.Red, Color.Black, 1, DashStyle.Solid, 5, 1, rect);
+            Assert.Equal(star, Input.Count(bitmap, Color.Red)); // the other painter's star flag
 
             g.Clear(Color.White);
             ShapePainter.DrawRectangle(g, Color.Red, Color.Black, 2, DashStyle.Solid, rect);
@@ -207,6 +210,11 @@ public class SimpleControlsTests {
             Raise(b, "OnMouseLeave");
             Ui.Pump(100);
             Assert.Equal(new[] { "hover", "down", "hover", "out" }, log);
+            var c = new Panel { Bounds = new Rectangle(120, 0, 50, 50) };
+            form.Controls.Add(c);
+            Raise(a, "OnMouseEnter"); group.SetDecoration(c); Raise(a, "OnMouseLeave");
+            Ui.Pump(100);
+            Assert.Equal(new[] { "hover", "down", "hover", "out", "hover", "out" }, log); // c added while a was hovered
         }
     }
 

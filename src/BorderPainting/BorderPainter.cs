@@ -17,7 +17,11 @@ namespace BorderPainting
         public static void DrawPolygonWithBorder(Graphics graphics, Color fillColor, Color borderColor, int borderThickness, DashStyle borderStyle, int sides, int star, Rectangle rect)
         {
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
-            FillPolygonWithBorder(graphics, new SolidBrush(borderColor), borderThickness, borderStyle, new SolidBrush(fillColor), sides, star, rect);
+            using (SolidBrush borderBrush = new SolidBrush(borderColor))
+            using (SolidBrush fillBrush = new SolidBrush(fillColor))
+            {
+                FillPolygonWithBorder(graphics, borderBrush, borderThickness, borderStyle, fillBrush, sides, star, rect);
+            }
         }
 
         public static void DrawSeparator(Graphics graphics, Color color, int thickness, DashStyle dashStyle, Orientation orientation, LineCap startCap, LineCap endCap, Rectangle rect)
@@ -82,8 +86,12 @@ namespace BorderPainting
         {
             // No smoothing, so a plain box keeps its edges on whole pixels.
             graphics.SmoothingMode = SmoothingMode.None;
-            graphics.FillRectangle(new SolidBrush(fillColor), rect);
-            GraphicsHelper.DrawRoundedRectangle(graphics, new SolidBrush(borderColor), rect, borderThickness, borderStyle);
+            using (SolidBrush fillBrush = new SolidBrush(fillColor))
+            using (SolidBrush borderBrush = new SolidBrush(borderColor))
+            {
+                graphics.FillRectangle(fillBrush, rect);
+                GraphicsHelper.DrawRoundedRectangle(graphics, borderBrush, rect, borderThickness, borderStyle);
+            }
         }
 
         private static void FillPolygonWithBorder(Graphics graphics, Brush borderBrush, int borderThickness, DashStyle borderStyle, Brush fillBrush, int sides, int star, Rectangle rect)
@@ -128,7 +136,9 @@ namespace BorderPainting
                     points[2 * index] = new PointF((float)(centerX + radiusX * Math.Cos(angle)), (float)(centerY + radiusY * Math.Sin(angle)));
                     angle += step;
 
-                    double innerRatio = GetStarInnerRatio(sides, star);
+                    // The inner vertex is where the chords to the second vertex ahead and behind
+                    // cross, as in a pentagram.
+                    double innerRatio = GetStarInnerRatio(sides, 2);
                     points[2 * index + 1] = new PointF((float)(centerX + radiusX * Math.Cos(angle) * innerRatio), (float)(centerY + radiusY * Math.Sin(angle) * innerRatio));
                     angle += step;
                 }
@@ -198,10 +208,10 @@ namespace BorderPainting
             float denominator = dy12 * dx34 - dx12 * dy34;
 
             // t1 is the position along p1 to p2 and t2 the position along p3 to p4. A zero
-            // denominator means the lines are parallel.
+            // denominator means the lines are parallel or the same line.
             float t1 = ((p1.X - p3.X) * dy34 + (p3.Y - p1.Y) * dx34) / denominator;
 
-            if (float.IsInfinity(t1))
+            if (float.IsInfinity(t1) || float.IsNaN(t1))
             {
                 linesIntersect = false;
                 segmentsIntersect = false;

@@ -667,9 +667,9 @@ namespace HintTextControls {
         internal static Rectangle Expand(this Rectangle rect, int value) { return Expand(rect, value, value, value, value); }
         internal static Rectangle Expand(this Rectangle rect, Padding value) { return Expand(rect, value.Left, value.Top, value.Right, value.Bottom); }
         internal static Rectangle ExpandHorizontal(this Rectangle rect, int left, int right) { return rect.Expand(left, 0, right, 0); }
-        internal static Rectangle ExpandHorizontal(this Rectangle rect, int value) { return rect.Expand(value, 0, 0, 0); }
+        internal static Rectangle ExpandHorizontal(this Rectangle rect, int value) { return rect.Expand(value, 0, value, 0); }
         internal static Rectangle ExpandVertical(this Rectangle rect, int top, int bottom) { return rect.Expand(0, top, 0, bottom); }
-        internal static Rectangle ExpandVertical(this Rectangle rect, int value) { return rect.Expand(0, value, 0, 0); }
+        internal static Rectangle ExpandVertical(this Rectangle rect, int value) { return rect.Expand(0, value, 0, value); }
 
         internal static Rectangle Shrink(this Rectangle rect, int left, int top, int right, int bottom) {
             rect.X += left;
@@ -682,9 +682,9 @@ namespace HintTextControls {
         internal static Rectangle Shrink(this Rectangle rect, int value) { return Shrink(rect, value, value, value, value); }
         internal static Rectangle Shrink(this Rectangle rect, Padding value) { return Shrink(rect, value.Left, value.Top, value.Right, value.Bottom); }
         internal static Rectangle ShrinkHorizontal(this Rectangle rect, int left, int right) { return rect.Shrink(left, 0, right, 0); }
-        internal static Rectangle ShrinkHorizontal(this Rectangle rect, int value) { return rect.Shrink(value, 0, 0, 0); }
+        internal static Rectangle ShrinkHorizontal(this Rectangle rect, int value) { return rect.Shrink(value, 0, value, 0); }
         internal static Rectangle ShrinkVertical(this Rectangle rect, int top, int bottom) { return rect.Shrink(0, top, 0, bottom); }
-        internal static Rectangle ShrinkVertical(this Rectangle rect, int value) { return rect.Shrink(0, value, 0, 0); }
+        internal static Rectangle ShrinkVertical(this Rectangle rect, int value) { return rect.Shrink(0, value, 0, value); }
 
         internal static RectangleF Deflate(this RectangleF rect, float left, float top, float right, float bottom) {
             rect.X += left;
@@ -697,9 +697,9 @@ namespace HintTextControls {
         internal static RectangleF Deflate(this RectangleF rect, float value) { return Deflate(rect, value, value, value, value); }
         internal static RectangleF Deflate(this RectangleF rect, Padding value) { return Deflate(rect, value.Left, value.Top, value.Right, value.Bottom); }
         internal static RectangleF DeflateHorizontal(this RectangleF rect, float left, float right) { return rect.Deflate(left, 0, right, 0); }
-        internal static RectangleF DeflateHorizontal(this RectangleF rect, float value) { return rect.Deflate(value, 0, 0, 0); }
+        internal static RectangleF DeflateHorizontal(this RectangleF rect, float value) { return rect.Deflate(value, 0, value, 0); }
         internal static RectangleF DeflateVertical(this RectangleF rect, float top, float bottom) { return rect.Deflate(0, top, 0, bottom); }
-        internal static RectangleF DeflateVertical(this RectangleF rect, float value) { return rect.Deflate(0, value, 0, 0); }
+        internal static RectangleF DeflateVertical(this RectangleF rect, float value) { return rect.Deflate(0, value, 0, value); }
 
         /// <summary>
         /// Each half is truncated separately, so a 31-wide item in a 100-wide rect gets offset 50 -

@@ -23,9 +23,10 @@ namespace TypeNameParsing
                 {
                     AddTextNode(source, startIndex, tagIndex, ref current);
 
-                    if (source[tagIndex + 1] == '!')
+                    // A '<' or "<!" that ends the source is read as a tag with no '>'.
+                    if (tagIndex + 1 < source.Length && source[tagIndex + 1] == '!')
                     {
-                        if (source[tagIndex + 2] == '-')
+                        if (tagIndex + 2 < source.Length && source[tagIndex + 2] == '-')
                         {
                             startIndex = source.IndexOf(Module.ED8H7J6D9F6D5F7X8V9("6H1D7F", "6B6C0B"), tagIndex + 2);
                             // A match can never sit at index 0 here, so > 0 means the terminator
@@ -45,6 +46,11 @@ namespace TypeNameParsing
                         // closed one. It returns the index of '>', and the +1 resumes the scan
                         // after it.
                         endIndex = ParseTag(source, tagIndex, ref current) + 1;
+                        // A tag with no closing '>' runs to the end of the source.
+                        if (endIndex == 0)
+                        {
+                            endIndex = source.Length;
+                        }
 
                         // The content of this element is searched up to its end marker, ignoring
                         // case, and kept as one text node, so any '<' inside is never parsed as a
@@ -95,8 +101,8 @@ namespace TypeNameParsing
 
         private static int ParseTag(string source, int tagIndex, ref G3104042D0730260421171F03110019360406050B36041C65260D17174525070C.TypeNode node)
         {
-            // This is -1 when no '>' follows, and the caller's +1 turns it into 0, which ends the
-            // scan.
+            // This is -1 when no '>' follows; the caller then takes the tag to the end of the
+            // source.
             int endIndex = source.IndexOf('>', tagIndex + 1);
 
             if (endIndex > 0)
@@ -214,23 +220,29 @@ namespace TypeNameParsing
                     }
 
                     bool quoted = false;
-                    char quote = source[startIndex];
 
-                    if (quote == '"' || quote == '\'')
+                    // A value is read only inside the tag and where an '=' was skipped to reach
+                    // it; a key alone keeps the empty value.
+                    if (startIndex < index + length && source.IndexOf('=', endIndex, startIndex - endIndex) >= 0)
                     {
-                        quoted = true;
-                        startIndex++;
+                        char quote = source[startIndex];
+
+                        if (quote == '"' || quote == '\'')
+                        {
+                            quoted = true;
+                            startIndex++;
+                        }
+
+                        endIndex = startIndex + (quoted ? 0 : 1);
+
+                        while (endIndex < index + length && (quoted ? source[endIndex] != quote : !char.IsWhiteSpace(source, endIndex)))
+                        {
+                            endIndex++;
+                        }
+
+                        value = source.Substring(startIndex, endIndex - startIndex);
+                        value = G3104042D0730260421171F03110019360406050B36041C65260D171745341C08022A.TypeNameHelpers.G2109020311212116081E(value);
                     }
-
-                    endIndex = startIndex + (quoted ? 0 : 1);
-
-                    while (endIndex < index + length && (quoted ? source[endIndex] != quote : !char.IsWhiteSpace(source, endIndex)))
-                    {
-                        endIndex++;
-                    }
-
-                    value = source.Substring(startIndex, endIndex - startIndex);
-                    value = G3104042D0730260421171F03110019360406050B36041C65260D171745341C08022A.TypeNameHelpers.G2109020311212116081E(value);
 
                     if (key.Length != 0)
                     {

@@ -153,12 +153,16 @@ namespace Guna.UI2.WinForms.Helpers
             if (!WindowsTypeMargin)
             {
                 // LineLimit shows only whole lines, so a partially fitting last line is dropped.
-                g.DrawString(text, font, new SolidBrush(color), bounds, new StringFormat
+                using (var brush = new SolidBrush(color))
+                using (var format = new StringFormat
                 {
                     FormatFlags = StringFormatFlags.LineLimit,
                     Alignment = textAlignment,
                     LineAlignment = StringAlignment.Center
-                });
+                })
+                {
+                    g.DrawString(text, font, brush, bounds, format);
+                }
                 return;
             }
 
@@ -255,9 +259,9 @@ namespace Guna.UI2.WinForms.Helpers
             if (borderSize < 1)
                 return;
             using (var pen = new Pen(flatColor, borderSize))
+            using (var path = new GraphicsPath())
             {
                 pen.DashStyle = dShape;
-                var path = new GraphicsPath();
                 var rectangle = new RectangleF(rect.X, rect.Y, rect.Width, rect.Height);
                 float num = borderSize / 2f;
                 // A 1-pixel pen is not offset. Only its width and height shrink, keeping the right
@@ -278,7 +282,7 @@ namespace Guna.UI2.WinForms.Helpers
         {
             if (borderSize < 1)
                 return;
-            var roundedRectPath = GetRoundedRectPath(r, radius, borderSize, e);
+            using (var roundedRectPath = GetRoundedRectPath(r, radius, borderSize, e))
             using (var pen = new Pen(flatColor, borderSize))
             {
                 pen.DashStyle = dShape;

@@ -77,7 +77,7 @@ namespace Guna.UI2
 
             // A control added while the group holds focus starts as in, so it does not count as
             // out before it has ever had focus.
-            animations.Add(new Animation() { Parent = this, TargetControl = control, IsBrandNew = this.IsAnimating });
+            lock (animations) animations.Add(new Animation() { Parent = this, TargetControl = control, IsBrandNew = this.IsAnimating });
         }
 
         public void Remove(System.Windows.Forms.Control control)
@@ -96,7 +96,7 @@ namespace Guna.UI2
             }
 
             // If the control was not tracked, _anim stays null and nothing is removed.
-            animations.Remove(_anim);
+            lock (animations) animations.Remove(_anim);
         }
 
         public void Clear()
@@ -108,7 +108,7 @@ namespace Guna.UI2
                 anim.TargetControl = null;
             }
 
-            animations.Clear();
+            lock (animations) animations.Clear();
         }
 
         /// <summary>
@@ -186,12 +186,16 @@ namespace Guna.UI2
                 // Gives a focus move inside the group time to land: GotFocus on the next control
                 // usually sets its flag before the loss is counted.
                 System.Threading.Thread.Sleep(10);
-                int count = parent.animations.Count;
-                int countOUT = 0;
+                int count, countOUT = 0;
 
-                foreach (Animation animation in parent.animations)
+                // The UI thread adds and removes entries under the same lock.
+                lock (parent.animations)
                 {
-                    if (!animation.IsBrandNew) countOUT++;
+                    count = parent.animations.Count;
+                    foreach (Animation animation in parent.animations)
+                    {
+                        if (!animation.IsBrandNew) countOUT++;
+                    }
                 }
 
                 try
