@@ -111,9 +111,9 @@ internal class ControlResizer : System.IDisposable {
             if (bottom && edges.BottomRight) {
                 return ResizeEdge.BottomRight;
             }
-            // Once the pointer is in the right band, this branch always returns, so top and bottom
-            // are never tried there.
-            return edges.Right ? ResizeEdge.Right : ResizeEdge.None;
+            if (edges.Right) {
+                return ResizeEdge.Right;
+            }
         }
         if (top && edges.Top) {
             return ResizeEdge.Top;
@@ -361,7 +361,7 @@ internal class ControlResizer : System.IDisposable {
             }
             // The press starts a drag only on an enabled edge. Otherwise _resizing stays false and
             // moves only update the cursor.
-            _edge = ControlResizer.GetEdge(_grip, Owner.Edges);
+            _edge = ControlResizer.GetEdge(Target, Owner.Edges);
             if (_edge == ResizeEdge.None) {
                 return;
             }

@@ -237,6 +237,8 @@ internal class DragControl : IDisposable
                     form.Disposed -= new EventHandler(OnFormDisposed);
                 }
                 form = value;
+                // The restore size belongs to the form; the next drag captures the new one's.
+                savedSize = Size.Empty;
                 if (form != null)
                 {
                     form.Resize += new EventHandler(OnFormResize);
@@ -338,7 +340,7 @@ internal class DragControl : IDisposable
 
             // Anything other than the top row or the bottom margin strip starts as None. The
             // corner checks below then narrow FullScreen to a corner.
-            if (y != top && y < height && y <= height + top - margin)
+            if (y != top && y < height + top && y <= height + top - margin)
             {
                 result = DockArea.None;
             }
@@ -487,8 +489,8 @@ internal class DragControl : IDisposable
                 return;
             }
             DockState state = GetState(form);
-            // The restore size is captured once per docker. Later drags reuse it instead of taking
-            // the current, possibly docked, size.
+            // The restore size is captured once per target form. Later drags reuse it instead of
+            // taking the current, possibly docked, size.
             if (!savedSize.IsEmpty)
             {
                 return;

@@ -31,9 +31,11 @@ class OverlayForm : System.Windows.Forms.Form
         {
             this.BackColor = System.Drawing.Color.Black;
         }
-
-        this.BackColor = System.Drawing.Color.White;
-        this.Opacity = 0.10000000149011612;
+        else
+        {
+            this.BackColor = System.Drawing.Color.White;
+            this.Opacity = 0.10000000149011612;
+        }
         this.Size = Parent.Size;
         this.Location = Parent.Location;
         // A bordered parent gets a narrower overlay. The overlay moves 7 px right, loses 14 px of
@@ -134,7 +136,7 @@ class TextBoxColorSettings
     public System.Drawing.Color ForeColor
     {
         get { return foreColor; }
-        set { foreColor = value; }
+        set { foreColor = value; InvalidateControl(); }
     }
 
     private System.Drawing.Color placeholderForeColor;
@@ -148,7 +150,7 @@ class TextBoxColorSettings
     public System.Drawing.Color PlaceholderForeColor
     {
         get { return placeholderForeColor; }
-        set { placeholderForeColor = value; }
+        set { placeholderForeColor = value; InvalidateControl(); }
     }
 
     private System.Drawing.Color fillColor;
@@ -162,7 +164,7 @@ class TextBoxColorSettings
     public System.Drawing.Color FillColor
     {
         get { return fillColor; }
-        set { fillColor = value; }
+        set { fillColor = value; InvalidateControl(); }
     }
 
     private System.Drawing.Color borderColor;
@@ -176,6 +178,6 @@ class TextBoxColorSettings
     public System.Drawing.Color BorderColor
     {
         get { return borderColor; }
-        set { borderColor = value; }
+        set { borderColor = value; InvalidateControl(); }
     }
 }

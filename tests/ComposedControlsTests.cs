@@ -116,6 +116,9 @@ public class ComposedControlsTests {
             Ui.Pump(100);
             box.Refresh();
             Assert.True(Input.Count(Input.Screen(box), p => p.B - p.R > 60) > 100);
+            box.FocusedState.BorderColor = Color.Lime;
+            Ui.Pump(100);
+            Assert.True(Input.Count(Input.Screen(box), p => p.G - p.R > 60 && p.G - p.B > 60) > 100);
         }
     }
 

@@ -30,6 +30,16 @@ public class ControlResizerTests {
             resizer.Edges.Bottom = false;
             Drag(box, new Point(60, 109), new Point(60, 140));
             Assert.Equal(new Rectangle(40, 70, 130, 110), box.Bounds);
+
+            // A grip that overhangs its target: the press on the target's right edge resizes it.
+            var target = new Panel { Location = new Point(300, 80), Size = new Size(100, 100) };
+            var grip = new MousePanel { Bounds = new Rectangle(10, 10, 100, 100) };
+            target.Controls.Add(grip);
+            form.Controls.Add(target);
+            new ControlResizer(grip, target);
+            Ui.Pump();
+            Drag(grip, new Point(89, 40), new Point(109, 40));
+            Assert.Equal(new Size(120, 100), target.Size);
         }
     }
 }

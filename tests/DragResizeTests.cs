@@ -49,6 +49,21 @@ public class DragResizeTests {
     }
 
     [Fact]
+    public void GunaDragIgnoresEarlyReleaseAndFollowsTheNewTargetsForm() {
+        using (var first = NewForm(out var firstHandle))
+        using (var second = NewForm(out var secondHandle)) {
+            var d = new Guna.UI2.Guna2DragControl(firstHandle) { UseTransparentDrag = true };
+            firstHandle.Up(); // before the timer has found the form
+            Ui.Pump(400);
+            d.TargetControl = secondHandle;
+            Ui.Pump(400);
+            Drag(secondHandle, 30, 40);
+            Assert.Equal(new Point(230, 190), second.Location);
+            Assert.Equal(new Point(200, 150), first.Location);
+        }
+    }
+
+    [Fact]
     public void AxisLimitsTheMoveAndControlModeMovesTheHandle() {
         using (var form = NewForm(out var handle)) {
             var d = new DragControl { DragDirection = DragAxis.Horizontal };
@@ -105,6 +120,25 @@ public class DragResizeTests {
             Drag(handle, 300, 100);
             Assert.Equal(new Size(400, 300), form.Size);
             Assert.False(DragControl.FormDocker.indicator.Visible);
+
+            using (var other = NewForm(out var otherHandle)) {
+                other.Size = new Size(300, 200);
+                d.SetDrag(otherHandle, true);
+                Drag(otherHandle, 30, 40);
+                Assert.Equal(new Size(300, 200), other.Size); // keeps its own size, not the first form's
+            }
+        }
+        using (var first = NewForm(out var firstHandle))
+        using (var other = NewForm(out var otherHandle)) {
+            var m = new ControlResizing.MoveManager();
+            m.Options.Docking.Enabled = true;
+            m.Attach(firstHandle);
+            m.Attach(otherHandle);
+            other.Size = new Size(300, 200);
+            Drag(firstHandle, 30, 40);
+            Drag(otherHandle, 30, 40);
+            Assert.Equal(new Size(300, 200), other.Size);
+            m.Dispose();
         }
     }
 
@@ -131,6 +165,22 @@ public class DragResizeTests {
             box.Move();
             box.Up();
             Assert.Equal(new Size(100, 125), box.Size);
+
+            // A control registered with its container: the press on the container's right edge
+            // resizes the container.
+            var container = new Panel { Location = new Point(300, 80), Size = new Size(100, 100) };
+            var inner = new MousePanel { Bounds = new Rectangle(10, 10, 100, 100) };
+            container.Controls.Add(inner);
+            form.Controls.Add(container);
+            new ControlResizing.ResizeHelper(inner, container);
+            Ui.Pump();
+            Ui.PointAt(inner, 89, 40);
+            inner.Down();
+            Cursor.Position = inner.PointToScreen(new Point(109, 40));
+            Ui.Pump(20);
+            inner.Move();
+            inner.Up();
+            Assert.Equal(new Size(120, 100), container.Size);
         }
     }
 
@@ -145,6 +195,8 @@ public class DragResizeTests {
             Assert.Equal(new Rectangle(107, 50, 786, 593), overlay.Bounds);
             Assert.True(overlay.Visible);
             Assert.False(overlay.Enabled);
+            Assert.Equal(Color.Black.ToArgb(), overlay.BackColor.ToArgb()); // the dimmed layer asked for
+            Assert.Equal(0.65, overlay.Opacity, 2);
             Assert.Same(parent, overlay.Owner);
             Assert.Equal(new Point(350, 241), dialog.Location);
             dialog.Close();

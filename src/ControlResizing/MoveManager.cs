@@ -234,6 +234,8 @@ namespace ControlResizing
                         }
 
                         targetForm = value;
+                        // The restore size belongs to the form; the next move captures the new one's.
+                        this.restoreSize = Size.Empty;
 
                         if (targetForm is not null)
                         {
@@ -349,7 +351,7 @@ namespace ControlResizing
 
                 DockState state = GetState(targetForm);
 
-                // The restore size is captured once per controller. It is taken from the shared
+                // The restore size is captured once per target form. It is taken from the shared
                 // state if one exists; otherwise the form's current size is used and recorded.
                 // Later drags reuse it, so a snapped size is never taken as the restore size.
                 if (this.restoreSize.IsEmpty)
@@ -551,7 +553,7 @@ namespace ControlResizing
                 // bottom 50 pixels, starts as FullScreen. The corner checks below may then narrow
                 // it to a quarter. On a 1920x1080 screen at (0,0), a cursor at (10,0) gives
                 // TopLeft and one at (960,0) gives FullScreen.
-                if (cursorY == screenTop || cursorY >= screenHeight || cursorY > screenHeight + screenTop - margin)
+                if (cursorY == screenTop || cursorY >= screenHeight + screenTop || cursorY > screenHeight + screenTop - margin)
                     area = DockArea.FullScreen;
                 else
                     area = DockArea.None;

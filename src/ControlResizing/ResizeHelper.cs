@@ -237,9 +237,11 @@ namespace ControlResizing
                         return ResizeEdge.BottomRight;
                     }
 
-                    // Unlike the left branch, a hit on the right band ends the test here, so a
-                    // disabled Right edge never falls through to Top or Bottom.
-                    return edges.Right ? ResizeEdge.Right : ResizeEdge.None;
+                    // As in the left branch, a disabled Right edge falls through to Top or Bottom.
+                    if (edges.Right)
+                    {
+                        return ResizeEdge.Right;
+                    }
                 }
 
                 if (top)
@@ -789,11 +791,10 @@ namespace ControlResizing
                     return;
                 }
 
-                // The hit test runs on the control that receives mouse events. Sizes, positions
-                // and the resize itself, however, use Container. Both are the same only when a
-                // control is registered as its own container.
+                // The hit test, sizes, positions and the resize itself all use Container, as the
+                // cursor does, even when the control that receives mouse events is another one.
                 this.hitArea =
-                    ResizeHelper.HitTest(this.control, this.Owner.Edges);
+                    ResizeHelper.HitTest(this.Container, this.Owner.Edges);
 
                 if (this.hitArea !=
                     ResizeEdge.None)

@@ -231,6 +231,8 @@ namespace HintTextControls
             // The hint window needs the inner editor created first, so it must come after
             // InitializeComponent.
             hintWindow = new HintTextWindow(textBox);
+            // The colour settings repaint this box when one of their colours changes.
+            DisabledState.Control = FocusedState.Control = HoverState.Control = this;
             textBox.MouseEnter += new EventHandler(TextBox_MouseEnter);
             textBox.MouseLeave += new EventHandler(TextBox_MouseLeave);
             textBox.GotFocus += new EventHandler(TextBox_GotFocus);

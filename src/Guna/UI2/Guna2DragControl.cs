@@ -112,8 +112,8 @@ namespace Guna.UI2
             set
             {
                 // Handlers are moved from the old target to the new one, so a control never
-                // receives duplicate subscriptions. The timer restarts to resolve the new target's
-                // form.
+                // receives duplicate subscriptions. The old target's form is dropped and the timer
+                // restarts to resolve the new target's form.
                 if (parentControl != value)
                 {
                     try
@@ -123,6 +123,12 @@ namespace Guna.UI2
                             parentControl.MouseDown -= new MouseEventHandler(control_MouseDown);
                             parentControl.MouseUp -= new MouseEventHandler(control_MouseUp);
                             parentControl.MouseMove -= new MouseEventHandler(control_MouseMove);
+                        }
+                        if (parentForm != null)
+                        {
+                            parentForm.Load -= new EventHandler(form_Load);
+                            parentForm.Resize -= new EventHandler(form_Resize);
+                            parentForm = null;
                         }
                         parentControl = value;
                         if (parentControl != null)
@@ -262,6 +268,8 @@ namespace Guna.UI2
 
         void control_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
         {
+            // As with the press, nothing was started before the timer resolved the parent form.
+            if (parentForm == null) return;
             StopDrag();
         }
 
@@ -271,8 +279,8 @@ namespace Guna.UI2
         }
 
         /// <summary>
-        /// parentForm is dereferenced without a null check. MoveForm's catch swallows the failure
-        /// on start, but the path through StopDrag has no such guard.
+        /// parentForm is dereferenced without a null check: the mouse handlers return before a
+        /// drag starts or ends while it is unresolved.
         /// </summary>
         void OnDragStarted()
         {
@@ -435,9 +443,8 @@ namespace Guna.UI2
                     dockState = DockState.TopLeft;
                     return;
                 }
-                // The right-hand bound uses width rather than left + width, so it only lines up
-                // with the area's own coordinates when the working area starts at x = 0.
-                if (cursorX <= width - 100)
+                // The right-hand bound is the area's right edge, left + width.
+                if (cursorX <= left + width - 100)
                 {
                     size = new Size(width, height);
                     location = new Point(left, top);
@@ -446,9 +453,8 @@ namespace Guna.UI2
                     return;
                 }
                 size = new Size(width / 2, height / 2);
-                // The right-side X is computed from width alone, without left. With width 1920,
-                // the half-size indicator starts at 1920 - 960 = 960.
-                location = new Point(width - size.Width, top);
+                // With left 0 and width 1920, the half-size indicator starts at 1920 - 960 = 960.
+                location = new Point(left + width - size.Width, top);
                 if (dockState != DockState.TopRight) ShowIndicator(size, location);
                 dockState = DockState.TopRight;
                 return;
@@ -469,18 +475,18 @@ namespace Guna.UI2
                 dockState = DockState.TopLeft;
                 return;
             }
-            else if (cursorX == width - 1)
+            else if (cursorX == left + width - 1)
             {
                 if (cursorY >= top + 100)
                 {
                     size = new Size(width / 2, height);
-                    location = new Point(width - size.Width, top);
+                    location = new Point(left + width - size.Width, top);
                     if (dockState != DockState.Right) ShowIndicator(size, location);
                     dockState = DockState.Right;
                     return;
                 }
                 size = new Size(width / 2, height / 2);
-                location = new Point(width - size.Width, top);
+                location = new Point(left + width - size.Width, top);
                 if (dockState != DockState.TopRight) ShowIndicator(size, location);
                 dockState = DockState.TopRight;
                 return;
