@@ -192,12 +192,16 @@ internal class DataGridViewScrollHelper : IDisposable, IScrollHelper
     // Allowing Mouse Scroll
     private void DataGridView_MouseWheel(object sender, EventArgs e)
     {
-        // The flag is raised only for the length of this synchronous update.
-        _isMouseWheelScrolling = true;
-        // Only the vertical bar follows the wheel, because the wheel scrolls the grid vertically.
-        if (Orientation == ScrollOrientation.VerticalScroll) // this will always only run for vertclScroll bar mouse wheel
-            UpdateScrollBar();
-        _isMouseWheelScrolling = false;
+        // The grid raises MouseWheel before it scrolls, so the update is posted to run after it.
+        _dataGridView.BeginInvoke(new MethodInvoker(() =>
+        {
+            // The flag is raised only for the length of this update.
+            _isMouseWheelScrolling = true;
+            // Only the vertical bar follows the wheel, because the wheel scrolls the grid vertically.
+            if (Orientation == ScrollOrientation.VerticalScroll) // this will always only run for vertclScroll bar mouse wheel
+                UpdateScrollBar();
+            _isMouseWheelScrolling = false;
+        }));
     }
     private void NativeScrollBar_VisibleChanged(object sender, EventArgs e) => UpdateScrollBar();
     private void DataGridView_UserDeletedRow(object sender, DataGridViewRowEventArgs e) => UpdateScrollBar();
@@ -229,11 +233,9 @@ internal class DataGridViewScrollHelper : IDisposable, IScrollHelper
 
                         if (_values.Value >= 0 && _values.Value < _dataGridView.Rows.Count)
                         {
-                            // Maps the bar value to a target row. A value of 1 goes back to row 0
-                            // and any other in-range value goes one row ahead. With 10 rows, a
-                            // value of 5 targets row 6 and a value of 9 targets 10, which is
-                            // clamped to row 9.
-                            int nextIndex = _values.Value + (_values.Value == 1 ? -1 : 1);
+                            // The bar value is the target row, as the grid's first displayed row
+                            // is copied back into it. With 10 rows, a value of 5 targets row 5.
+                            int nextIndex = _values.Value;
                             rowIndex = nextIndex < _dataGridView.Rows.Count ? nextIndex : _dataGridView.Rows.Count - 1;
                         }
                         else
@@ -557,11 +559,11 @@ internal class DataGridViewScrollHelper : IDisposable, IScrollHelper
             {
                 LayoutVerticalScrollBar();
                 largeChange = Math.Max(1, GetDisplayedRowCount());
-                // The minimum is at least 1 and the maximum is the row count. LargeChange is the
-                // number of rows on screen, never below 1. When the grid has no rows,
-                // FirstDisplayedScrollingRowIndex is -1, which falls below the minimum, so the
-                // value is left unchanged.
-                ApplyScrollBarValues(_scrollBar, Math.Max(1, _nativeVScrollBar.Minimum), _dataGridView.RowCount, _nativeVScrollBar.SmallChange, largeChange, _dataGridView.FirstDisplayedScrollingRowIndex, ScrollOrientation.VerticalScroll);
+                // The minimum is the native bar's, so row 0 can be shown, and the maximum is the
+                // row count. LargeChange is the number of rows on screen, never below 1. When the
+                // grid has no rows, FirstDisplayedScrollingRowIndex is -1, which falls below the
+                // minimum, so the value is left unchanged.
+                ApplyScrollBarValues(_scrollBar, _nativeVScrollBar.Minimum, _dataGridView.RowCount, _nativeVScrollBar.SmallChange, largeChange, _dataGridView.FirstDisplayedScrollingRowIndex, ScrollOrientation.VerticalScroll);
             }
         }
         finally

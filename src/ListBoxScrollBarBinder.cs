@@ -29,6 +29,7 @@ internal class ListBoxScrollBarBinder : IDisposable, IScrollHelper
     private int _largeChange;
 
     private int _itemCount;
+    private int _topIndex;
 
     private bool _disposed;
 
@@ -352,9 +353,9 @@ internal class ListBoxScrollBarBinder : IDisposable, IScrollHelper
             // Sharing the same Parent is required.
             if (_scrollBar.Parent != _listBox.Parent)
             {
-                // Removed from its old parent before being added to the new one; if either parent
-                // is null the exception is swallowed and the bar stays where it was.
-                _scrollBar.Parent.Controls.Remove(_scrollBar);
+                // Removed from its old parent, if it has one, before being added to the list's; if
+                // the list has no parent yet the exception is swallowed and a later sync retries.
+                _scrollBar.Parent?.Controls.Remove(_scrollBar);
                 _listBox.Parent.Controls.Add(_scrollBar);
             }
         }
@@ -515,9 +516,10 @@ internal class ListBoxScrollBarBinder : IDisposable, IScrollHelper
     {
         ScrollBars hs = ScrollBarHelper.GetVisibleScrollBars(_listBox);
 
+        // The wheel event comes before the list scrolls, so the resync is posted to run after it.
         if (Orientation != HorizontalScroll)
         {
-            SyncScrollBar();
+            _listBox.BeginInvoke(new MethodInvoker(SyncScrollBar));
             return;
         }
 
@@ -526,7 +528,7 @@ internal class ListBoxScrollBarBinder : IDisposable, IScrollHelper
         // position.
         if (hs != Vertical && hs != Both)
         {
-            SyncScrollBar();
+            _listBox.BeginInvoke(new MethodInvoker(SyncScrollBar));
         }
     }
     private void ScrollBar_Scroll(object sender, ScrollEventArgs e)
@@ -579,7 +581,8 @@ internal class ListBoxScrollBarBinder : IDisposable, IScrollHelper
     }
 
     /// <summary>
-    /// Polls the item count and refreshes the scroll bar when it changes.
+    /// Polls the item count and the top item and refreshes the scroll bar when either changes,
+    /// so keys that move the selection and scroll the list are followed too.
     /// </summary>
     private void Timer_Tick(object sender, EventArgs e)
     {
@@ -587,9 +590,10 @@ internal class ListBoxScrollBarBinder : IDisposable, IScrollHelper
         {
             int newItemsCount = _listBox.Items.Count;
 
-            if (_itemCount != newItemsCount)
+            if (_itemCount != newItemsCount || _topIndex != _listBox.TopIndex)
             {
                 _itemCount = newItemsCount;
+                _topIndex = _listBox.TopIndex;
                 SyncScrollBar();
             }
         }

@@ -39,9 +39,9 @@ internal class ListBoxScrollHelper : Guna.UI2.Native.WinApi.Win32_NativeWindowEx
     {
         base.EnableScreenImage();
         NativeScrolling.NativeScrollApi.ScrollInfo info = GetScrollProperties();
-        // Only pushes settings when range or page changes, so the bar is not reset on every
-        // update.
-        if (info.Minimum != lastInfo.Minimum || info.Maximum != lastInfo.Maximum || info.Page != lastInfo.Page)
+        // Only pushes settings when range, page or position changes, so the bar is not reset on
+        // every update but follows the list's own scrolling.
+        if (info.Minimum != lastInfo.Minimum || info.Maximum != lastInfo.Maximum || info.Page != lastInfo.Page || info.Position != lastInfo.Position)
         {
             SetScrollMaximum(info.Maximum);
             SetScrollMinimum(info.Minimum);

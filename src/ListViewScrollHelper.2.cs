@@ -319,8 +319,8 @@ internal class ListViewScrollHelper : IDisposable, IScrollHelper
 
 	/// <summary>
 	/// The bar is moved into the list's parent so that both Location values use the same coordinate
-	/// space. Any exception, such as from a null parent, is swallowed and leaves the bar where it
-	/// is.
+	/// space. A bar with no parent is only added; while the list has no parent the add throws, is
+	/// swallowed, and a later call retries.
 	/// </summary>
 	private void EnsureParent()
 	{
@@ -330,7 +330,7 @@ internal class ListViewScrollHelper : IDisposable, IScrollHelper
 			// that case.
 			if (_scrollBar.Parent != _listView.Parent)
 			{
-				_scrollBar.Parent.Controls.Remove(_scrollBar);
+				_scrollBar.Parent?.Controls.Remove(_scrollBar);
 				_listView.Parent.Controls.Add(_scrollBar);
 			}
 		}

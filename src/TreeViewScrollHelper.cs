@@ -95,7 +95,11 @@ internal class TreeViewScrollHelper : IDisposable, IScrollHelper
 			{
 				try
 				{
-					_treeView.TopNode = _treeView.Nodes[value];
+					// The value counts visible rows from the first root node, expanded children
+					// included.
+					TreeNode top = _treeView.Nodes[0];
+					for (int i = 0; i < value && top.NextVisibleNode != null; i++) top = top.NextVisibleNode;
+					_treeView.TopNode = top;
 				}
 				catch
 				{

@@ -98,9 +98,11 @@ public class BinderTests {
         using (Ui.Host(tree, bar)) {
             using (new TreeViewScrollHelper(tree, bar)) {
                 Assert.Equal(tree.Right - bar.Width - 1, bar.Left);
+                for (int i = 0; i < 5; i++) tree.Nodes[0].Nodes.Add("Child " + i);
+                tree.Nodes[0].Expand();
                 bar.Maximum = 100; // the stand-in reports no native range
                 bar.ScrollTo(30);
-                Assert.Same(tree.Nodes[30], tree.TopNode);
+                Assert.Same(tree.Nodes[25], tree.TopNode); // 30 rows down, past the 5 open children
             }
         }
     }
@@ -115,13 +117,18 @@ public class BinderTests {
                 Assert.Equal(grid.RowCount, bar.Maximum);
                 Assert.Equal(grid.Right - bar.Width - 1, bar.Left);
                 int underHeaders = grid.GetRowDisplayRectangle(0, false).Top;
+                bar.ScrollTo(2);
+                Assert.Equal(2, grid.FirstDisplayedScrollingRowIndex);
                 bar.ScrollTo(20);
-                Assert.Equal(21, grid.FirstDisplayedScrollingRowIndex); // the bar maps value v to row v+1
-                Assert.Equal(underHeaders, grid.GetRowDisplayRectangle(21, false).Top); // the view moved
-                Assert.Equal(grid.Rows.Cast<DataGridViewRow>().Take(21).Sum(r => r.Height), grid.VerticalScrollingOffset);
+                Assert.Equal(20, grid.FirstDisplayedScrollingRowIndex);
+                Assert.Equal(underHeaders, grid.GetRowDisplayRectangle(20, false).Top); // the view moved
+                Assert.Equal(grid.Rows.Cast<DataGridViewRow>().Take(20).Sum(r => r.Height), grid.VerticalScrollingOffset);
                 grid.FirstDisplayedScrollingRowIndex = 10;
                 binder.Refresh();
                 Assert.Equal(10, bar.Value);
+                grid.FirstDisplayedScrollingRowIndex = 0;
+                binder.Refresh();
+                Assert.Equal(0, bar.Value); // back at the top
                 for (int i = 0; i < 20; i++) grid.Rows.Add("More " + i, i);
             }
         }

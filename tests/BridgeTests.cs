@@ -68,8 +68,10 @@ public class BridgeTests {
             using (new ScrollBarEventBridge(treeBar, tree)) {
                 Ui.Pump(400);
                 Assert.False(treeBar.Enabled);
+                for (int i = 0; i < 5; i++) tree.Nodes[0].Nodes.Add("Child " + i);
+                tree.Nodes[0].Expand();
                 treeBar.Value = 20;
-                Assert.Same(tree.Nodes[20], tree.TopNode);
+                Assert.Same(tree.Nodes[15], tree.TopNode); // 20 rows down, past the 5 open children
             }
         }
     }
@@ -92,6 +94,10 @@ public class BridgeTests {
                 Assert.Equal(30, grid.FirstDisplayedScrollingRowIndex);
                 Assert.Equal(underHeaders, grid.GetRowDisplayRectangle(30, false).Top); // the view moved
                 Assert.Equal(grid.Rows.Cast<DataGridViewRow>().Take(30).Sum(r => r.Height), grid.VerticalScrollingOffset);
+                gridBar.Value = 0;
+                while (grid.DisplayedRowCount(true) < grid.RowCount) { grid.Rows.RemoveAt(grid.RowCount - 1); Ui.Pump(); }
+                Assert.True(grid.DisplayedRowCount(false) < grid.RowCount); // the last row shows in part
+                Assert.True(gridBar.Enabled);
             }
             using (new ScrollBarEventBridge(panelBar, panel)) {
                 Assert.True(panel.AutoScroll);

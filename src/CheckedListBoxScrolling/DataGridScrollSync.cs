@@ -213,14 +213,18 @@ internal class DataGridScrollSync : IDisposable, IScrollBarSync
 
     private void OnMouseWheel(object sender, EventArgs e)
     {
-        // The flag is raised only around this call. A Scroll event it triggers then returns early
-        // in OnScroll instead of moving the grid's rows again.
-        isMouseWheelScroll = true;
-        if (Orientation == ScrollOrientation.VerticalScroll)
+        // The grid raises MouseWheel before it scrolls, so the copy is posted to run after it.
+        target.BeginInvoke(new MethodInvoker(() =>
         {
-            SetupScroll();
-        }
-        isMouseWheelScroll = false;
+            // The flag is raised only around this call. A Scroll event it triggers then returns
+            // early in OnScroll instead of moving the grid's rows again.
+            isMouseWheelScroll = true;
+            if (Orientation == ScrollOrientation.VerticalScroll)
+            {
+                SetupScroll();
+            }
+            isMouseWheelScroll = false;
+        }));
     }
 
     private void OnVisibleChanged(object sender, EventArgs e)
@@ -261,16 +265,16 @@ internal class DataGridScrollSync : IDisposable, IScrollBarSync
                         }
                         int index;
                         // This maps the bar value to a row index. A value outside 0..Count-1
-                        // becomes value-1. A value of 1 maps to 0, and any other in-range value
-                        // maps to value+1, capped at the last row. For example, with 10 rows, 5
-                        // maps to 6 and 9 maps to 9.
+                        // becomes value-1; an in-range value is the row itself, as the grid's
+                        // first displayed row is copied back into the bar. With 10 rows, 5 maps
+                        // to 5.
                         if (info.Value < 0 || info.Value >= target.Rows.Count)
                         {
                             index = info.Value - 1;
                         }
                         else
                         {
-                            int next = info.Value + ((info.Value == 1) ? (-1) : 1);
+                            int next = info.Value;
                             index = ((next < target.Rows.Count) ? next : (target.Rows.Count - 1));
                         }
                         // This steps back past hidden rows but never goes below index 0. Row 0 is
@@ -610,10 +614,10 @@ internal class DataGridScrollSync : IDisposable, IScrollBarSync
             {
                 FixedVerticalScrollBar();
                 // LargeChange is the number of rows on screen, including a partial one, and is at
-                // least 1. The range runs from at least 1 up to RowCount, and the value is the
-                // first displayed row.
+                // least 1. The range runs from the native minimum up to RowCount, and the value is
+                // the first displayed row.
                 int value = Math.Max(1, VisibleFlexGridRows());
-                SetScrollValues(scrollbar, Math.Max(1, vertScrollBar.Minimum), target.RowCount, vertScrollBar.SmallChange, value, target.FirstDisplayedScrollingRowIndex, ScrollOrientation.VerticalScroll);
+                SetScrollValues(scrollbar, vertScrollBar.Minimum, target.RowCount, vertScrollBar.SmallChange, value, target.FirstDisplayedScrollingRowIndex, ScrollOrientation.VerticalScroll);
             }
         }
         finally

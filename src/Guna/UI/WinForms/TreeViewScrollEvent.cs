@@ -45,7 +45,13 @@ namespace Guna.UI.WinForms
                 if (Orientation == ScrollOrientation.HorizontalScroll)
                     ScrollBarHelper.ScrollTreeViewTo(tv, val, Orientation);
                 else
-                    tv.TopNode = tv.Nodes[val];
+                {
+                    // The value counts visible rows from the first root node, expanded children
+                    // included.
+                    TreeNode top = tv.Nodes[0];
+                    for (int i = 0; i < val && top.NextVisibleNode != null; i++) top = top.NextVisibleNode;
+                    tv.TopNode = top;
+                }
             }
             catch { }
         }

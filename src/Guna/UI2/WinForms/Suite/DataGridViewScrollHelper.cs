@@ -84,7 +84,7 @@ namespace Guna.UI2.WinForms.Suite
             // The vertical axis works in rows, not pixels. The page is the number of fully
             // displayed rows and the maximum is the row count. For example, 10 visible rows out of
             // 50 gives LargeChange 10 and Maximum 50.
-            info.LargeChange      = dataGridView.DisplayedRowCount(true);
+            info.LargeChange      = dataGridView.DisplayedRowCount(false);
             info.Maximum         = dataGridView.RowCount;
             // When every row fits on screen there is nothing to scroll. Only exact equality
             // disables the bar here.
