@@ -611,15 +611,16 @@ class ScrollBarBinder : IDisposable, IScrollHelper
         private int GetLineHeight(Control control)
         {
             // The height of a single "A" in the control's font is used as the line height.
-            return (int)control.CreateGraphics().MeasureString("A", control.Font).Height;
+            using (Graphics graphics = control.CreateGraphics())
+                return (int)graphics.MeasureString("A", control.Font).Height;
         }
 
         public void ScrollTo(Control control, int position)
         {
             // The third argument packs 4 into the low 16 bits and the position into the high 16
-            // bits. Position 3 gives 4 + 3 * 65536 = 196612. Because the arithmetic is checked, a
-            // position of 32768 or more throws OverflowException instead of wrapping.
-            ScrollBarHelper.SendMessage(control.Handle, 276, checked(4 + position * 65536), 0);
+            // bits. Position 3 gives 4 + 3 * 65536 = 196612. From 32768 up the product wraps into
+            // the sign bit, leaving the same high word.
+            ScrollBarHelper.SendMessage(control.Handle, 276, unchecked(4 + position * 65536), 0);
         }
 
         public void Measure(Control control)
@@ -633,10 +634,12 @@ class ScrollBarBinder : IDisposable, IScrollHelper
                 wordWrap = textBox.WordWrap;
             if (richTextBox != null)
                 wordWrap = richTextBox.WordWrap;
-            StringFormat format = new StringFormat(wordWrap ? StringFormatFlags.LineLimit : StringFormatFlags.NoWrap);
-            // The width is measured with no limit and the height is limited to the control's
-            // height. With NoWrap the result is the widest line in pixels, which becomes Maximum.
-            SizeF sizeF = control.CreateGraphics().MeasureString(control.Text, control.Font, new SizeF(0.0f, (float)control.Height), format, out charactersFitted, out linesFilled);
+            SizeF sizeF;
+            // Width and height are measured with no limit, so every line counts. With NoWrap the
+            // result is the widest line in pixels, which becomes Maximum.
+            using (StringFormat format = new StringFormat(wordWrap ? StringFormatFlags.LineLimit : StringFormatFlags.NoWrap))
+            using (Graphics graphics = control.CreateGraphics())
+                sizeF = graphics.MeasureString(control.Text, control.Font, new SizeF(0.0f, 0.0f), format, out charactersFitted, out linesFilled);
             this.Maximum = (int)sizeF.Width;
             this.SmallChange = this.GetLineHeight(control);
             // The page is the visible width plus one line height. A box 300 wide with a 15-pixel
@@ -659,9 +662,9 @@ class ScrollBarBinder : IDisposable, IScrollHelper
         public void ScrollTo(Control control, int position)
         {
             if (control is TextBox)
-                ScrollBarHelper.SendMessage(control.Handle, 277, checked(4 + position / this.GetLineHeight(control) * 65536), 0);
+                ScrollBarHelper.SendMessage(control.Handle, 277, unchecked(4 + position / this.GetLineHeight(control) * 65536), 0);
             else
-                ScrollBarHelper.SendMessage(control.Handle, 277, checked(4 + position * 65536), 0);
+                ScrollBarHelper.SendMessage(control.Handle, 277, unchecked(4 + position * 65536), 0);
         }
 
         public void Measure(Control control)
@@ -675,10 +678,12 @@ class ScrollBarBinder : IDisposable, IScrollHelper
                 wordWrap = textBox.WordWrap;
             if (richTextBox != null)
                 wordWrap = richTextBox.WordWrap;
-            StringFormat format = new StringFormat(wordWrap ? StringFormatFlags.LineLimit : StringFormatFlags.NoWrap);
+            SizeF sizeF;
             // The height is measured with the width limited to the control's width. It is used as
             // the content height in pixels, which becomes Maximum.
-            SizeF sizeF = control.CreateGraphics().MeasureString(control.Text, control.Font, new SizeF((float)control.Width, 0.0f), format, out charactersFitted, out linesFilled);
+            using (StringFormat format = new StringFormat(wordWrap ? StringFormatFlags.LineLimit : StringFormatFlags.NoWrap))
+            using (Graphics graphics = control.CreateGraphics())
+                sizeF = graphics.MeasureString(control.Text, control.Font, new SizeF((float)control.Width, 0.0f), format, out charactersFitted, out linesFilled);
             this.Maximum = (int)sizeF.Height;
             this.SmallChange = this.GetLineHeight(control);
             // The page is the visible height minus one line, so paging keeps one line of overlap.
@@ -689,7 +694,8 @@ class ScrollBarBinder : IDisposable, IScrollHelper
 
         private int GetLineHeight(Control control)
         {
-            return (int)control.CreateGraphics().MeasureString("A", control.Font).Height;
+            using (Graphics graphics = control.CreateGraphics())
+                return (int)graphics.MeasureString("A", control.Font).Height;
         }
     }
 }

@@ -384,7 +384,7 @@ internal static class ScrollBarHelper
             PostMessage(
                 control.Handle,
                 (int)WM_HSCROLL,
-                checked(4 + (65536 * position)),
+                unchecked(4 + (65536 * position)),
                 0);
         }
         else
@@ -392,7 +392,7 @@ internal static class ScrollBarHelper
             PostMessage(
                 control.Handle,
                 (int)WM_VSCROLL,
-                checked(4 + (65536 * position)),
+                unchecked(4 + (65536 * position)),
                 0);
         }
     }
@@ -406,8 +406,8 @@ internal static class ScrollBarHelper
         {
             SetScrollPos(
                 control.Handle,
-                (int)WM_HSCROLL,
-                0,
+                SB_HORZ,
+                position,
                 true);
 
             PostScrollMessage(
@@ -420,8 +420,8 @@ internal static class ScrollBarHelper
         {
             SetScrollPos(
                 control.Handle,
-                (int)WM_VSCROLL,
-                1,
+                SB_VERT,
+                position,
                 true);
 
             PostScrollMessage(
@@ -441,8 +441,8 @@ internal static class ScrollBarHelper
         {
             SetScrollPos(
                 control.Handle,
-                (int)WM_HSCROLL,
-                0,
+                SB_HORZ,
+                position,
                 true);
 
             PostScrollMessage(
@@ -455,8 +455,8 @@ internal static class ScrollBarHelper
         {
             SetScrollPos(
                 control.Handle,
-                (int)WM_VSCROLL,
-                1,
+                SB_VERT,
+                position,
                 true);
 
             PostScrollMessage(
@@ -476,8 +476,8 @@ internal static class ScrollBarHelper
         {
             SetScrollPos(
                 control.Handle,
-                (int)WM_HSCROLL,
-                0,
+                SB_HORZ,
+                position,
                 true);
             PostScrollMessage(
                 control.Handle,
@@ -489,8 +489,8 @@ internal static class ScrollBarHelper
         {
             SetScrollPos(
                 control.Handle,
-                (int)WM_VSCROLL,
-                1,
+                SB_VERT,
+                position,
                 true);
 
             PostScrollMessage(

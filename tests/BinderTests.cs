@@ -40,6 +40,14 @@ public class BinderTests {
                 box.Text = "";
                 Assert.Equal(measuredBar.LargeChange, measuredBar.Maximum);
             }
+            var wideBar = new HScrollBar();
+            box.Parent.Controls.Add(wideBar);
+            box.Lines = Enumerable.Range(0, 30).Select(i => "line " + i).Concat(new[] { new string('W', 5000) }).ToArray();
+            using (new ScrollBarBinder(box, wideBar, false)) {
+                Assert.True(wideBar.Maximum > 40000); // the wide last line sits below the box's height
+                typeof(ScrollBar).GetMethod("OnScroll", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(wideBar, new object[] { new ScrollEventArgs(ScrollEventType.ThumbPosition, 40000) }); // past 32767: scrolls, not throws
+            }
         }
     }
 

@@ -75,17 +75,20 @@ namespace CheckedListBoxScrolling
 			private int MeasureLineHeight(Control control)
 			{
 				// Truncates the float height, so a measured 15.7 becomes a step of 15.
-				return (int)control.CreateGraphics().MeasureString("A", control.Font).Height;
+				using (Graphics graphics = control.CreateGraphics())
+				{
+					return (int)graphics.MeasureString("A", control.Font).Height;
+				}
 			}
 
 			/// <summary>
 			/// Sends message 276 with 4 in the low word and the position in the high word. For
-			/// example, 10 gives 4 + 10 * 65536 = 655364. Checked arithmetic throws
-			/// OverflowException for positions above 32767.
+			/// example, 10 gives 4 + 10 * 65536 = 655364. Positions above 32767 wrap into the sign
+			/// bit, which leaves the same high word.
 			/// </summary>
 			public void ScrollTo(Control control, int value)
 			{
-				ScrollBarHelper.SendMessage(control.Handle, 276, checked(4 + value * 65536), 0);
+				ScrollBarHelper.SendMessage(control.Handle, 276, unchecked(4 + value * 65536), 0);
 			}
 
 			public void Measure(Control control)
@@ -103,10 +106,14 @@ namespace CheckedListBoxScrolling
 				{
 					wordwarp = richTextBox.WordWrap;
 				}
-				StringFormat format = new StringFormat(wordwarp ? StringFormatFlags.LineLimit : StringFormatFlags.NoWrap);
-				// A layout width of 0 leaves width unbounded, so the result is the widest line in
-				// pixels.
-				int MaxRange = (int)control.CreateGraphics().MeasureString(control.Text, control.Font, new SizeF(0f, control.Height), format, out charactersFitted, out linesFilled).Width;
+				int MaxRange;
+				using (StringFormat format = new StringFormat(wordwarp ? StringFormatFlags.LineLimit : StringFormatFlags.NoWrap))
+				using (Graphics graphics = control.CreateGraphics())
+				{
+					// A layout size of 0 leaves width and height unbounded, so the result is the
+					// widest of all lines in pixels.
+					MaxRange = (int)graphics.MeasureString(control.Text, control.Font, new SizeF(0f, 0f), format, out charactersFitted, out linesFilled).Width;
+				}
 				SmallChange = MeasureLineHeight(control);
 				// Page step is the box width plus one line height. For example, 200 + 15 = 215.
 				LargeChange = control.Width + SmallChange;
@@ -177,11 +184,11 @@ namespace CheckedListBoxScrolling
 			{
 				if (control is TextBox)
 				{
-					ScrollBarHelper.SendMessage(control.Handle, 277, checked(4 + value / MeasureLineHeight(control) * 65536), 0);
+					ScrollBarHelper.SendMessage(control.Handle, 277, unchecked(4 + value / MeasureLineHeight(control) * 65536), 0);
 				}
 				else
 				{
-					ScrollBarHelper.SendMessage(control.Handle, 277, checked(4 + value * 65536), 0);
+					ScrollBarHelper.SendMessage(control.Handle, 277, unchecked(4 + value * 65536), 0);
 				}
 			}
 
@@ -198,10 +205,14 @@ namespace CheckedListBoxScrolling
 				{
 					wordwarp = richTextBox.WordWrap;
 				}
-				StringFormat format = new StringFormat(wordwarp ? StringFormatFlags.LineLimit : StringFormatFlags.NoWrap);
-				// Wraps at the control width with unbounded height, so the result is the full text
-				// height in pixels.
-				int MaxRange = (int)control.CreateGraphics().MeasureString(control.Text, control.Font, new SizeF(control.Width, 0f), format, out charactersFitted, out linesFilled).Height;
+				int MaxRange;
+				using (StringFormat format = new StringFormat(wordwarp ? StringFormatFlags.LineLimit : StringFormatFlags.NoWrap))
+				using (Graphics graphics = control.CreateGraphics())
+				{
+					// Wraps at the control width with unbounded height, so the result is the full text
+					// height in pixels.
+					MaxRange = (int)graphics.MeasureString(control.Text, control.Font, new SizeF(control.Width, 0f), format, out charactersFitted, out linesFilled).Height;
+				}
 				SmallChange = MeasureLineHeight(control);
 				// Page step is one line short of the box height. For example, 100 - 15 = 85, so
 				// one line stays in view after paging.
@@ -212,7 +223,10 @@ namespace CheckedListBoxScrolling
 
 			private int MeasureLineHeight(Control control)
 			{
-				return (int)control.CreateGraphics().MeasureString("A", control.Font).Height;
+				using (Graphics graphics = control.CreateGraphics())
+				{
+					return (int)graphics.MeasureString("A", control.Font).Height;
+				}
 			}
 		}
 

@@ -194,33 +194,33 @@ namespace NativeScrolling
 
         /// <summary>
         /// wParam packs SB_THUMBPOSITION (4) in the low word and the target position in the high
-        /// word. For value 10 that gives 4 + 10 * 65536 = 655364. The checked block throws
-        /// OverflowException from value 32768 up. PostMessage queues the message and returns before
-        /// the control scrolls.
+        /// word. For value 10 that gives 4 + 10 * 65536 = 655364. From value 32768 up the product
+        /// wraps into the sign bit, leaving the same high word. PostMessage queues the message and
+        /// returns before the control scrolls.
         /// </summary>
         public static void PostScrollMessage(System.Windows.Forms.Control control, int value, System.Windows.Forms.ScrollOrientation orientation)
         {
             if (orientation == System.Windows.Forms.ScrollOrientation.HorizontalScroll)
-                PostMessage(control.Handle, (int)WmHScroll, checked(4 + (value * 65536)), 0);
+                PostMessage(control.Handle, (int)WmHScroll, unchecked(4 + (value * 65536)), 0);
             else if (orientation == System.Windows.Forms.ScrollOrientation.VerticalScroll)
-                PostMessage(control.Handle, (int)WmVScroll, checked(4 + (value * 65536)), 0);
+                PostMessage(control.Handle, (int)WmVScroll, unchecked(4 + (value * 65536)), 0);
         }
 
         /// <summary>
-        /// The same packed wParam as PostScrollMessage is built here, but unchecked. Values from
-        /// 32768 up wrap silently instead of throwing.
+        /// The same packed wParam as PostScrollMessage is built here, and the bar's thumb is set to
+        /// the value.
         /// </summary>
         public static void SyncScrollThumb(System.Windows.Forms.Control control, int value, System.Windows.Forms.ScrollOrientation orientation)
         {
             if (orientation == System.Windows.Forms.ScrollOrientation.HorizontalScroll)
             {
                 _ = PostMessageA(control.Handle, WmHScroll, unchecked(4 + (65536 * value)), 0);
-                _ = SetScrollPos(control.Handle, (int)WmHScroll, 0, true);
+                _ = SetScrollPos(control.Handle, (int)ScrollBarType.Horizontal, value, true);
             }
             else if (orientation == System.Windows.Forms.ScrollOrientation.VerticalScroll)
             {
                 _ = PostMessageA(control.Handle, WmVScroll, unchecked(4 + (65536 * value)), 0);
-                _ = SetScrollPos(control.Handle, (int)WmVScroll, 1, true);
+                _ = SetScrollPos(control.Handle, (int)ScrollBarType.Vertical, value, true);
             }
         }
 
@@ -229,12 +229,12 @@ namespace NativeScrolling
             if (orientation == System.Windows.Forms.ScrollOrientation.HorizontalScroll)
             {
                 _ = PostMessageA(control.Handle, WmHScroll, unchecked(4 + (65536 * value)), 0);
-                _ = SetScrollPos(control.Handle, (int)WmHScroll, 0, true);
+                _ = SetScrollPos(control.Handle, (int)ScrollBarType.Horizontal, value, true);
             }
             else if (orientation == System.Windows.Forms.ScrollOrientation.VerticalScroll)
             {
                 _ = PostMessageA(control.Handle, WmVScroll, unchecked(4 + (65536 * value)), 0);
-                _ = SetScrollPos(control.Handle, (int)WmVScroll, 1, true);
+                _ = SetScrollPos(control.Handle, (int)ScrollBarType.Vertical, value, true);
             }
         }
 
@@ -243,12 +243,12 @@ namespace NativeScrolling
             if (orientation == System.Windows.Forms.ScrollOrientation.HorizontalScroll)
             {
                 _ = PostMessageA(control.Handle, WmHScroll, unchecked(4 + (65536 * value)), 0);
-                _ = SetScrollPos(control.Handle, (int)WmHScroll, 0, true);
+                _ = SetScrollPos(control.Handle, (int)ScrollBarType.Horizontal, value, true);
             }
             else if (orientation == System.Windows.Forms.ScrollOrientation.VerticalScroll)
             {
                 _ = PostMessageA(control.Handle, WmVScroll, unchecked(4 + (65536 * value)), 0);
-                _ = SetScrollPos(control.Handle, (int)WmVScroll, 1, true);
+                _ = SetScrollPos(control.Handle, (int)ScrollBarType.Vertical, value, true);
             }
         }
 

@@ -85,7 +85,7 @@ namespace Guna.UI2.Native.WinApi
 
         /// <summary>
         /// Unhooking is wrapped in a catch-all because either control may already be mid-disposal;
-        /// disposed is set first so WndProc ignores later messages.
+        /// disposed is set first so WndProc ignores later messages, and the handle is released.
         /// </summary>
         public virtual void Dispose()
         {
@@ -110,6 +110,9 @@ namespace Guna.UI2.Native.WinApi
                     associatedControl.FontChanged -= AssociatedControl_SizeChanged;
                     associatedControl.SizeChanged -= AssociatedControl_SizeChanged;
                 }
+
+                // The control stops being subclassed, so it no longer routes messages here.
+                ReleaseHandle();
             }
             catch
             { }
