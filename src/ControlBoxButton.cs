@@ -24,30 +24,33 @@ internal class ControlBoxButton : StyledButton {
         // Fixed 10x10 canvas; OnPaint centres it at (Width/2-5, Height/2-5), so a 30x20 button
         // draws it at (10,5).
         System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(10, 10);
-        System.Drawing.Graphics g = System.Drawing.Graphics.FromImage((System.Drawing.Image)bitmap);
+        // The graphics, pen and brush are released once the icon is drawn.
+        using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage((System.Drawing.Image)bitmap))
+        using (System.Drawing.Pen pen = new System.Drawing.Pen(iconColor, 1f))
+        using (System.Drawing.SolidBrush fill = new System.Drawing.SolidBrush(fillColor))
         switch (_controlBoxType) {
         case ControlBoxType.MinimizeBox:
-            g.DrawLine(new System.Drawing.Pen(iconColor, 1f), new System.Drawing.Point(0, 5), new System.Drawing.Point(10, 5));
+            g.DrawLine(pen, new System.Drawing.Point(0, 5), new System.Drawing.Point(10, 5));
             break;
         case ControlBoxType.MaximizeBox:
             // No owning form, or any state but Maximized, shows the single "maximize" square.
             System.Windows.Forms.Form form = FindForm();
             if (form == null || form.WindowState != System.Windows.Forms.FormWindowState.Maximized) {
-                g.DrawRectangle(new System.Drawing.Pen(iconColor, 1f), new System.Drawing.Rectangle(0, 0, 9, 9));
+                g.DrawRectangle(pen, new System.Drawing.Rectangle(0, 0, 9, 9));
             } else {
-                g.DrawRectangle(new System.Drawing.Pen(iconColor, 1f), new System.Drawing.Rectangle(2, 0, 7, 7));
+                g.DrawRectangle(pen, new System.Drawing.Rectangle(2, 0, 7, 7));
                 // Filling with the button's current fill colour first is what masks the back
                 // square's lines behind the front one.
-                g.FillRectangle((System.Drawing.Brush)new System.Drawing.SolidBrush(fillColor), new System.Drawing.Rectangle(0, 2, 7, 7));
-                g.DrawRectangle(new System.Drawing.Pen(iconColor, 1f), new System.Drawing.Rectangle(0, 2, 7, 7));
+                g.FillRectangle(fill, new System.Drawing.Rectangle(0, 2, 7, 7));
+                g.DrawRectangle(pen, new System.Drawing.Rectangle(0, 2, 7, 7));
             }
             break;
         case ControlBoxType.CloseBox:
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
             // Ends at (10,10) while the other stroke stops at 9; with anti-aliasing both lines
             // still reach the canvas edge.
-            g.DrawLine(new System.Drawing.Pen(iconColor, 1f), new System.Drawing.Point(0, 0), new System.Drawing.Point(10, 10));
-            g.DrawLine(new System.Drawing.Pen(iconColor, 1f), new System.Drawing.Point(0, 9), new System.Drawing.Point(9, 0));
+            g.DrawLine(pen, new System.Drawing.Point(0, 0), new System.Drawing.Point(10, 10));
+            g.DrawLine(pen, new System.Drawing.Point(0, 9), new System.Drawing.Point(9, 0));
             break;
         }
         return bitmap;

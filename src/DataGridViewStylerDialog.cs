@@ -737,6 +737,12 @@ internal class DataGridViewStylerDialog : Form
         nHeaderHeight.Name = "nHeaderHeight";
         nHeaderHeight.Size = new System.Drawing.Size(91, 20);
         nHeaderHeight.TabIndex = 5;
+        // The grid takes no header height below 4.
+        nHeaderHeight.Minimum = new decimal(new int[] {
+            4,
+            0,
+            0,
+            0});
         nHeaderHeight.Value = new decimal(new int[] {
             50,
             0,

@@ -23,7 +23,7 @@ internal class FilledCircle : Control
     public Color FillColor
     {
         get { return _fillColor; }
-        set { _fillColor = value; }
+        set { _fillColor = value; Invalidate(); }
     }
 
     protected override void OnPaint(PaintEventArgs a)
@@ -36,7 +36,8 @@ internal class FilledCircle : Control
             // The ellipse fills the rectangle the helper derives from ClientRectangle, so the
             // circle follows the control's size and becomes an oval when width and height differ.
             path.AddEllipse(DrawingHelper.ExpandRectangleFToPan(ClientRectangle));
-            graphics.FillPath(new SolidBrush(this.FillColor), path);
+            using (var brush = new SolidBrush(this.FillColor))
+                graphics.FillPath(brush, path);
         }
         
         // The base OnPaint is called after the fill, so Paint event handlers draw on top of the

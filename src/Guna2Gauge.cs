@@ -285,7 +285,9 @@ internal class Guna2Gauge : UserControl
             {
                 // The gradient spans the whole control, so the colour under a given point stays
                 // the same as the arc grows.
-                fillPen = new Pen(new LinearGradientBrush(new Rectangle(0, 0, checked(Width + 1), Height), _FillColor, _FillColor2, LinearGradientMode.ForwardDiagonal), Thickness);
+                // The pen keeps its own copy of the brush, so the brush is released at once.
+                using (var gradient = new LinearGradientBrush(new Rectangle(0, 0, checked(Width + 1), Height), _FillColor, _FillColor2, LinearGradientMode.ForwardDiagonal))
+                    fillPen = new Pen(gradient, Thickness);
             }
             else
             {
@@ -293,8 +295,7 @@ internal class Guna2Gauge : UserControl
                 // colours by the rounded percentage.
                 fillPen = new Pen(GraphicsHelper.GetColorByPercentage(checked((int)Math.Round(Math.Round(Percentage))), _FillColor, _FillColor2), Thickness);
             }
-            // The using block disposes the pen; the gradient brush handed to it in the default
-            // style is not disposed here.
+            // The using block disposes the pen.
             using (fillPen)
             {
                 fillPen.StartCap = _BaseArcStart;

@@ -304,11 +304,13 @@ class StyledButton : Control
         if (BorderRadius <= 0)
         {
             graphics.SmoothingMode = SmoothingMode.Default;
-            graphics.FillRectangle(new SolidBrush(fill), ClientRectangle);
+            using (var fillBrush = new SolidBrush(fill))
+                graphics.FillRectangle(fillBrush, ClientRectangle);
 
             // A focused control always gets at least a 1-pixel border in the focus colour, even
             // when BorderThickness is 0 and no border would otherwise be drawn.
-            GraphicsHelper.DrawRoundedRectangle(graphics, new SolidBrush(focused ? focus : border), ClientRectangle, focused ? Math.Max(1, BorderThickness) : BorderThickness, BorderDashStyle);
+            using (var borderBrush = new SolidBrush(focused ? focus : border))
+                GraphicsHelper.DrawRoundedRectangle(graphics, borderBrush, ClientRectangle, focused ? Math.Max(1, BorderThickness) : BorderThickness, BorderDashStyle);
         }
         else
         {
@@ -317,9 +319,12 @@ class StyledButton : Control
             GraphicsPath path = GraphicsHelper.GetRoundedRectPath(GraphicsHelper.ExpandRectangleFToPan(ClientRectangle), BorderRadius * 2, Edges);
 
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
-            graphics.FillPath(new SolidBrush(fill), path);
+            using (var fillBrush = new SolidBrush(fill))
+                graphics.FillPath(fillBrush, path);
+            path.Dispose();
 
-            GraphicsHelper.DrawRoundedRectangle(graphics, new SolidBrush(focused ? focus : border), ClientRectangle, BorderRadius, focused ? Math.Max(1, BorderThickness) : BorderThickness, BorderDashStyle, Edges);
+            using (var borderBrush = new SolidBrush(focused ? focus : border))
+                GraphicsHelper.DrawRoundedRectangle(graphics, borderBrush, ClientRectangle, BorderRadius, focused ? Math.Max(1, BorderThickness) : BorderThickness, BorderDashStyle, Edges);
         }
 
         if (ShowText)

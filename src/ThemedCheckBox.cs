@@ -62,12 +62,13 @@ internal class ThemedCheckBox : CheckBox
             };
             graphics.DrawLines(pen, points);
         }
+        graphics.Dispose();
         return bitmap;
     }
     
     private Bitmap CreateSmallCheckMark()
     {
-        var bitmap = new Bitmap(Width, Height);
+        var bitmap = new Bitmap(BoxSize, BoxSize);
 
         Graphics graphics = null;
         Pen pen = null;
@@ -77,9 +78,9 @@ internal class ThemedCheckBox : CheckBox
 
         pen = new Pen(CheckMarkColor, 2);
 
-        var bounds = new Rectangle(0, 0, Width, Height);
-        // The inner square is half the control's size and centred. For an 80 by 17 control it is
-        // (20, 4, 40, 8).
+        var bounds = new Rectangle(0, 0, BoxSize, BoxSize);
+        // The inner square is half the box's size and centred. For a 12 pixel box it is
+        // (3, 3, 6, 6).
         var inner = checked(new Rectangle((int)Math.Round(bounds.X + bounds.Width / 4d), (int)Math.Round(bounds.Y + bounds.Height / 4d), bounds.Width / 2, bounds.Height / 2));
 
         points = checked(new Point[]
@@ -104,6 +105,8 @@ internal class ThemedCheckBox : CheckBox
             index = checked(index + 1);
         }
 
+        pen.Dispose();
+        graphics.Dispose();
         return bitmap;
     }
 
@@ -214,12 +217,14 @@ internal class ThemedCheckBox : CheckBox
 
         if (Checked)
         {
-            // Boxes under 16 pixels use the three-point mark sized from the control's Width and
-            // Height. Larger boxes draw a mark sized to BoxSize.
+            // Boxes under 16 pixels use the three-point mark, larger boxes the drawn tick; both are
+            // sized to BoxSize.
             if (BoxSize < 16)
-                graphics.DrawImageUnscaledAndClipped(this.CreateSmallCheckMark(), new Rectangle(-1, boxTop - 1, BoxSize, BoxSize));
+                using (var mark = this.CreateSmallCheckMark())
+                    graphics.DrawImageUnscaledAndClipped(mark, new Rectangle(-1, boxTop - 1, BoxSize, BoxSize));
             else
-                graphics.DrawImageUnscaledAndClipped(this.CreateCheckMark(CheckMarkColor, BoxSize, BoxSize), new Rectangle(-2, boxTop - 1, BoxSize, BoxSize));
+                using (var mark = this.CreateCheckMark(CheckMarkColor, BoxSize, BoxSize))
+                    graphics.DrawImageUnscaledAndClipped(mark, new Rectangle(-2, boxTop - 1, BoxSize, BoxSize));
         }
 
         // The text rectangle starts at BoxSize - 10 and is two pixels taller than the control,

@@ -81,9 +81,8 @@ internal class UpDownButton : App.Controls.NumericEdges.ShadowPanel {
 
     protected override void OnMouseDown(MouseEventArgs a) {
         base.OnMouseDown(a);
-        // The half is taken from the last mouse-move position, not from the press event's own
-        // location.
-        if (IsUpperHalf(_mouseLocation)) {
+        // The half is taken from the press event's own location.
+        if (IsUpperHalf(a.Location)) {
             OnPlusClick(EventArgs.Empty);
         } else {
             OnMinusClick(EventArgs.Empty);
@@ -172,26 +171,32 @@ internal class UpDownButton : App.Controls.NumericEdges.ShadowPanel {
         // Height is added to the width to match the left shift used in OnPaint.
         Bitmap b = new Bitmap(Height + Width, Height);
         Graphics c = Graphics.FromImage(b);
+        // The brushes and the graphics are released once the background is drawn.
+        SolidBrush fill = new SolidBrush(FillColor);
+        SolidBrush border = new SolidBrush(BorderColor);
 
         a = new Rectangle(0, 0, b.Width, b.Height);
         if (BorderRadius > 0) {
             c.SmoothingMode = SmoothingMode.AntiAlias;
             // The radius is doubled and checked, so a radius above int.MaxValue / 2 throws
             // OverflowException.
-            GraphicsPath e = GraphicsHelper.GetRoundedRectPath(GraphicsHelper.ExpandRectangleFToPan(a), checked(BorderRadius * 2), CustomizableEdges);
-            c.FillPath(new SolidBrush(FillColor), e);
+            using (GraphicsPath e = GraphicsHelper.GetRoundedRectPath(GraphicsHelper.ExpandRectangleFToPan(a), checked(BorderRadius * 2), CustomizableEdges))
+                c.FillPath(fill, e);
             c.SmoothingMode = SmoothingMode.HighQuality;
             // Solid dash style is forced only when there is no background image and the thickness
             // is zero. Any other case uses BorderDashStyle.
             if (BackgroundImage == null & BorderThickness == 0) {
-                GraphicsHelper.DrawRoundedRectangle(c, new SolidBrush(BorderColor), a, BorderRadius, BorderThickness, DashStyle.Solid, CustomizableEdges);
+                GraphicsHelper.DrawRoundedRectangle(c, border, a, BorderRadius, BorderThickness, DashStyle.Solid, CustomizableEdges);
             } else {
-                GraphicsHelper.DrawRoundedRectangle(c, new SolidBrush(BorderColor), a, BorderRadius, BorderThickness, BorderDashStyle, CustomizableEdges);
+                GraphicsHelper.DrawRoundedRectangle(c, border, a, BorderRadius, BorderThickness, BorderDashStyle, CustomizableEdges);
             }
         } else {
-            c.FillRectangle(new SolidBrush(FillColor), a);
-            GraphicsHelper.DrawRoundedRectangle(c, new SolidBrush(BorderColor), a, BorderThickness, BorderDashStyle);
+            c.FillRectangle(fill, a);
+            GraphicsHelper.DrawRoundedRectangle(c, border, a, BorderThickness, BorderDashStyle);
         }
+        fill.Dispose();
+        border.Dispose();
+        c.Dispose();
 
         return b;
     }
@@ -201,7 +206,8 @@ internal class UpDownButton : App.Controls.NumericEdges.ShadowPanel {
         // The background is drawn Height pixels wider than the control and shifted left by Height,
         // so its left edge and left corners fall outside the control and only the right side
         // shows. With Width 30 and Height 40 the 70x40 image covers x from -40 to 30.
-        b.DrawImage(CreateBackgroundImage(), new Rectangle(- Height, 0, Width + Height, Height));
+        using (Image background = CreateBackgroundImage())
+            b.DrawImage(background, new Rectangle(- Height, 0, Width + Height, Height));
         b.PixelOffsetMode = PixelOffsetMode.HighQuality;
 
         Image c = CreateArrow(ForeColor);
@@ -211,15 +217,18 @@ internal class UpDownButton : App.Controls.NumericEdges.ShadowPanel {
         // cause no shift. The up arrow starts 13 pixels above the middle and the down arrow 1
         // pixel above it.
         b.DrawImage(c, new Rectangle(Width / 2 - 4 - BorderRadius / 10, Height / 2 - 13, 15, 15));
-        b.DrawImage(CreateArrow(ForeColor), new Rectangle(Width / 2 - 4 - BorderRadius / 10, Height / 2 - 1, 15, 15));
+        c.Dispose();
+        using (Image down = CreateArrow(ForeColor))
+            b.DrawImage(down, new Rectangle(Width / 2 - 4 - BorderRadius / 10, Height / 2 - 1, 15, 15));
         base.OnPaint(a);
     }
 
     private Bitmap CreateArrow(Color a) {
         Bitmap b = new Bitmap(20, 20);
-        Graphics c = Graphics.FromImage(b);
         // The triangle points down, with corners at (0,8), (11,8) and (5,14) in the 20x20 bitmap.
-        c.FillPolygon(new SolidBrush(a), new Point[]{new Point(b.Width - 20, b.Height / 2 - 2), new Point(b.Width - 9, b.Height / 2 - 2), new Point(b.Width - 15, b.Height / 2 + 4)});
+        using (Graphics c = Graphics.FromImage(b))
+        using (SolidBrush brush = new SolidBrush(a))
+            c.FillPolygon(brush, new Point[]{new Point(b.Width - 20, b.Height / 2 - 2), new Point(b.Width - 9, b.Height / 2 - 2), new Point(b.Width - 15, b.Height / 2 + 4)});
 
         return b;
     }

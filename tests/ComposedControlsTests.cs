@@ -51,9 +51,10 @@ public class ComposedControlsTests {
             Input.Click(buttons, 15, 5);
             Input.Send(buttons, 0x200, 0, 15, 35);
             Input.Click(buttons, 15, 35);
+            Input.Click(buttons, 15, 5); // a press with no move before it
             number.Focus(); Ui.Pump();
             other.Focus(); Ui.Pump();
-            Assert.Equal("+-Ff", log);
+            Assert.Equal("+-+Ff", log);
             var edges = System.ComponentModel.TypeDescriptor.GetProperties(buttons)["CustomizableEdges"].Converter.ConvertFrom("True, True, True, False");
             Assert.False(((Guna.UI2.WinForms.Suite.CustomizableEdges)edges).RadiusBottomRight);
         }
@@ -110,6 +111,8 @@ public class ComposedControlsTests {
             Assert.Equal(0, hintPixels());
             box.Text = "";
             Assert.True(hintPixels() > 20);
+            typeof(Control).GetMethod("RecreateHandle", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(box.InnerTextBox, null);
+            Assert.True(hintPixels() > 20); // still drawn on the new edit handle
 
             Assert.Equal(0, Input.Count(Input.Screen(box), p => p.B - p.R > 60));
             Priv.Field<TextBox>(box, "textBox").Focus();

@@ -115,7 +115,7 @@ public class LicensePanelTests {
                     overlay = Application.OpenForms.OfType<OverlayForm>().Single();
                     Assert.Same(owner, overlay.Owner);
                     Assert.False(overlay.Enabled);
-                    Assert.Equal(0.1, overlay.Opacity, 2);
+                    Assert.Equal(0.65, overlay.Opacity, 2); // the dimmed layer the box asks for
                     Assert.True(box.TopMost);
                     Assert.Equal("T", Priv.Field<Label>(box, "lbTitle").Text);
                     Assert.Equal("M", Priv.Field<Label>(box, "lbMsg").Text);

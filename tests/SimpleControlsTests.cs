@@ -105,6 +105,10 @@ public class SimpleControlsTests {
             var image = Input.Snapshot(box);
             Assert.True(Input.Count(image, purple) > 100);
             Assert.True(Input.Count(image, Color.White, 30) > 5);
+            var small = new ThemedCheckBox { Location = new Point(10, 40), CheckedFillColor = purple, CheckedBorderColor = purple, CheckMarkColor = Color.White, BoxSize = 12, Checked = true };
+            form.Controls.Add(small);
+            Ui.Pump();
+            Assert.True(Input.Count(Input.Snapshot(small).Clone(new Rectangle(0, 0, 12, small.Height), image.PixelFormat), Color.White, 30) > 3); // the mark sits in the small box
         }
     }
 
@@ -140,6 +144,9 @@ public class SimpleControlsTests {
             Assert.Equal(Color.Red.ToArgb(), image.GetPixel(20, 20).ToArgb());
             Assert.NotEqual(Color.Red.ToArgb(), image.GetPixel(1, 1).ToArgb());
             Assert.False(dot.CanSelect);
+            dot.FillColor = Color.Blue;
+            Ui.Pump();
+            Assert.Equal(Color.Blue.ToArgb(), Input.Screen(dot).GetPixel(20, 20).ToArgb()); // repainted in the new colour
         }
     }
 

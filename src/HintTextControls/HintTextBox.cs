@@ -34,6 +34,15 @@ namespace HintTextControls
                 textBox.MouseUp += new MouseEventHandler(TextBox_MouseUp);
                 textBox.MouseLeave += new EventHandler(TextBox_MouseLeave);
                 textBox.HandleDestroyed += new EventHandler(TextBox_HandleDestroyed);
+                textBox.HandleCreated += new EventHandler(TextBox_HandleCreated);
+            }
+
+            /// <summary>
+            /// A recreated edit handle is subclassed again, so the hint keeps being drawn.
+            /// </summary>
+            private void TextBox_HandleCreated(object sender, EventArgs e)
+            {
+                AssignHandle(textBox.Handle);
             }
 
             private void InvalidateTextBox()

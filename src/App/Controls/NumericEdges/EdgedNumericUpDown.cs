@@ -104,18 +104,24 @@ namespace App.Controls.NumericEdges
             if (BorderRadius > 0)
             {
                 gp = Guna.UI2.WinForms.Helpers.GraphicsHelper.GetRoundedRectPath(Guna.UI2.WinForms.Helpers.GraphicsHelper.ExpandRectangleFToPan(rect), BorderRadius * 2, BorderEdges);
-                graphics.FillPath(new System.Drawing.SolidBrush(this.BorderColor), gp);
+                using (System.Drawing.SolidBrush fill = new System.Drawing.SolidBrush(this.BorderColor))
+                    graphics.FillPath(fill, gp);
+                gp.Dispose();
                 graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-                Guna.UI2.WinForms.Helpers.GraphicsHelper.DrawRoundedRectangle(graphics, new System.Drawing.SolidBrush(EdgeColor), rect, BorderRadius, BorderThickness, BorderDashStyle, BorderEdges);
+                using (System.Drawing.SolidBrush edge = new System.Drawing.SolidBrush(EdgeColor))
+                    Guna.UI2.WinForms.Helpers.GraphicsHelper.DrawRoundedRectangle(graphics, edge, rect, BorderRadius, BorderThickness, BorderDashStyle, BorderEdges);
             }
             else if (BackgroundImage == null && BorderThickness == 0)
             {
-                graphics.FillRectangle(new System.Drawing.SolidBrush(BorderColor), rect);
+                using (System.Drawing.SolidBrush fill = new System.Drawing.SolidBrush(BorderColor))
+                    graphics.FillRectangle(fill, rect);
             }
             else
             {
-                Guna.UI2.WinForms.Helpers.GraphicsHelper.DrawRoundedRectangle(graphics, new System.Drawing.SolidBrush(EdgeColor), rect, BorderThickness, BorderDashStyle);
+                using (System.Drawing.SolidBrush edge = new System.Drawing.SolidBrush(EdgeColor))
+                    Guna.UI2.WinForms.Helpers.GraphicsHelper.DrawRoundedRectangle(graphics, edge, rect, BorderThickness, BorderDashStyle);
             }
+            graphics.Dispose();
             return bitmap;
         }
 
@@ -126,7 +132,8 @@ namespace App.Controls.NumericEdges
             // The background bitmap is Height wider than the control and is drawn starting at
             // -Height, so its left rounded edge falls outside the visible area and only the right
             // side shows.
-            graphics.DrawImage(CreateBackgroundImage(), new Rectangle(-base.Height, 0, base.Width + base.Height, base.Height));
+            using (System.Drawing.Image background = CreateBackgroundImage())
+                graphics.DrawImage(background, new Rectangle(-base.Height, 0, base.Width + base.Height, base.Height));
             graphics.PixelOffsetMode = PixelOffsetMode.HighQuality;
             System.Drawing.Image image = CreateArrowImage(ForeColor);
             // The same downward arrow is flipped vertically to make the up arrow, which is drawn 6
@@ -135,14 +142,18 @@ namespace App.Controls.NumericEdges
             // The arrows move left by one pixel for every 10 units of BorderRadius, so they stay
             // clear of a wider rounded right edge.
             graphics.DrawImage(image, new Rectangle(base.Width / 2 - (4 + BorderRadius / 10), base.Height / 2 - 10, 15, 15));
-            graphics.DrawImage(CreateArrowImage(ForeColor), new Rectangle(base.Width / 2 - (4 + BorderRadius / 10), base.Height / 2 - 4, 15, 15));
+            image.Dispose();
+            using (System.Drawing.Image down = CreateArrowImage(ForeColor))
+                graphics.DrawImage(down, new Rectangle(base.Width / 2 - (4 + BorderRadius / 10), base.Height / 2 - 4, 15, 15));
             base.OnPaint(e);
         }
 
         private Bitmap CreateArrowImage(Color color)
         {
             Bitmap bitmap = new Bitmap(20, 20);
-            System.Drawing.Graphics.FromImage(bitmap).FillPolygon(new SolidBrush(color), new Point[3]
+            using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap))
+            using (SolidBrush brush = new SolidBrush(color))
+            graphics.FillPolygon(brush, new Point[3]
             {
                 new Point(bitmap.Width - 20, bitmap.Height / 2 - 2),
                 new Point(bitmap.Width - 9, bitmap.Height / 2 - 2),
