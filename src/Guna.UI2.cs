@@ -44,6 +44,7 @@ internal static class MachineInfo
                 // Version".
                 if (bios != string.Empty)
                     bios = " - " + bios;
+                key.Dispose();
             }
         }
         catch { }
@@ -72,6 +73,10 @@ internal static class WebConnection
         private Timing.Deadline timeout;
 
         private System.Windows.Forms.Timer timer;
+        // A post made while the cancelled upload before it is still finishing; it is sent when
+        // that upload completes.
+        private System.Uri pendingAddress;
+        private System.Collections.Specialized.NameValueCollection pendingValues;
 
         internal delegate void TimeoutCompletedHandler(string result, string webStatus);
 
@@ -159,8 +164,15 @@ internal static class WebConnection
 
             timer?.Start();
             // Cancels any upload still running on this client, since WebClient rejects a second
-            // concurrent async call.
+            // concurrent async call. The cancel finishes asynchronously, so while it does this post
+            // waits and is sent from its completion.
             CancelAsync();
+            if (IsBusy)
+            {
+                pendingAddress = u;
+                pendingValues = values;
+                return;
+            }
             UploadValuesAsync(u, values);
         }
 
@@ -179,6 +191,15 @@ internal static class WebConnection
 
         private void OnUploadValuesCompleted(object sender, System.Net.UploadValuesCompletedEventArgs e)
         {
+            // The upload a later post replaced reports nothing; the waiting post is sent now.
+            if (pendingValues != null)
+            {
+                var values = pendingValues;
+                pendingValues = null;
+                UploadValuesAsync(pendingAddress, values);
+                return;
+            }
+
             // A cancelled upload or one finishing after the deadline raises nothing here, because
             // OnTimerTick has already reported Failed for that case; this keeps the handler to one
             // call per post.

@@ -193,6 +193,17 @@ public class LicenseEngineTests : IDisposable {
         while (result == null && DateTime.Now < end) Ui.Pump(50);
         Assert.Equal(LicenseConstants.ResultTimeout, result); // refused connection
         Assert.Equal(LicenseConstants.StateIdle, settings.State);
+
+        var client = new WebConnection.TimedWebClient();
+        int answers = 0;
+        client.TimeoutCompleted += (text, status) => answers++;
+        var values = new System.Collections.Specialized.NameValueCollection { { "request", "x" } };
+        client.PostValues("http://127.0.0.1:" + port + "/", values);
+        client.PostValues("http://127.0.0.1:" + port + "/", values); // replaces the upload still running
+        end = DateTime.Now.AddSeconds(10);
+        while (answers == 0 && DateTime.Now < end) Ui.Pump(50);
+        Ui.Pump(300);
+        Assert.Equal(1, answers);
     }
 
     [Fact]
