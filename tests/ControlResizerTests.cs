@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using Xunit;
 
 public class ControlResizerTests {
-    private static void Drag(MousePanel box, Point from, Point to) {
+    internal static void Drag(MousePanel box, Point from, Point to) {
         Ui.PointAt(box, from.X, from.Y);
         box.Down();
         Cursor.Position = box.PointToScreen(to);

@@ -174,12 +174,7 @@ public class DragResizeTests {
             form.Controls.Add(container);
             new ControlResizing.ResizeHelper(inner, container);
             Ui.Pump();
-            Ui.PointAt(inner, 89, 40);
-            inner.Down();
-            Cursor.Position = inner.PointToScreen(new Point(109, 40));
-            Ui.Pump(20);
-            inner.Move();
-            inner.Up();
+            ControlResizerTests.Drag(inner, new Point(89, 40), new Point(109, 40));
             Assert.Equal(new Size(120, 100), container.Size);
         }
     }
