@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
@@ -194,22 +193,9 @@ internal partial class DragController : IDisposable
 
     public void AttachControls(Control.ControlCollection controls)
     {
-        // The enumerator is walked by hand, so the finally block must dispose it if it implements
-        // IDisposable, even when Attach throws partway through.
-        IEnumerator enumerator = controls.GetEnumerator();
-        Control control;
-        try
+        foreach (Control control in controls)
         {
-            while (enumerator.MoveNext())
-            {
-                control = (Control)enumerator.Current;
-                Attach(control);
-            }
-        }
-        finally
-        {
-            IDisposable disposable = enumerator as IDisposable;
-            disposable?.Dispose();
+            Attach(control);
         }
     }
 
@@ -218,64 +204,41 @@ internal partial class DragController : IDisposable
     /// </summary>
     public void AttachControls(List<Control> controls)
     {
-        using (List<Control>.Enumerator enumerator = controls.GetEnumerator())
+        foreach (Control control in controls)
         {
-            while (enumerator.MoveNext())
-            {
-                Control control = enumerator.Current;
-                Attach(control);
-            }
+            Attach(control);
         }
     }
 
     public void AttachControls(Control[] controls)
     {
-        for (int i = 0; i < controls.Length; i++)
+        foreach (Control control in controls)
         {
-            Control control = controls[i];
             Attach(control);
         }
     }
 
     public void DetachControls(Control.ControlCollection controls)
     {
-        // Same manual enumeration as AttachControls; a failing Detach leaves the earlier controls
-        // already detached.
-        IEnumerator enumerator = controls.GetEnumerator();
-        Control control;
-        try
+        foreach (Control control in controls)
         {
-            while (enumerator.MoveNext())
-            {
-                control = (Control)enumerator.Current;
-                Detach(control);
-            }
-        }
-        finally
-        {
-            IDisposable disposable = enumerator as IDisposable;
-            disposable?.Dispose();
+            Detach(control);
         }
     }
 
     public void DetachControls(Control[] controls)
     {
-        for (int i = 0; i < controls.Length; i++)
+        foreach (Control control in controls)
         {
-            Control control = controls[i];
             Detach(control);
         }
     }
 
     public void DetachControls(List<Control> controls)
     {
-        using (List<Control>.Enumerator enumerator = controls.GetEnumerator())
+        foreach (Control control in controls)
         {
-            while (enumerator.MoveNext())
-            {
-                Control control = enumerator.Current;
-                Detach(control);
-            }
+            Detach(control);
         }
     }
 

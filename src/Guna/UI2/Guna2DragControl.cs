@@ -13,7 +13,7 @@ namespace Guna.UI2
         #region Field Declarations
 
         private Size _normalSize;
-        private System.Windows.Forms.Timer t;
+        private System.Windows.Forms.Timer formTimer;
         private Form parentForm;
         private System.ComponentModel.IContainer components;
         private ContainerControl parentContainer;
@@ -22,8 +22,8 @@ namespace Guna.UI2
         private bool useTransparency;
         private bool allowDock = false;
         private bool isDragging;
-        private int x = 0;
-        private int y = 0;
+        private int offsetX = 0;
+        private int offsetY = 0;
         private Control dragControl;
         private DockState dockState;
         private DragAxis axis = DragAxis.Both;
@@ -81,9 +81,9 @@ namespace Guna.UI2
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.t = new System.Windows.Forms.Timer(this.components);
-            this.t.Interval = 300;
-            this.t.Tick += new EventHandler(t_Tick);
+            this.formTimer = new System.Windows.Forms.Timer(this.components);
+            this.formTimer.Interval = 300;
+            this.formTimer.Tick += new EventHandler(formTimer_Tick);
         }
 
         [Browsable(false)]
@@ -136,7 +136,7 @@ namespace Guna.UI2
                             parentControl.MouseDown += new MouseEventHandler(control_MouseDown);
                             parentControl.MouseUp += new MouseEventHandler(control_MouseUp);
                             parentControl.MouseMove += new MouseEventHandler(control_MouseMove);
-                            if (!t.Enabled) t.Start();
+                            if (!formTimer.Enabled) formTimer.Start();
                         }
                     }
                     catch { }
@@ -181,7 +181,7 @@ namespace Guna.UI2
         [System.ComponentModel.TypeConverter(typeof(OpacityConverter))]
         [System.ComponentModel.Browsable(true)]
         [System.ComponentModel.DefaultValue(0.9)]
-        public double customizableOpacity
+        public double DragStartOpacity
         {
             get { return customOpacity; }
             set
@@ -198,7 +198,7 @@ namespace Guna.UI2
         [System.ComponentModel.TypeConverter(typeof(OpacityConverter))]
         [System.ComponentModel.Browsable(true)]
         [System.ComponentModel.DefaultValue(typeof(double), "1")]
-        public double endDragOpacity
+        public double DragEndOpacity
         {
             get { return dragOpacity; }
             set
@@ -214,7 +214,7 @@ namespace Guna.UI2
         [Description("Gets or sets a value indicating whether the docking indicators will be used on the parent form.")]
         [System.ComponentModel.Browsable(true)]
         [System.ComponentModel.DefaultValue(false)]
-        public bool _allowDock
+        public bool AllowDock
         {
             get { return allowDock; }
             set { allowDock = value; }
@@ -224,7 +224,7 @@ namespace Guna.UI2
         [System.ComponentModel.DefaultValue(0.2)]
         [System.ComponentModel.TypeConverter(typeof(OpacityConverter))]
         [System.ComponentModel.Browsable(true)]
-        public double dropIndicatorOpacity
+        public double DockIndicatorOpacity
         {
             get { return dockingOpacity; }
             set { dockingOpacity = value; }
@@ -233,7 +233,7 @@ namespace Guna.UI2
         [Description("Gets or sets the color of the docking indicators.")]
         [System.ComponentModel.DefaultValue(typeof(Color), "White")]
         [System.ComponentModel.Browsable(true)]
-        public Color dropIndicatorColor
+        public Color DockIndicatorColor
         {
             get { return indicatorsColor; }
             set { indicatorsColor = value; }
@@ -285,13 +285,13 @@ namespace Guna.UI2
         void OnDragStarted()
         {
             if (allowDock) UpdateDockIndicator();
-            if (UseTransparentDrag) parentForm.Opacity = customizableOpacity;
+            if (UseTransparentDrag) parentForm.Opacity = DragStartOpacity;
         }
 
         void OnDragEnded()
         {
             if (allowDock) UpdateDockIndicator();
-            if (UseTransparentDrag) parentForm.Opacity = endDragOpacity;
+            if (UseTransparentDrag) parentForm.Opacity = DragEndOpacity;
             if (allowDock) DockForm();
         }
 
@@ -336,8 +336,8 @@ namespace Guna.UI2
                 // the cursor. In control mode, Left/Top are in parent coordinates while
                 // MousePosition is in screen coordinates, so only the difference between moves
                 // stays consistent.
-                this.x = Control.MousePosition.X - dragControl.Left;
-                this.y = Control.MousePosition.Y - dragControl.Top;
+                this.offsetX = Control.MousePosition.X - dragControl.Left;
+                this.offsetY = Control.MousePosition.Y - dragControl.Top;
                 OnDragStarted();
             }
             catch (Exception) { }
@@ -345,7 +345,7 @@ namespace Guna.UI2
 
         /// <summary>
         /// StopDrag runs on every MouseUp, even without a prior drag. OnDragEnded therefore
-        /// reapplies endDragOpacity and, with docking on, resizes the form.
+        /// reapplies DragEndOpacity and, with docking on, resizes the form.
         /// </summary>
         public void StopDrag()
         {
@@ -367,11 +367,11 @@ namespace Guna.UI2
 
                     if (horizontal)
                     {
-                        this.dragControl.Left = left - this.x;
+                        this.dragControl.Left = left - this.offsetX;
                     }
                     if (vertical)
                     {
-                        this.dragControl.Top = top - this.y;
+                        this.dragControl.Top = top - this.offsetY;
                     }
                 }
             }
@@ -505,7 +505,7 @@ namespace Guna.UI2
         /// target control sits on a form. Polling stops once a form is found. A target with no form
         /// keeps the timer running.
         /// </summary>
-        void t_Tick(object sender, EventArgs e)
+        void formTimer_Tick(object sender, EventArgs e)
         {
             if (parentControl != null && parentForm == null)
             {
@@ -517,7 +517,7 @@ namespace Guna.UI2
                     parentForm.Resize += new EventHandler(form_Resize);
                 }
             }
-            if (parentForm != null) t.Stop();
+            if (parentForm != null) formTimer.Stop();
         }
 
         /// <summary>

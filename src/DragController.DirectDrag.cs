@@ -13,12 +13,12 @@ internal partial class DragController
 		LEFT = 2,
 		RIGHT = 3,
 	}
-	private Form parentform;
-	private DragMode TargetFormType;
+	private Form parentForm;
+	private DragMode targetMode;
 	private bool _TransparencyDragTurnedOn;
 	private bool _DragEnabled;
-	private int _xValue;
-	private int _yValue;
+	private int _offsetX;
+	private int _offsetY;
 	private Control dragged;
 	private bool _IsDragEnabled = true;
 	private DragAxis _DragMovement = DragAxis.Both;
@@ -52,11 +52,11 @@ internal partial class DragController
 	{
 		get
 		{
-			return TargetFormType;
+			return targetMode;
 		}
 		set
 		{
-			TargetFormType = value;
+			targetMode = value;
 		}
 	}
 
@@ -146,20 +146,20 @@ internal partial class DragController
 		Form form = ctrl as Form;
 		if (form != null)
 		{
-			parentform = form;
+			parentForm = form;
 		}
 		else
 		{
-			parentform = ctrl.FindForm();
+			parentForm = ctrl.FindForm();
 		}
 		// Detaching first means calling this twice on one control never attaches the handlers
 		// twice.
 		ResetEvents(ctrl);
 		try
 		{
-			ctrl.MouseDown += new MouseEventHandler(FormActions);
-			ctrl.MouseMove += new MouseEventHandler(ControlUnderDrag);
-			ctrl.MouseUp += new MouseEventHandler(MouseUpActions);
+			ctrl.MouseDown += new MouseEventHandler(OnDragMouseDown);
+			ctrl.MouseMove += new MouseEventHandler(OnDragMouseMove);
+			ctrl.MouseUp += new MouseEventHandler(OnDragMouseUp);
 		}
 		catch
 		{
@@ -195,8 +195,7 @@ internal partial class DragController
 
 	public void InitializeDrag(Control[] ctrls)
 	{
-		Control[] array = ctrls;
-		foreach (Control control in array)
+		foreach (Control control in ctrls)
 		{
 			if (control != null)
 			{
@@ -207,8 +206,7 @@ internal partial class DragController
 
 	public void EndDrag(Control[] ctrls)
 	{
-		Control[] array = ctrls;
-		foreach (Control control in array)
+		foreach (Control control in ctrls)
 		{
 			if (control != null)
 			{
@@ -219,30 +217,22 @@ internal partial class DragController
 
 	public void InitializeDrag(List<Control> ctrls)
 	{
-		using (List<Control>.Enumerator enumerator = ctrls.GetEnumerator())
+		foreach (Control current in ctrls)
 		{
-			while (enumerator.MoveNext())
+			if (current != null)
 			{
-				Control current = enumerator.Current;
-				if (current != null)
-				{
-					InitializeDrag(current);
-				}
+				InitializeDrag(current);
 			}
 		}
 	}
 
 	public void EndDrag(List<Control> ctrls)
 	{
-		using (List<Control>.Enumerator enumerator = ctrls.GetEnumerator())
+		foreach (Control current in ctrls)
 		{
-			while (enumerator.MoveNext())
+			if (current != null)
 			{
-				Control current = enumerator.Current;
-				if (current != null)
-				{
-					ResetEvents(current);
-				}
+				ResetEvents(current);
 			}
 		}
 	}
@@ -251,9 +241,9 @@ internal partial class DragController
 	{
 		try
 		{
-			ctrl.MouseDown -= new MouseEventHandler(FormActions);
-			ctrl.MouseMove -= new MouseEventHandler(ControlUnderDrag);
-			ctrl.MouseUp -= new MouseEventHandler(MouseUpActions);
+			ctrl.MouseDown -= new MouseEventHandler(OnDragMouseDown);
+			ctrl.MouseMove -= new MouseEventHandler(OnDragMouseMove);
+			ctrl.MouseUp -= new MouseEventHandler(OnDragMouseUp);
 		}
 		catch
 		{
@@ -332,7 +322,7 @@ internal partial class DragController
 		return null;
 	}
 
-	private void FormActions(object sender, MouseEventArgs e)
+	private void OnDragMouseDown(object sender, MouseEventArgs e)
 	{
 		if (!EnableDrag)
 		{
@@ -345,24 +335,24 @@ internal partial class DragController
 				Form form = sender as Form;
 				if (form != null)
 				{
-					parentform = form;
-					BeginDragging(parentform);
+					parentForm = form;
+					BeginDragging(parentForm);
 				}
 				else
 				{
 					Control control = sender as Control;
 					if (control != null)
 					{
-						parentform = control.FindForm();
+						parentForm = control.FindForm();
 						// With a non-Form target the clicked control itself moves, while
-						// parentform is still kept for opacity changes.
-						if (TargetFormType != DragMode.Form)
+						// parentForm is still kept for opacity changes.
+						if (targetMode != DragMode.Form)
 						{
 							BeginDragging(control);
 						}
 						else
 						{
-							BeginDragging(parentform);
+							BeginDragging(parentForm);
 						}
 					}
 				}
@@ -373,7 +363,7 @@ internal partial class DragController
 		}
 	}
 
-	private void ControlUnderDrag(object sender, MouseEventArgs e)
+	private void OnDragMouseMove(object sender, MouseEventArgs e)
 	{
 		if (!EnableDrag)
 		{
@@ -384,14 +374,14 @@ internal partial class DragController
 			// Both turns on both axes, and each other value turns on one axis.
 			bool vertical = DragAxis == DragAxis.Vertical || DragAxis == DragAxis.Both;
 			bool horizontal = DragAxis == DragAxis.Horizontal || DragAxis == DragAxis.Both;
-			GoDrag(horizontal, vertical);
+			MoveDragged(horizontal, vertical);
 		}
 		catch
 		{
 		}
 	}
 
-	private void MouseUpActions(object sender, MouseEventArgs e)
+	private void OnDragMouseUp(object sender, MouseEventArgs e)
 	{
 		if (!EnableDrag)
 		{
@@ -410,29 +400,29 @@ internal partial class DragController
 	{
 	}
 
-	private void GetOpacity()
+	private void ApplyDragOpacity()
 	{
-		if (parentform != null)
+		if (parentForm != null)
 		{
 			// Only an owner already in the shared list gets marked, because SetDragState never
 			// adds an entry.
-			SetDragState(parentform, true);
+			SetDragState(parentForm, true);
 			if (EnableTransparencyDrag)
 			{
-				parentform.Opacity = TransparencyOnDrag;
+				parentForm.Opacity = TransparencyOnDrag;
 			}
 		}
 	}
 
 	private void ResetOpacity()
 	{
-		if (parentform != null)
+		if (parentForm != null)
 		{
 			if (EnableTransparencyDrag)
 			{
-				parentform.Opacity = TransparencyOnRelease;
+				parentForm.Opacity = TransparencyOnRelease;
 			}
-			SetDragState(parentform, false);
+			SetDragState(parentForm, false);
 		}
 	}
 
@@ -446,9 +436,9 @@ internal partial class DragController
 			// under the cursor. Cursor X 500 on a form at Left 300 gives 200, so when the cursor
 			// reaches 520 the form moves to Left 320. For a child control, Left is relative to its
 			// parent, but the offset still makes it follow each cursor step.
-			_xValue = Control.MousePosition.X - dragged.Left;
-			_yValue = Control.MousePosition.Y - dragged.Top;
-			GetOpacity();
+			_offsetX = Control.MousePosition.X - dragged.Left;
+			_offsetY = Control.MousePosition.Y - dragged.Top;
+			ApplyDragOpacity();
 		}
 		catch (Exception)
 		{
@@ -463,7 +453,7 @@ internal partial class DragController
 		ResetOpacity();
 	}
 
-	private void GoDrag(bool Horizontal = true, bool Vertical = true)
+	private void MoveDragged(bool Horizontal = true, bool Vertical = true)
 	{
 		try
 		{
@@ -476,11 +466,11 @@ internal partial class DragController
 				int top = Control.MousePosition.Y;
 				if (Vertical)
 				{
-					dragged.Top = top - _yValue;
+					dragged.Top = top - _offsetY;
 				}
 				if (Horizontal)
 				{
-					dragged.Left = left - _xValue;
+					dragged.Left = left - _offsetX;
 				}
 			}
 		}

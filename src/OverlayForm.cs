@@ -4,7 +4,7 @@
 class OverlayForm : System.Windows.Forms.Form
 {
     private System.Windows.Forms.Form parentForm;
-    private System.Windows.Forms.Form multiForm;
+    private System.Windows.Forms.Form dialog;
 
     /// <summary>
     /// Blocks construction without a parent and a dialog.
@@ -15,33 +15,33 @@ class OverlayForm : System.Windows.Forms.Form
     }
 
     #region Overloaded Constructor
-    public OverlayForm(System.Windows.Forms.Form Parent, System.Windows.Forms.Form MultiFormsControl, float Opacity = 0.65F, int MoveHeight = 5, bool Hidden = true)
+    public OverlayForm(System.Windows.Forms.Form parent, System.Windows.Forms.Form dialog, float opacity = 0.65F, int moveHeight = 5, bool hidden = true)
     {
-        this.parentForm = Parent;
-        this.multiForm = MultiFormsControl;
+        this.parentForm = parent;
+        this.dialog = dialog;
         this.DoubleBuffered = true;
         this.ControlBox = false;
         this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
         this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
         this.AllowTransparency = true;
         this.ShowInTaskbar = false;
-        this.Opacity = Opacity;
-        this.TopMost = Parent.TopMost;
-        if (Hidden == true)
+        this.Opacity = opacity;
+        this.TopMost = parent.TopMost;
+        if (hidden)
         {
             this.BackColor = System.Drawing.Color.Black;
         }
         else
         {
             this.BackColor = System.Drawing.Color.White;
-            this.Opacity = 0.10000000149011612;
+            this.Opacity = 0.1F;
         }
-        this.Size = Parent.Size;
-        this.Location = Parent.Location;
+        this.Size = parent.Size;
+        this.Location = parent.Location;
         // A bordered parent gets a narrower overlay. The overlay moves 7 px right, loses 14 px of
         // width (7 per side) and 7 px of height. Example: a parent of 800x600 at (100,50) gives an
         // overlay of 786x593 at (107,50).
-        if (Parent.FormBorderStyle != System.Windows.Forms.FormBorderStyle.None)
+        if (parent.FormBorderStyle != System.Windows.Forms.FormBorderStyle.None)
         {
             this.Location = new System.Drawing.Point(this.Location.X + 7, this.Location.Y);
             this.Width -= 14;
@@ -52,19 +52,19 @@ class OverlayForm : System.Windows.Forms.Form
         // its own handling.
         this.Enabled = false;
         // Owned by the parent, so the overlay stays above it and minimises with it.
-        this.Owner = Parent;
+        this.Owner = parent;
         // If the overlay itself is activated, for example by clicking on it, focus goes straight
         // back to the dialog.
-        this.Activated += new System.EventHandler(OnParentActivated);
-        MultiFormsControl.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
-        MultiFormsControl.Owner = Parent;
-        MultiFormsControl.ShowInTaskbar = false;
-        // Centres the dialog on the overlay, then raises it by MoveHeight. Example: a 786x593
-        // overlay at (107,50) and a 300x200 dialog with MoveHeight 5 give (107+393-150,
+        this.Activated += new System.EventHandler(OnOverlayActivated);
+        dialog.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
+        dialog.Owner = parent;
+        dialog.ShowInTaskbar = false;
+        // Centres the dialog on the overlay, then raises it by moveHeight. Example: a 786x593
+        // overlay at (107,50) and a 300x200 dialog with moveHeight 5 give (107+393-150,
         // 50+296-100-5) = (350,241). Integer division drops the odd pixel.
-        MultiFormsControl.Location = new System.Drawing.Point(this.Location.X + this.Width / 2 - MultiFormsControl.Width / 2, this.Location.Y + this.Height / 2 - MultiFormsControl.Height / 2 - MoveHeight);
+        dialog.Location = new System.Drawing.Point(this.Location.X + this.Width / 2 - dialog.Width / 2, this.Location.Y + this.Height / 2 - dialog.Height / 2 - moveHeight);
         // The overlay's lifetime follows the dialog: closing the dialog closes the overlay.
-        MultiFormsControl.FormClosed += OnMultiFormClosed;
+        dialog.FormClosed += OnDialogClosed;
         // The constructor shows the overlay itself. The caller only shows the dialog afterwards.
         Show();
     }
@@ -72,16 +72,16 @@ class OverlayForm : System.Windows.Forms.Form
     #endregion
 
     #region Hidden OnEvents Procedures
-    void OnParentActivated(object sender, System.EventArgs e)
+    void OnOverlayActivated(object sender, System.EventArgs e)
     {
-        multiForm.Activate();
+        dialog.Activate();
     }
 
     /// <summary>
     /// The overlay closes before the parent is activated, so focus ends on the parent and not on
     /// the closing layer.
     /// </summary>
-    void OnMultiFormClosed(object sender, System.Windows.Forms.FormClosedEventArgs e)
+    void OnDialogClosed(object sender, System.Windows.Forms.FormClosedEventArgs e)
     {
         // Enabled again first: a disabled form may ignore Close().
         this.Enabled = true;
