@@ -12,8 +12,8 @@ class Animations : Component
     public event EventHandler HoverStart;
     public event EventHandler DownStart;
     public event EventHandler OutStart;
-    private List<Components> CTRLCOMPS = new List<Components>();
-    private MouseState _AS = MouseState.OUT;
+    private List<Components> entries = new List<Components>();
+    private MouseState _state = MouseState.OUT;
     public Animations()
     {
         InitializeComponents();
@@ -46,12 +46,12 @@ class Animations : Component
     /// </summary>
     private MouseState AnimationType
     {
-        get { return _AS; }
+        get { return _state; }
         set 
         {
-            if (_AS != value) 
+            if (_state != value) 
             {
-                _AS = value;
+                _state = value;
                 switch (value)
                 {
                     case MouseState.HOVER:
@@ -76,22 +76,22 @@ class Animations : Component
     [Browsable(false)]
     public int Count 
     {
-        get { return CTRLCOMPS.Count; }
+        get { return entries.Count; }
     }
     public void SetDecoration(Control control) 
     {
-        foreach (var ctrl in CTRLCOMPS)
+        foreach (var ctrl in entries)
         {
             if (ctrl.TargetControl == control) { return; }
         }
         // Duplicates are ignored. The new entry starts OUT, as it is not hovered until its
         // MouseEnter.
-        lock (CTRLCOMPS) { CTRLCOMPS.Add(new Components() { AINS = this, TargetControl = control }); }
+        lock (entries) { entries.Add(new Components() { Owner = this, TargetControl = control }); }
     }
     public void RemoveDecoration(Control control) 
     {
         Components ctrl = null;
-        foreach (var found in CTRLCOMPS)
+        foreach (var found in entries)
         {
             if (found.TargetControl == control) 
             {
@@ -103,31 +103,31 @@ class Animations : Component
         {
             // Setting null unhooks the mouse handlers before the entry is dropped.
             ctrl.TargetControl = null;
-            lock (CTRLCOMPS) { CTRLCOMPS.Remove(ctrl); }
+            lock (entries) { entries.Remove(ctrl); }
         }
     }
     public void ClearDecorations() 
     {
-        foreach (var control in CTRLCOMPS)
+        foreach (var control in entries)
         {
             control.TargetControl = null;
         }
-        lock (CTRLCOMPS) { CTRLCOMPS.Clear(); }
+        lock (entries) { entries.Clear(); }
     }
 
     private class Components
     {
         bool pressed;
-        Animations AIN;
-        Control Control;
+        Animations owner;
+        Control control;
         MouseState animation = MouseState.OUT;
-        public Animations AINS { 
-            get { return AIN; } 
-            set { AIN = value; } 
+        public Animations Owner { 
+            get { return owner; } 
+            set { owner = value; } 
         }
         /// <summary>
-        /// OUT is not applied directly; it goes through the delayed check in AF. HOVER and DOWN
-        /// update the shared state at once.
+        /// OUT is not applied directly; it goes through the delayed check in
+        /// CheckAllOutAfterDelay. HOVER and DOWN update the shared state at once.
         /// </summary>
         public MouseState Animation
         {
@@ -137,55 +137,55 @@ class Animations : Component
                 animation = value;
                 if (value == MouseState.OUT)
                 {
-                    new Thread(new ThreadStart(AF)).Start();
+                    new Thread(new ThreadStart(CheckAllOutAfterDelay)).Start();
                 }
                 else
                 {
-                    AINS.AnimationType = value;
+                    Owner.AnimationType = value;
                 }
             }
         }
         public Control TargetControl
         {
-            get { return Control; }
+            get { return control; }
             set 
             {
                 // Unhooking before hooking keeps each handler attached only once per control.
-                if (Control != null) 
+                if (control != null) 
                 {
-                    Control.MouseDown -= new MouseEventHandler(CTRLMouseDown);
-                    Control.MouseEnter -= new EventHandler(CTRLMouseEnter);
-                    Control.MouseUp -= new MouseEventHandler(CTRLMouseUp);
-                    Control.MouseLeave -= new EventHandler(CTRLMouseLeave);
+                    control.MouseDown -= new MouseEventHandler(OnMouseDown);
+                    control.MouseEnter -= new EventHandler(OnMouseEnter);
+                    control.MouseUp -= new MouseEventHandler(OnMouseUp);
+                    control.MouseLeave -= new EventHandler(OnMouseLeave);
                 }
-                Control = value;
-                if (Control != null)
+                control = value;
+                if (control != null)
                 {
-                    Control.MouseDown += new MouseEventHandler(CTRLMouseDown);
-                    Control.MouseEnter += new EventHandler(CTRLMouseEnter);
-                    Control.MouseUp += new MouseEventHandler(CTRLMouseUp);
-                    Control.MouseLeave += new EventHandler(CTRLMouseLeave);
+                    control.MouseDown += new MouseEventHandler(OnMouseDown);
+                    control.MouseEnter += new EventHandler(OnMouseEnter);
+                    control.MouseUp += new MouseEventHandler(OnMouseUp);
+                    control.MouseLeave += new EventHandler(OnMouseLeave);
                 }
             }
         }
-        private void CTRLMouseDown(object sender, MouseEventArgs e)
+        private void OnMouseDown(object sender, MouseEventArgs e)
         {
             pressed = true;
             Animation = MouseState.DOWN;
         }
-        private void CTRLMouseEnter(object sender, EventArgs e)
+        private void OnMouseEnter(object sender, EventArgs e)
         {
             // Entering counts as pressed, so a later release returns to HOVER. Only MouseLeave
             // clears it, so a release after leaving gives OUT.
             pressed = true;
             Animation = MouseState.HOVER;
         }
-        private void CTRLMouseLeave(object sender, EventArgs e)
+        private void OnMouseLeave(object sender, EventArgs e)
         {
             pressed = false;
             Animation = MouseState.OUT;
         }
-        private void CTRLMouseUp(object sender, MouseEventArgs e)
+        private void OnMouseUp(object sender, MouseEventArgs e)
         {
             Animation = (pressed) ? MouseState.HOVER : MouseState.OUT;
         }
@@ -193,26 +193,26 @@ class Animations : Component
         /// Runs on the UI thread through Invoke. Idle is reported only when every registered
         /// control is OUT, for example 3 controls with 3 OUT; with 3 and 2 nothing changes.
         /// </summary>
-        private void AS(int S, int ASS) 
+        private void ReportIfAllOut(int count, int countOUT) 
         {
-            if (ASS == S)
+            if (countOUT == count)
             {
-                AINS.AnimationType = MouseState.OUT;
+                Owner.AnimationType = MouseState.OUT;
             }
         }
         /// <summary>
         /// Runs on a worker thread. The 10 ms sleep gives a MouseEnter on a neighbouring control
         /// time to set its state first, so moving between controls does not flash OUT.
         /// </summary>
-        private void AF() 
+        private void CheckAllOutAfterDelay() 
         {
             Thread.Sleep(10);
             int count, countOUT = 0;
             // The UI thread adds and removes entries under the same lock.
-            lock (AINS.CTRLCOMPS)
+            lock (Owner.entries)
             {
-                count = AINS.CTRLCOMPS.Count;
-                foreach (var ctrl in AINS.CTRLCOMPS)
+                count = Owner.entries.Count;
+                foreach (var ctrl in Owner.entries)
                 {
                     if (ctrl.Animation == MouseState.OUT) 
                     {
@@ -224,9 +224,9 @@ class Animations : Component
             // dropped, and the shared state stays as it was.
             try
             {
-                if (Control != null)
+                if (control != null)
                 {
-                    Control.Invoke(new UpdateControl(AS), new object[] { count, countOUT });
+                    control.Invoke(new UpdateControl(ReportIfAllOut), new object[] { count, countOUT });
                 }
             }
             catch { }

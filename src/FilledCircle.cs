@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using DrawingHelper = Guna.UI2.WinForms.Helpers.GraphicsHelper;
+using Guna.UI2.WinForms.Helpers;
 
 [ToolboxItem(true)]
 internal class FilledCircle : Control
@@ -26,22 +26,22 @@ internal class FilledCircle : Control
         set { _fillColor = value; Invalidate(); }
     }
 
-    protected override void OnPaint(PaintEventArgs a)
+    protected override void OnPaint(PaintEventArgs e)
     {
-        var graphics = a.Graphics;
+        var graphics = e.Graphics;
         graphics.SmoothingMode = SmoothingMode.AntiAlias;
 
         using (var path = new GraphicsPath())
         {
             // The ellipse fills the rectangle the helper derives from ClientRectangle, so the
             // circle follows the control's size and becomes an oval when width and height differ.
-            path.AddEllipse(DrawingHelper.ExpandRectangleFToPan(ClientRectangle));
+            path.AddEllipse(GraphicsHelper.ExpandRectangleFToPan(ClientRectangle));
             using (var brush = new SolidBrush(this.FillColor))
                 graphics.FillPath(brush, path);
         }
         
         // The base OnPaint is called after the fill, so Paint event handlers draw on top of the
         // circle.
-        base.OnPaint(a);
+        base.OnPaint(e);
     }
 }

@@ -14,7 +14,7 @@ internal class Guna2Gauge : UserControl
 
     private Guna.UI2.Transition GunaControlFocusHandler1;
 
-    internal Label lblpass;
+    internal Label lblpercent;
 
     private int _CurrentValue;
 
@@ -83,21 +83,21 @@ internal class Guna2Gauge : UserControl
         }
     }
 
-    public void Increment(int AddedValue)
+    public void Increment(int amount)
     {
         checked
         {
             // The checked block makes an overflowing sum throw OverflowException. No range check
             // is applied, so values past the maximum or below zero are accepted.
-            CurrentValue += AddedValue;
+            CurrentValue += amount;
         }
     }
 
-    public void Decrement(int RemovedValue)
+    public void Decrement(int amount)
     {
         checked
         {
-            CurrentValue -= RemovedValue;
+            CurrentValue -= amount;
         }
     }
 
@@ -145,7 +145,7 @@ internal class Guna2Gauge : UserControl
             // as the percentage.
             lblmax.Visible = value;
             lblmin.Visible = value;
-            lblpass.Visible = value;
+            lblpercent.Visible = value;
             _ShowPercent = value;
         }
     }
@@ -164,7 +164,7 @@ internal class Guna2Gauge : UserControl
             _CurrentValue = value;
             // Repaints before raising the event, and the event fires even when the new value
             // equals the old one.
-            Guna2Gauge4ClockTime();
+            RefreshGauge();
             if (CurrentValueChanged != null)
             {
                 CurrentValueChanged(this, EventArgs.Empty);
@@ -196,7 +196,7 @@ internal class Guna2Gauge : UserControl
         set
         {
             _Thickness = value;
-            Guna2Gauge4ClockTime();
+            RefreshGauge();
         }
     }
 
@@ -246,25 +246,25 @@ internal class Guna2Gauge : UserControl
         _FillColor = PredefinedColors.Blue;
         DoubleBuffered = GraphicsHelper.UseDoubleBuffering;
         SetStyle(ControlStyles.SupportsTransparentBackColor, true);
-        ForeColorChanged += BaseForeColorChang;
+        ForeColorChanged += GaugeForeColorChanged;
         Resize += GaugeResize;
         // Runs the resize handler once so the labels are positioned before the first resize event.
         GaugeResize(this, new EventArgs());
-        FontChanged += FontChang;
-        Guna2Gauge4ClockTime();
+        FontChanged += GaugeFontChanged;
+        RefreshGauge();
         GunaControlFocusHandler1.Add(this);
         GunaControlFocusHandler1.Add(lblmax);
         GunaControlFocusHandler1.Add(lblmin);
-        GunaControlFocusHandler1.Add(lblpass);
+        GunaControlFocusHandler1.Add(lblpercent);
     }
 
-    protected override void OnPaint(PaintEventArgs a)
+    protected override void OnPaint(PaintEventArgs e)
     {
         // Any failure while drawing is swallowed, so a bad size or value leaves the gauge partly
         // drawn instead of raising an error.
         try
         {
-            Graphics graphics = a.Graphics;
+            Graphics graphics = e.Graphics;
             graphics.SmoothingMode = SmoothingMode.HighQuality;
             // The arc box is inset by the fill thickness on each side, so a 174-wide control with
             // thickness 30 draws a 114-pixel circle. A width under twice the thickness gives a
@@ -279,7 +279,7 @@ internal class Guna2Gauge : UserControl
                 basePen.EndCap = _BaseArcEnd;
                 graphics.DrawArc(basePen, rectangle, 180f, 180f);
             }
-            lblpass.Text = Percent;
+            lblpercent.Text = Percent;
             Pen fillPen;
             if (ColorStyle == ColorStyle.Default)
             {
@@ -293,70 +293,70 @@ internal class Guna2Gauge : UserControl
             {
                 // In the blended style the whole arc takes one colour mixed from the two fill
                 // colours by the rounded percentage.
-                fillPen = new Pen(GraphicsHelper.GetColorByPercentage(checked((int)Math.Round(Math.Round(Percentage))), _FillColor, _FillColor2), Thickness);
+                fillPen = new Pen(GraphicsHelper.GetColorByPercentage(checked((int)Math.Round(Percentage)), _FillColor, _FillColor2), Thickness);
             }
             // The using block disposes the pen.
             using (fillPen)
             {
                 fillPen.StartCap = _BaseArcStart;
                 fillPen.EndCap = _BaseArcEnd;
-                graphics.DrawArc(fillPen, rectangle, 180f, ArcAngle(checked((int)Math.Round(Math.Round(Percentage)))));
+                graphics.DrawArc(fillPen, rectangle, 180f, ArcAngle(checked((int)Math.Round(Percentage))));
             }
             // Passing true repositions the labels without invalidating again, which would
             // otherwise queue another paint from inside this one.
-            GaugeStatus(true);
-            base.OnPaint(a);
+            PlaceLabels(true);
+            base.OnPaint(e);
         }
         catch
         {
         }
     }
 
-    private void Guna2Gauge4ClockTime()
+    private void RefreshGauge()
     {
         Invalidate();
     }
 
-    private int ArcAngle(int One)
+    private int ArcAngle(int percent)
     {
         // Maps a percentage to degrees of the half circle: 50 gives 90 and 100 gives 180.
         // Math.Round uses banker's rounding, so 25 gives 45 exactly but 75 gives 135.
-        return int.Parse(Math.Round(One * 180.0 / 100.0, 0).ToString());
+        return int.Parse(Math.Round(percent * 180.0 / 100.0, 0).ToString());
     }
 
     private void GaugeResize(object sender, EventArgs e)
     {
-        GaugeStatus(false);
+        PlaceLabels(false);
     }
 
-    private void GaugeStatus(bool status = false)
+    private void PlaceLabels(bool fromPaint = false)
     {
-        if (!status)
+        if (!fromPaint)
         {
-            Guna2Gauge4ClockTime();
+            RefreshGauge();
         }
-        lblpass.Top = checked(Height - lblpass.Height - 30);
+        lblpercent.Top = checked(Height - lblpercent.Height - 30);
         lblmax.Top = checked(Height - lblmax.Height - 10);
         lblmin.Top = lblmax.Top;
         lblmin.Left = 20;
         // The max label is placed against the right edge, mirroring the 20-pixel left offset of
         // the min label and adding 5 pixels.
         lblmax.Left = checked(Width - lblmax.Width - lblmin.Left + 5);
-        lblpass.Left = checked((int)Math.Round(Width / 2.0 - lblpass.Width / 2.0));
+        lblpercent.Left = checked((int)Math.Round(Width / 2.0 - lblpercent.Width / 2.0));
     }
 
-    private void BaseForeColorChang(object sender, EventArgs e)
+    private void GaugeForeColorChanged(object sender, EventArgs e)
     {
         lblmax.ForeColor = ForeColor;
         lblmin.ForeColor = ForeColor;
-        lblpass.ForeColor = ForeColor;
-        Guna2Gauge4ClockTime();
+        lblpercent.ForeColor = ForeColor;
+        RefreshGauge();
     }
 
-    private void FontChang(object sender, EventArgs e)
+    private void GaugeFontChanged(object sender, EventArgs e)
     {
-        lblpass.Font = Font;
-        Guna2Gauge4ClockTime();
+        lblpercent.Font = Font;
+        RefreshGauge();
     }
 
     [DefaultValue(0)]
@@ -385,20 +385,20 @@ internal class Guna2Gauge : UserControl
     private void InitializeComponent()
     {
         components = new Container();
-        lblpass = new Label();
+        lblpercent = new Label();
         lblmax = new Label();
         lblmin = new Label();
         GunaControlFocusHandler1 = new Guna.UI2.Transition(components);
         SuspendLayout();
-        lblpass.AutoSize = true;
-        lblpass.BackColor = Color.Transparent;
-        lblpass.Font = new Font("Microsoft Sans Serif", 15.75f, FontStyle.Regular, GraphicsUnit.Point, 0);
-        lblpass.Location = new Point(65, 34);
-        lblpass.Margin = new Padding(6, 0, 6, 0);
-        lblpass.Name = "lblpass";
-        lblpass.Size = new Size(43, 25);
-        lblpass.TabIndex = 1;
-        lblpass.Text = "0%";
+        lblpercent.AutoSize = true;
+        lblpercent.BackColor = Color.Transparent;
+        lblpercent.Font = new Font("Microsoft Sans Serif", 15.75f, FontStyle.Regular, GraphicsUnit.Point, 0);
+        lblpercent.Location = new Point(65, 34);
+        lblpercent.Margin = new Padding(6, 0, 6, 0);
+        lblpercent.Name = "lblpercent";
+        lblpercent.Size = new Size(43, 25);
+        lblpercent.TabIndex = 1;
+        lblpercent.Text = "0%";
         lblmax.AutoSize = true;
         lblmax.BackColor = Color.Transparent;
         lblmax.Font = new Font("Microsoft Sans Serif", 9.75f, FontStyle.Regular, GraphicsUnit.Point, 0);
@@ -420,7 +420,7 @@ internal class Guna2Gauge : UserControl
         GunaControlFocusHandler1.IsAnimating = false;
         GunaControlFocusHandler1.AnimationCompleted += GunaControlFocusHandler11_LostFocus;
         GunaControlFocusHandler1.AnimationStarted += GunaControlFocusHandler11_GotFocus;
-        Controls.Add(lblpass);
+        Controls.Add(lblpercent);
         Controls.Add(lblmin);
         Controls.Add(lblmax);
         Font = new Font("Microsoft Sans Serif", 15.75f);

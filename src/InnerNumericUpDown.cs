@@ -24,50 +24,50 @@ internal class InnerNumericUpDown : NumericUpDown
 		}
 	}
 
-	protected override void OnMouseDown(MouseEventArgs a)
+	protected override void OnMouseDown(MouseEventArgs e)
 	{
 		this.isMouseOver = true;
 		this.mouseState = MouseState.DOWN;
-		base.OnMouseDown(a);
+		base.OnMouseDown(e);
 	}
 
-	protected override void OnMouseUp(MouseEventArgs a)
+	protected override void OnMouseUp(MouseEventArgs e)
 	{
 		// Releasing the button returns to HOVER only if the pointer has not left since; a leave
 		// during the press already cleared isMouseOver, so the state falls to OUT.
 		this.mouseState = (this.isMouseOver ? MouseState.HOVER : MouseState.OUT);
-		base.OnMouseUp(a);
+		base.OnMouseUp(e);
 	}
 
-	protected override void OnMouseEnter(EventArgs a)
+	protected override void OnMouseEnter(EventArgs e)
 	{
 		this.isMouseOver = true;
 		this.mouseState = MouseState.HOVER;
-		base.OnMouseEnter(a);
+		base.OnMouseEnter(e);
 	}
 
-	protected override void OnMouseLeave(EventArgs a)
+	protected override void OnMouseLeave(EventArgs e)
 	{
 		this.isMouseOver = false;
 		this.mouseState = MouseState.OUT;
-		base.OnMouseLeave(a);
+		base.OnMouseLeave(e);
 	}
 
 	/// <summary>
 	/// Losing focus resets the pointer state to OUT, even while the pointer is still over the box,
 	/// and hosts are told only after the base handler runs.
 	/// </summary>
-	protected override void OnLostFocus(EventArgs a)
+	protected override void OnLostFocus(EventArgs e)
 	{
 		this.isMouseOver = false;
 		this.mouseState = MouseState.OUT;
-		base.OnLostFocus(a);
+		base.OnLostFocus(e);
 		this.OnFocusChanged(false);
 	}
 
-	protected override void OnGotFocus(EventArgs a)
+	protected override void OnGotFocus(EventArgs e)
 	{
-		base.OnGotFocus(a);
+		base.OnGotFocus(e);
 		this.OnFocusChanged(true);
 	}
 

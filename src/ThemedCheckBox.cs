@@ -3,8 +3,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using DrawingHelper = Guna.UI2.WinForms.Helpers.GraphicsHelper;
-using EdgeSettings = Guna.UI2.WinForms.Suite.CustomizableEdges;
+using Guna.UI2.WinForms.Helpers;
+using Guna.UI2.WinForms.Suite;
 
 [ToolboxItem(true)]
 internal class ThemedCheckBox : CheckBox
@@ -18,7 +18,7 @@ internal class ThemedCheckBox : CheckBox
     Color _checkedFillColor = Color.DodgerBlue;
     Color _uncheckedBorderColor;
     Color _checkedBorderColor = Color.White;
-    EdgeSettings _customizableEdges = new EdgeSettings();
+    CustomizableEdges _customizableEdges = new CustomizableEdges();
     
     public ThemedCheckBox()
     {
@@ -152,7 +152,7 @@ internal class ThemedCheckBox : CheckBox
         set { _borderThickness = value; }
     }
 
-    public EdgeSettings CustomizableEdges
+    public CustomizableEdges CustomizableEdges
     {
         get { return _customizableEdges; }
         set { _customizableEdges = value; }
@@ -176,7 +176,7 @@ internal class ThemedCheckBox : CheckBox
         set { _boxSize = value; }
     }
 
-    protected override void OnPaint(PaintEventArgs a)
+    protected override void OnPaint(PaintEventArgs e)
     {
         // Centres the box vertically. With Height 17 and BoxSize 17 this gives 8 - 8 = 0.
         var boxTop = (Height / 2) - (BoxSize / 2);
@@ -184,7 +184,7 @@ internal class ThemedCheckBox : CheckBox
         Color fillColor;
         Color borderColor;
 
-        var graphics = a.Graphics;
+        var graphics = e.Graphics;
         graphics.Clear(BackColor);
 
         // The box is two pixels smaller than BoxSize and starts one pixel lower. A BoxSize of 17
@@ -201,10 +201,10 @@ internal class ThemedCheckBox : CheckBox
         if (BorderRadius > 0)
         {
             // The path helper receives twice BorderRadius, so a radius of 3 passes 6.
-            var path = DrawingHelper.GetRoundedRectPath(DrawingHelper.ExpandRectangleFToPan(box), BorderRadius * 2, CustomizableEdges);
+            var path = GraphicsHelper.GetRoundedRectPath(GraphicsHelper.ExpandRectangleFToPan(box), BorderRadius * 2, CustomizableEdges);
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
             graphics.FillPath(new SolidBrush(fillColor), path);
-            DrawingHelper.DrawRoundedRectangle(graphics, new SolidBrush(borderColor), box, BorderRadius, BorderThickness, BorderDashStyle, CustomizableEdges);
+            GraphicsHelper.DrawRoundedRectangle(graphics, new SolidBrush(borderColor), box, BorderRadius, BorderThickness, BorderDashStyle, CustomizableEdges);
         }
         else
         {
@@ -212,7 +212,7 @@ internal class ThemedCheckBox : CheckBox
             // an earlier paint.
             graphics.SmoothingMode = SmoothingMode.Default;
             graphics.FillRectangle(new SolidBrush(fillColor), box);
-            DrawingHelper.DrawRoundedRectangle(graphics, new SolidBrush(borderColor), box, BorderThickness, BorderDashStyle);
+            GraphicsHelper.DrawRoundedRectangle(graphics, new SolidBrush(borderColor), box, BorderThickness, BorderDashStyle);
         }
 
         if (Checked)
@@ -229,6 +229,6 @@ internal class ThemedCheckBox : CheckBox
 
         // The text rectangle starts at BoxSize - 10 and is two pixels taller than the control,
         // starting one pixel above it.
-        DrawingHelper.DrawText(this, graphics, this.Text, this.Font, ForeColor, new Rectangle(BoxSize - 10, -1, this.Width, this.Height + 2), DrawingHelper.GetCorrectCenterAlign(DrawingHelper.GetCorrectHorizontalAlignment(RightToLeft, HorizontalAlignment.Left)), true, Padding, true);
+        GraphicsHelper.DrawText(this, graphics, this.Text, this.Font, ForeColor, new Rectangle(BoxSize - 10, -1, this.Width, this.Height + 2), GraphicsHelper.GetCorrectCenterAlign(GraphicsHelper.GetCorrectHorizontalAlignment(RightToLeft, HorizontalAlignment.Left)), true, Padding, true);
     }
 }

@@ -60,29 +60,29 @@ internal class UpDownButton : App.Controls.NumericEdges.ShadowPanel {
         }
     }
 
-    private bool IsUpperHalf(Point a) {
-        if (a.Y < Height / 2) {
+    private bool IsUpperHalf(Point point) {
+        if (point.Y < Height / 2) {
             return true;
         } 
         return false;
     }
 
-    private bool IsLowerHalf(Point a) {
-        if (a.Y > Height / 2) {
+    private bool IsLowerHalf(Point point) {
+        if (point.Y > Height / 2) {
             return true;
         }
         return false;
     }
 
-    protected override void OnMouseMove(MouseEventArgs a) {
-        _mouseLocation = a.Location;
-        base.OnMouseMove(a);
+    protected override void OnMouseMove(MouseEventArgs e) {
+        _mouseLocation = e.Location;
+        base.OnMouseMove(e);
     }
 
-    protected override void OnMouseDown(MouseEventArgs a) {
-        base.OnMouseDown(a);
+    protected override void OnMouseDown(MouseEventArgs e) {
+        base.OnMouseDown(e);
         // The half is taken from the press event's own location.
-        if (IsUpperHalf(a.Location)) {
+        if (IsUpperHalf(e.Location)) {
             OnPlusClick(EventArgs.Empty);
         } else {
             OnMinusClick(EventArgs.Empty);
@@ -123,7 +123,7 @@ internal class UpDownButton : App.Controls.NumericEdges.ShadowPanel {
 
 
     [EditorBrowsable(EditorBrowsableState.Advanced)]
-    protected virtual void OnMinusClick(EventArgs a) {
+    protected virtual void OnMinusClick(EventArgs e) {
         // A null field means no subscribers. The incoming args are not passed on; EventArgs.Empty
         // is always sent.
         if (_minusClick != null) {
@@ -160,77 +160,77 @@ internal class UpDownButton : App.Controls.NumericEdges.ShadowPanel {
     }
 
     [EditorBrowsable(EditorBrowsableState.Advanced)]
-    protected virtual void OnPlusClick(EventArgs a) {
+    protected virtual void OnPlusClick(EventArgs e) {
         if (_plusClick != null) {
             _plusClick(this, EventArgs.Empty);
         }
     }
 
     private Image CreateBackgroundImage() {
-        Rectangle a = default;
+        Rectangle bounds = default;
         // Height is added to the width to match the left shift used in OnPaint.
-        Bitmap b = new Bitmap(Height + Width, Height);
-        Graphics c = Graphics.FromImage(b);
+        Bitmap bitmap = new Bitmap(Height + Width, Height);
+        Graphics graphics = Graphics.FromImage(bitmap);
         // The brushes and the graphics are released once the background is drawn.
         SolidBrush fill = new SolidBrush(FillColor);
         SolidBrush border = new SolidBrush(BorderColor);
 
-        a = new Rectangle(0, 0, b.Width, b.Height);
+        bounds = new Rectangle(0, 0, bitmap.Width, bitmap.Height);
         if (BorderRadius > 0) {
-            c.SmoothingMode = SmoothingMode.AntiAlias;
+            graphics.SmoothingMode = SmoothingMode.AntiAlias;
             // The radius is doubled and checked, so a radius above int.MaxValue / 2 throws
             // OverflowException.
-            using (GraphicsPath e = GraphicsHelper.GetRoundedRectPath(GraphicsHelper.ExpandRectangleFToPan(a), checked(BorderRadius * 2), CustomizableEdges))
-                c.FillPath(fill, e);
-            c.SmoothingMode = SmoothingMode.HighQuality;
+            using (GraphicsPath path = GraphicsHelper.GetRoundedRectPath(GraphicsHelper.ExpandRectangleFToPan(bounds), checked(BorderRadius * 2), CustomizableEdges))
+                graphics.FillPath(fill, path);
+            graphics.SmoothingMode = SmoothingMode.HighQuality;
             // Solid dash style is forced only when there is no background image and the thickness
             // is zero. Any other case uses BorderDashStyle.
             if (BackgroundImage == null & BorderThickness == 0) {
-                GraphicsHelper.DrawRoundedRectangle(c, border, a, BorderRadius, BorderThickness, DashStyle.Solid, CustomizableEdges);
+                GraphicsHelper.DrawRoundedRectangle(graphics, border, bounds, BorderRadius, BorderThickness, DashStyle.Solid, CustomizableEdges);
             } else {
-                GraphicsHelper.DrawRoundedRectangle(c, border, a, BorderRadius, BorderThickness, BorderDashStyle, CustomizableEdges);
+                GraphicsHelper.DrawRoundedRectangle(graphics, border, bounds, BorderRadius, BorderThickness, BorderDashStyle, CustomizableEdges);
             }
         } else {
-            c.FillRectangle(fill, a);
-            GraphicsHelper.DrawRoundedRectangle(c, border, a, BorderThickness, BorderDashStyle);
+            graphics.FillRectangle(fill, bounds);
+            GraphicsHelper.DrawRoundedRectangle(graphics, border, bounds, BorderThickness, BorderDashStyle);
         }
         fill.Dispose();
         border.Dispose();
-        c.Dispose();
+        graphics.Dispose();
 
-        return b;
+        return bitmap;
     }
 
-    protected override void OnPaint(PaintEventArgs a) {
-        Graphics b = a.Graphics;
+    protected override void OnPaint(PaintEventArgs e) {
+        Graphics graphics = e.Graphics;
         // The background is drawn Height pixels wider than the control and shifted left by Height,
         // so its left edge and left corners fall outside the control and only the right side
         // shows. With Width 30 and Height 40 the 70x40 image covers x from -40 to 30.
         using (Image background = CreateBackgroundImage())
-            b.DrawImage(background, new Rectangle(- Height, 0, Width + Height, Height));
-        b.PixelOffsetMode = PixelOffsetMode.HighQuality;
+            graphics.DrawImage(background, new Rectangle(- Height, 0, Width + Height, Height));
+        graphics.PixelOffsetMode = PixelOffsetMode.HighQuality;
 
-        Image c = CreateArrow(ForeColor);
+        Image up = CreateArrow(ForeColor);
         // Flipping the down arrow vertically makes it point up for the plus half.
-        c.RotateFlip(RotateFlipType.Rotate180FlipX);
+        up.RotateFlip(RotateFlipType.Rotate180FlipX);
         // Both arrows move left by BorderRadius / 10, using integer division, so radii below 10
         // cause no shift. The up arrow starts 13 pixels above the middle and the down arrow 1
         // pixel above it.
-        b.DrawImage(c, new Rectangle(Width / 2 - 4 - BorderRadius / 10, Height / 2 - 13, 15, 15));
-        c.Dispose();
+        graphics.DrawImage(up, new Rectangle(Width / 2 - 4 - BorderRadius / 10, Height / 2 - 13, 15, 15));
+        up.Dispose();
         using (Image down = CreateArrow(ForeColor))
-            b.DrawImage(down, new Rectangle(Width / 2 - 4 - BorderRadius / 10, Height / 2 - 1, 15, 15));
-        base.OnPaint(a);
+            graphics.DrawImage(down, new Rectangle(Width / 2 - 4 - BorderRadius / 10, Height / 2 - 1, 15, 15));
+        base.OnPaint(e);
     }
 
-    private Bitmap CreateArrow(Color a) {
-        Bitmap b = new Bitmap(20, 20);
+    private Bitmap CreateArrow(Color color) {
+        Bitmap bitmap = new Bitmap(20, 20);
         // The triangle points down, with corners at (0,8), (11,8) and (5,14) in the 20x20 bitmap.
-        using (Graphics c = Graphics.FromImage(b))
-        using (SolidBrush brush = new SolidBrush(a))
-            c.FillPolygon(brush, new Point[]{new Point(b.Width - 20, b.Height / 2 - 2), new Point(b.Width - 9, b.Height / 2 - 2), new Point(b.Width - 15, b.Height / 2 + 4)});
+        using (Graphics graphics = Graphics.FromImage(bitmap))
+        using (SolidBrush brush = new SolidBrush(color))
+            graphics.FillPolygon(brush, new Point[]{new Point(bitmap.Width - 20, bitmap.Height / 2 - 2), new Point(bitmap.Width - 9, bitmap.Height / 2 - 2), new Point(bitmap.Width - 15, bitmap.Height / 2 + 4)});
 
-        return b;
+        return bitmap;
     }
 
     public event EventHandler FocusReceived {
@@ -263,15 +263,15 @@ internal class UpDownButton : App.Controls.NumericEdges.ShadowPanel {
     }
 
     [EditorBrowsable(EditorBrowsableState.Advanced)]
-    protected virtual void OnFocusReceived(EventArgs a) {
+    protected virtual void OnFocusReceived(EventArgs e) {
         if (_focusReceived != null) {
             _focusReceived(this, EventArgs.Empty);
         }
     }
 
-    protected override void OnGotFocus(EventArgs a) {
+    protected override void OnGotFocus(EventArgs e) {
         // FocusReceived is raised before the base GotFocus handlers run.
-        OnFocusReceived(a);
-        base.OnGotFocus(a);
+        OnFocusReceived(e);
+        base.OnGotFocus(e);
     }
 }

@@ -75,7 +75,7 @@ public class ComposedControlsTests {
             gauge.CurrentValue = 50;
             Assert.Equal("50%", gauge.Percent);
             Input.Snapshot(gauge);
-            Assert.Equal("50%", gauge.lblpass.Text);
+            Assert.Equal("50%", gauge.lblpercent.Text);
             gauge.Increment(30);
             Assert.Equal("80%", gauge.Percent);
             Assert.Equal(2, changed);
@@ -87,10 +87,10 @@ public class ComposedControlsTests {
             var mixed = Guna.UI2.WinForms.Helpers.GraphicsHelper.GetColorByPercentage(50, Color.Red, Color.Blue);
             Assert.True(Input.Count(Input.Snapshot(gauge), mixed, 4) > 100);
             gauge.ShowPercent = false;
-            Assert.False(gauge.lblpass.Visible || gauge.lblmax.Visible || gauge.lblmin.Visible);
+            Assert.False(gauge.lblpercent.Visible || gauge.lblmax.Visible || gauge.lblmin.Visible);
 
             gauge.Focus(); Ui.Pump(60);
-            gauge.lblpass.Focus(); Ui.Pump(60);
+            gauge.lblpercent.Focus(); Ui.Pump(60);
             outside.Focus(); Ui.Pump(100);
             Assert.Equal(1, hover);
             Assert.Equal(1, leave);

@@ -503,13 +503,13 @@ namespace HintTextControls
             SuspendLayout();
             textBox.BorderStyle = BorderStyle.None;
             textBox.Location = new Point(20, 13);
-            textBox.Name = "G060318371B1150";
+            textBox.Name = "textBox";
             textBox.Size = new Size(100, 13);
             textBox.TabIndex = 0;
             AutoScaleMode = AutoScaleMode.Inherit;
             BackColor = SystemColors.Window;
             Controls.Add(textBox);
-            Name = "G23050D1F30001A";
+            Name = "HintTextBox";
             Size = new Size(139, 38);
             ResumeLayout(false);
             PerformLayout();

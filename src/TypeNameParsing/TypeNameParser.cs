@@ -6,10 +6,10 @@ namespace TypeNameParsing
     /// </summary>
     internal static class TypeNameParser
     {
-        public static G3104042D0730260421171F03110019360406050B36041C65260D17174525070C.TypeNode ParseTypeName(string source)
+        public static TypeNode ParseTypeName(string source)
         {
-            G3104042D0730260421171F03110019360406050B36041C65260D17174525070C.TypeNode root = G3104042D0730260421171F03110019360406050B36041C65260D17174525070C.TypeNode.G261E040D01212B0E0A1102();
-            G3104042D0730260421171F03110019360406050B36041C65260D17174525070C.TypeNode current = root;
+            TypeNode root = TypeNode.CreateBlock();
+            TypeNode current = root;
             int endIndex = 0;
             int startIndex = 0;
 
@@ -56,7 +56,7 @@ namespace TypeNameParsing
                         // case, and kept as one text node, so any '<' inside is never parsed as a
                         // tag. If no end marker exists, endIndex becomes -1, which stops the loop
                         // and drops the trailing text.
-                        if (current.G2D180C0021250E != null && current.G2D180C0021250E.G2B0D0C09.Equals(Module.ED8H7J6D9F6D5F7X8V9("46474E5826", "35354C2A24"), System.StringComparison.OrdinalIgnoreCase))
+                        if (current.HtmlTag != null && current.HtmlTag.Name.Equals(Module.ED8H7J6D9F6D5F7X8V9("46474E5826", "35354C2A24"), System.StringComparison.OrdinalIgnoreCase))
                         {
                             int styleStart = endIndex;
                             endIndex = source.IndexOf(Module.ED8H7J6D9F6D5F7X8V9("7F1936404H5H570F", "7A5EB81E9158EBF3"), endIndex, System.StringComparison.OrdinalIgnoreCase);
@@ -75,31 +75,31 @@ namespace TypeNameParsing
             // Any text after the last handled tag is attached to the root, not to 'current'.
             if (endIndex > -1 && endIndex < source.Length)
             {
-                var endText = new G3104042D0730260421171F03110019360406050B36041C65260D171745341C08022A.TextSpan(source, endIndex, source.Length - endIndex);
+                var endText = new TextSpan(source, endIndex, source.Length - endIndex);
 
-                if (!endText.G2C1F24010530102D1725012211080614000B04())
+                if (!endText.IsEmptyOrWhitespace())
                 {
-                    G3104042D0730260421171F03110019360406050B36041C65260D17174525070C.TypeNode.G261E040D01212B0D1D(root, null, null).G31091918 = endText;
+                    TypeNode.CreateBox(root, null, null).Text = endText;
                 }
             }
 
             return root;
         }
 
-        private static void AddTextNode(string source, int startIndex, int tagIndex, ref G3104042D0730260421171F03110019360406050B36041C65260D17174525070C.TypeNode node)
+        private static void AddTextNode(string source, int startIndex, int tagIndex, ref TypeNode node)
         {
             // An empty or inverted range produces no node.
-            G3104042D0730260421171F03110019360406050B36041C65260D171745341C08022A.TextSpan text = tagIndex > startIndex
-                ? new G3104042D0730260421171F03110019360406050B36041C65260D171745341C08022A.TextSpan(source, startIndex, tagIndex - startIndex)
+            TextSpan text = tagIndex > startIndex
+                ? new TextSpan(source, startIndex, tagIndex - startIndex)
                 : null;
 
             if (text != null)
             {
-                G3104042D0730260421171F03110019360406050B36041C65260D17174525070C.TypeNode.G261E040D01212B0D1D(node, null, null).G31091918 = text;
+                TypeNode.CreateBox(node, null, null).Text = text;
             }
         }
 
-        private static int ParseTag(string source, int tagIndex, ref G3104042D0730260421171F03110019360406050B36041C65260D17174525070C.TypeNode node)
+        private static int ParseTag(string source, int tagIndex, ref TypeNode node)
         {
             // This is -1 when no '>' follows; the caller then takes the tag to the end of the
             // source.
@@ -117,25 +117,25 @@ namespace TypeNameParsing
                 // joiner returns.
                 if (ParseTag(source, tagIndex, length, out name, out attributes))
                 {
-                    if (!G3104042D0730260421171F03110019360406050B36041C65260D171745341C08022A.TypeNameHelpers.G2C1F32051B23050731130E(name) && node.G350D13091B302B0D1D != null)
+                    if (!TypeNameHelpers.IsSingleTag(name) && node.ParentBox != null)
                     {
-                        node = G3104042D0730260421171F03110019360406050B36041C65260D171745341C08022A.TypeNameJoiner.G23050F0825251B070B06(node.G350D13091B302B0D1D, name, node);
+                        node = TypeNameJoiner.FindParent(node.ParentBox, name, node);
                     }
                 }
                 else if (!string.IsNullOrEmpty(name))
                 {
-                    bool isSingle = G3104042D0730260421171F03110019360406050B36041C65260D171745341C08022A.TypeNameHelpers.G2C1F32051B23050731130E(name) || source[endIndex - 1] == '/';
-                    var tag = new G3104042D0730260421171F03110019360406050B36041C65260D17174525070C.ParsedName(name, isSingle, attributes);
+                    bool isSingle = TypeNameHelpers.IsSingleTag(name) || source[endIndex - 1] == '/';
+                    var tag = new ParsedName(name, isSingle, attributes);
 
                     if (isSingle)
                     {
-                        G3104042D0730260421171F03110019360406050B36041C65260D17174525070C.TypeNode.G261E040D01212B0D1D(tag, node);
+                        TypeNode.CreateBox(tag, node);
                     }
                     else
                     {
                         // Only non-single tags become 'current', so the text that follows nests
                         // inside them.
-                        node = G3104042D0730260421171F03110019360406050B36041C65260D17174525070C.TypeNode.G261E040D01212B0D1D(tag, node);
+                        node = TypeNode.CreateBox(tag, node);
                     }
                 }
                 else
@@ -241,7 +241,7 @@ namespace TypeNameParsing
                         }
 
                         value = source.Substring(startIndex, endIndex - startIndex);
-                        value = G3104042D0730260421171F03110019360406050B36041C65260D171745341C08022A.TypeNameHelpers.G2109020311212116081E(value);
+                        value = TypeNameHelpers.DecodeHtml(value);
                     }
 
                     if (key.Length != 0)

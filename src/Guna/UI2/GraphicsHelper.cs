@@ -413,11 +413,11 @@ namespace Guna.UI2.WinForms.Helpers
             var r1 = cb.R;
             var g1 = cb.G;
             var b1 = cb.B;
-            var r2 = Math.Round(r + checked((r1 - r) * value) * 0.01, 0);
-            var r3 = Math.Round(g + checked((g1 - g) * value) * 0.01, 0);
-            var r4 = Math.Round(b + checked((b1 - b) * value) * 0.01, 0);
+            var red = Math.Round(r + checked((r1 - r) * value) * 0.01, 0);
+            var green = Math.Round(g + checked((g1 - g) * value) * 0.01, 0);
+            var blue = Math.Round(b + checked((b1 - b) * value) * 0.01, 0);
             // Alpha is always forced to 255; only RGB is blended.
-            return Color.FromArgb(255, (int)r2, (int)r3, (int)r4);
+            return Color.FromArgb(255, (int)red, (int)green, (int)blue);
         }
     }
 }

@@ -77,7 +77,7 @@ namespace Guna.UI2
 
             // A control added while the group holds focus starts as in, so it does not count as
             // out before it has ever had focus.
-            lock (animations) animations.Add(new Animation() { Parent = this, TargetControl = control, IsBrandNew = this.IsAnimating });
+            lock (animations) animations.Add(new Animation() { Parent = this, TargetControl = control, HasFocus = this.IsAnimating });
         }
 
         public void Remove(System.Windows.Forms.Control control)
@@ -117,17 +117,17 @@ namespace Guna.UI2
         private class Animation
         {
             private Transition parent;
-            private bool isBrandNew;
+            private bool hasFocus;
             private System.Windows.Forms.Control targetControl;
 
             private void TargetControl_GotFocus(object sender, System.EventArgs e)
             {
-                IsBrandNew = true;
+                HasFocus = true;
             }
 
             private void TargetControl_LostFocus(object sender, System.EventArgs e)
             {
-                IsBrandNew = false;
+                HasFocus = false;
             }
 
             public Transition Parent  // the Transition instance to which this animation belongs to
@@ -136,12 +136,12 @@ namespace Guna.UI2
                 set { parent = value; }
             }
 
-            public bool IsBrandNew
+            public bool HasFocus
             {
-                get { return isBrandNew; }
+                get { return hasFocus; }
                 set
                 {
-                    isBrandNew = value;
+                    hasFocus = value;
                     // A loss never clears IsAnimating directly; the decision is deferred to a
                     // background count so moving focus between group members raises no event.
                     if (!value) new System.Threading.Thread(this.CountAndNotify).Start();
@@ -194,7 +194,7 @@ namespace Guna.UI2
                     count = parent.animations.Count;
                     foreach (Animation animation in parent.animations)
                     {
-                        if (!animation.IsBrandNew) countOUT++;
+                        if (!animation.HasFocus) countOUT++;
                     }
                 }
 

@@ -1,4 +1,4 @@
-using G22190F0D5B1120504B3E00280003060D0F0F;
+using ControlStyling;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -22,16 +22,16 @@ namespace Guna.UI2.WinForms.Suite
         }
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
         {
-            var lmao = value as string;
-            if (lmao != null)
+            var text = value as string;
+            if (text != null)
             {
-                CustomizableEdges owo;
+                CustomizableEdges edges;
 
                 // When TryParse returns null the string falls through to the base converter, which
                 // handles or rejects it as the base class defines.
-                if ((owo = CustomizableEdges.TryParse(lmao)) != null)
+                if ((edges = CustomizableEdges.TryParse(text)) != null)
                 {
-                    return owo;
+                    return edges;
                 }
             }
 
