@@ -76,7 +76,7 @@ internal static class ShapePainter
 
 	private static void PaintPolygon(System.Drawing.Graphics graphics, System.Drawing.Brush borderBrush, int borderThickness, System.Drawing.Drawing2D.DashStyle borderStyle, System.Drawing.Brush fillBrush, int pointCount, int skip, System.Drawing.Rectangle rectangle)
 	{
-		System.Drawing.PointF[] points = GetPolygonPoints(-1.5707963267948966, pointCount, skip, rectangle);
+		System.Drawing.PointF[] points = GetPolygonPoints(-System.Math.PI / 2, pointCount, skip, rectangle);
 		// The fill is painted before the outline so the border is drawn over its edge.
 		graphics.FillPolygon(fillBrush, points);
 		// A zero or negative thickness leaves the shape unbordered rather than building a pen.
@@ -110,7 +110,7 @@ internal static class ShapePainter
 		{
 			points = new System.Drawing.PointF[pointCount];
 			angle = startAngle;
-			angleStep = 6.2831853071795862 / pointCount;
+			angleStep = 2 * System.Math.PI / pointCount;
 			for (int i = 0; i < pointCount; i++)
 			{
 				points[i] = new System.Drawing.PointF((float)(centerX + radiusX * System.Math.Cos(angle)), (float)(centerY + radiusY * System.Math.Sin(angle)));
@@ -145,10 +145,10 @@ internal static class ShapePainter
 	{
 		if (pointCount < 5)
 		{
-			return 0.33000001311302185;
+			return 0.33f;
 		}
-		double angleStep = 6.2831853071795862 / pointCount;
-		double angle1 = -1.5707963267948966;
+		double angleStep = 2 * System.Math.PI / pointCount;
+		double angle1 = -System.Math.PI / 2;
 		double angle2 = angle1 + angleStep * skip;
 		double angle3 = angle1 + angleStep;
 		double angle4 = angle3 - angleStep * skip;
