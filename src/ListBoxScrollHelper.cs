@@ -35,9 +35,9 @@ internal class ListBoxScrollHelper : Guna.UI2.Native.WinApi.Win32_NativeWindowEx
         SetScrollPosition(value);
     }
 
-    public override void EnableScreenImage()
+    public override void UpdateScrollBar()
     {
-        base.EnableScreenImage();
+        base.UpdateScrollBar();
         NativeScrolling.NativeScrollApi.ScrollInfo info = GetScrollProperties();
         // Only pushes settings when range, page or position changes, so the bar is not reset on
         // every update but follows the list's own scrolling.

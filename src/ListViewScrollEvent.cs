@@ -85,10 +85,10 @@ internal class ListViewScrollEvent : Guna.UI2.Native.WinApi.Win32_NativeWindowEx
         }
     }
 
-    public override void EnableScreenImage()
+    public override void UpdateScrollBar()
     {
         NativeScrolling.NativeScrollApi.ScrollInfo info = default(NativeScrolling.NativeScrollApi.ScrollInfo);
-        base.EnableScreenImage();
+        base.UpdateScrollBar();
         info = GetScrollProperties();
         if (info.Minimum != lastInfo.Minimum || info.Maximum != lastInfo.Maximum || info.Page != lastInfo.Page)
         {

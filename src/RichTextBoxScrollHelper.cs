@@ -118,9 +118,9 @@ internal class RichTextBoxScrollHelper : Guna.UI2.Native.WinApi.Win32_NativeWind
 		SetScrollPosition(GetPropertyValue(scrollBar, "Value"));
 		base.OnScrollingControlValueChanged(e);
 	}
-	public override void EnableScreenImage()
+	public override void UpdateScrollBar()
 	{
-		base.EnableScreenImage();
+		base.UpdateScrollBar();
 		NativeScrolling.NativeScrollApi.ScrollBarState info = GetScrollInfo();
 		// The disabled state still sets the defaults of 0 to 100 with a step of 1.
 		SetScrollMaximum(info.Maximum);

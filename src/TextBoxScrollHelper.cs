@@ -12,7 +12,7 @@ internal class TextBoxScrollHelper : Guna.UI2.Native.WinApi.Win32_NativeWindowEx
             return false;
         }
     }
-    public static readonly Size MaxMeasureSize = new Size(2147483647, 2147483647);
+    public static readonly Size MaxMeasureSize = new Size(int.MaxValue, int.MaxValue);
     public override void AssignHandle(Control scrollBarControl, Control target, ScrollOrientation orientation)
     {
         textBox = (TextBox)target;
@@ -39,65 +39,65 @@ internal class TextBoxScrollHelper : Guna.UI2.Native.WinApi.Win32_NativeWindowEx
     }
     private NativeScrolling.NativeScrollApi.ScrollBarState GetScrollInfo()
     {
-        NativeScrolling.NativeScrollApi.ScrollBarState b = default(NativeScrolling.NativeScrollApi.ScrollBarState);
-        b.Maximum = 100;
-        b.Minimum = 0;
-        b.LargeChange = 0;
-        b.SmallChange = 1;
-        b.Enabled = true;
-        b.Visible = true;
-        NativeScrolling.NativeScrollApi.ScrollBarState a = b;
+        NativeScrolling.NativeScrollApi.ScrollBarState defaults = default(NativeScrolling.NativeScrollApi.ScrollBarState);
+        defaults.Maximum = 100;
+        defaults.Minimum = 0;
+        defaults.LargeChange = 0;
+        defaults.SmallChange = 1;
+        defaults.Enabled = true;
+        defaults.Visible = true;
+        NativeScrolling.NativeScrollApi.ScrollBarState info = defaults;
         if (Orientation == ScrollOrientation.VerticalScroll)
         {
             if (!textBox.Multiline)
             {
-                a.Enabled = false;
+                info.Enabled = false;
             }
             else if (textBox.WordWrap)
             {
-                Size e = TextRenderer.MeasureText(textBox.Text, textBox.Font, new Size(textBox.Width, int.MaxValue), TextFormatFlags.TextBoxControl | TextFormatFlags.WordBreak);
-                int num = e.Height;
-                int num2 = textBox.Font.Height;
-                int num3 = 0;
+                Size measured = TextRenderer.MeasureText(textBox.Text, textBox.Font, new Size(textBox.Width, int.MaxValue), TextFormatFlags.TextBoxControl | TextFormatFlags.WordBreak);
+                int remaining = measured.Height;
+                int lineHeight = textBox.Font.Height;
+                int lineCount = 0;
                 // Counts lines by stepping down the measured height one font height at a time, so
                 // a partial last line still counts. Example: height 50 with font height 16 gives
                 // 4, then one spare line makes 5.
-                while (num > 0)
+                while (remaining > 0)
                 {
-                    num -= num2;
-                    num3++;
+                    remaining -= lineHeight;
+                    lineCount++;
                 }
-                num3++;
+                lineCount++;
                 // Enables scrolling only when the line count plus one more line overflows the box.
                 // With 5 lines at 16 pixels, 96 pixels must exceed the box height.
-                if (num2 * num3 + num2 > textBox.Height)
+                if (lineHeight * lineCount + lineHeight > textBox.Height)
                 {
-                    a.Maximum = num3;
-                    a.LargeChange = GetTrackLength(textBox.Height, num3, num2 * num3);
-                    a.SmallChange = 1;
-                    a.Minimum = 0;
+                    info.Maximum = lineCount;
+                    info.LargeChange = GetTrackLength(textBox.Height, lineCount, lineHeight * lineCount);
+                    info.SmallChange = 1;
+                    info.Minimum = 0;
                 }
                 else
                 {
-                    a.Enabled = false;
+                    info.Enabled = false;
                 }
             }
             else
             {
                 // Without word wrap each logical line is one visual line, so the line array sets
                 // the range, plus one spare line.
-                int num4 = textBox.Lines.Length + 1;
-                int num5 = textBox.Font.Height;
-                if (num5 * num4 + num5 > textBox.Height)
+                int lineCount = textBox.Lines.Length + 1;
+                int lineHeight = textBox.Font.Height;
+                if (lineHeight * lineCount + lineHeight > textBox.Height)
                 {
-                    a.Maximum = num4;
-                    a.LargeChange = GetTrackLength(textBox.Height, num4, num5 * num4);
-                    a.SmallChange = 1;
-                    a.Minimum = 0;
+                    info.Maximum = lineCount;
+                    info.LargeChange = GetTrackLength(textBox.Height, lineCount, lineHeight * lineCount);
+                    info.SmallChange = 1;
+                    info.Minimum = 0;
                 }
                 else
                 {
-                    a.Enabled = false;
+                    info.Enabled = false;
                 }
             }
         }
@@ -105,43 +105,43 @@ internal class TextBoxScrollHelper : Guna.UI2.Native.WinApi.Win32_NativeWindowEx
         {
             // Measured without a width limit, so the width is that of the longest unwrapped line.
             Size size = TextRenderer.MeasureText(textBox.Text, textBox.Font);
-            int num6 = size.Width;
+            int textWidth = size.Width;
             if (textBox.WordWrap)
             {
                 // Wrapped text never runs past the box width, so horizontal scrolling stays off.
-                a.Enabled = false;
+                info.Enabled = false;
             }
-            else if (num6 > textBox.Width)
+            else if (textWidth > textBox.Width)
             {
-                a.Minimum = 0;
-                a.Maximum = num6;
+                info.Minimum = 0;
+                info.Maximum = textWidth;
                 // The page step is the visible width, capped at the text width so it never exceeds
                 // the range.
-                a.LargeChange = Math.Min(num6, textBox.Width);
-                a.SmallChange = textBox.Font.Height;
+                info.LargeChange = Math.Min(textWidth, textBox.Width);
+                info.SmallChange = textBox.Font.Height;
             }
             else
             {
-                a.Enabled = false;
+                info.Enabled = false;
             }
         }
-        return a;
+        return info;
     }
-    protected override void OnScrollingControlValueChanged(EventArgs a)
+    protected override void OnScrollingControlValueChanged(EventArgs e)
     {
-        base.OnScrollingControlValueChanged(a);
-        int num = GetPropertyValue(scrollBar, "Value");
-        SetScrollPosition(num);
+        base.OnScrollingControlValueChanged(e);
+        int value = GetPropertyValue(scrollBar, "Value");
+        SetScrollPosition(value);
     }
-    public override void EnableScreenImage()
+    public override void UpdateScrollBar()
     {
-        NativeScrolling.NativeScrollApi.ScrollBarState a = default(NativeScrolling.NativeScrollApi.ScrollBarState);
-        base.EnableScreenImage();
-        a = GetScrollInfo();
-        scrollBar.Enabled = a.Enabled;
-        SetScrollMaximum(a.Maximum);
-        SetScrollMinimum(a.Minimum);
-        SetScrollSmallChange(a.SmallChange);
-        SetScrollLargeChange(a.LargeChange);
+        NativeScrolling.NativeScrollApi.ScrollBarState info = default(NativeScrolling.NativeScrollApi.ScrollBarState);
+        base.UpdateScrollBar();
+        info = GetScrollInfo();
+        scrollBar.Enabled = info.Enabled;
+        SetScrollMaximum(info.Maximum);
+        SetScrollMinimum(info.Minimum);
+        SetScrollSmallChange(info.SmallChange);
+        SetScrollLargeChange(info.LargeChange);
     }
 }

@@ -75,7 +75,7 @@ namespace NativeScrolling
 
         public const int ScrollPageUp = 2;
 
-        public const int VerticalScrollStyle = 1048576;
+        public const int HorizontalScrollStyle = 1048576;
 
         public const uint WmHScroll = 276;
 
@@ -101,7 +101,7 @@ namespace NativeScrolling
 
         public const int ScrollBottom = 7;
 
-        public const int HorizontalScrollStyle = 2097152;
+        public const int VerticalScrollStyle = 2097152;
 
         /// <summary>
         /// This is the GWL_STYLE index that GetWindowLong uses to return the window style bits.
@@ -141,52 +141,52 @@ namespace NativeScrolling
 
         public static ScrollInfo GetScrollInfoFor(System.Windows.Forms.Control control, System.Windows.Forms.ScrollOrientation orientation)
         {
-            ScrollInfo ChildSliderInfo = new();
+            ScrollInfo info = new();
             // Size must be set before the call or the native function rejects the struct.
-            ChildSliderInfo.Size = Marshal.SizeOf(ChildSliderInfo);
-            ChildSliderInfo.Mask = (uint)ScrollInfoMask.All;
+            info.Size = Marshal.SizeOf(info);
+            info.Mask = (uint)ScrollInfoMask.All;
             // For any orientation other than the two handled, no native call is made. Only Size
             // and Mask are set and every range field stays 0. A failed call is ignored the same
             // way.
             if (orientation == System.Windows.Forms.ScrollOrientation.HorizontalScroll)
-                GetScrollInfo(control.Handle, 0, ref ChildSliderInfo);
+                GetScrollInfo(control.Handle, 0, ref info);
             if (orientation == System.Windows.Forms.ScrollOrientation.VerticalScroll)
-                GetScrollInfo(control.Handle, 1, ref ChildSliderInfo);
-            return ChildSliderInfo;
+                GetScrollInfo(control.Handle, 1, ref info);
+            return info;
         }
 
         public static void SetScrollInfoFor(System.Windows.Forms.Control control, int minimum, int maximum, int page, int position, ScrollBarType scrollBarType)
         {
-            ScrollInfo GSliderInfo = new();
-            GSliderInfo.Size = Marshal.SizeOf(GSliderInfo);
+            ScrollInfo info = new();
+            info.Size = Marshal.SizeOf(info);
             // Writing every part at once replaces range, page and position together. A partial
             // mask would leave stale values behind.
-            GSliderInfo.Mask = (uint)ScrollInfoMask.All;
-            GSliderInfo.Minimum = minimum;
-            GSliderInfo.Maximum = maximum;
-            GSliderInfo.Page = page;
-            GSliderInfo.Position = position;
+            info.Mask = (uint)ScrollInfoMask.All;
+            info.Minimum = minimum;
+            info.Maximum = maximum;
+            info.Page = page;
+            info.Position = position;
             // TrackPosition is ignored by the native setter, so 0 is only a placeholder.
-            GSliderInfo.TrackPosition = 0;
+            info.TrackPosition = 0;
             // Redraw is 1, so the bar repaints at once on every call.
-            SetScrollInfo(control.Handle, (int)scrollBarType, ref GSliderInfo, 1);
+            SetScrollInfo(control.Handle, (int)scrollBarType, ref info, 1);
         }
 
         public static System.Windows.Forms.ScrollBars GetVisibleScrollBars(System.Windows.Forms.Control control)
         {
             // The result is the raw style word. Its scroll bits say whether a bar is shown, not
             // whether it can move.
-            int Index = GetWindowLong(control.Handle, WindowStyleIndex);
-            bool V = (Index & VerticalScrollStyle) != 0;
-            bool H = (Index & HorizontalScrollStyle) != 0;
+            int style = GetWindowLong(control.Handle, WindowStyleIndex);
+            bool horizontal = (style & HorizontalScrollStyle) != 0;
+            bool vertical = (style & VerticalScrollStyle) != 0;
 
-            if (V && H)
+            if (horizontal && vertical)
                 return System.Windows.Forms.ScrollBars.Both;
 
-            if (V)
+            if (horizontal)
                 return System.Windows.Forms.ScrollBars.Horizontal;
 
-            if (H)
+            if (vertical)
                 return System.Windows.Forms.ScrollBars.Vertical;
 
             return System.Windows.Forms.ScrollBars.None;

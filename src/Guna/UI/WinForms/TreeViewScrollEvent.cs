@@ -55,9 +55,9 @@ namespace Guna.UI.WinForms
             }
             catch { }
         }
-        public override void EnableScreenImage()
+        public override void UpdateScrollBar()
         {
-            base.EnableScreenImage();
+            base.UpdateScrollBar();
 
             var info = ScrollBarHelper.GetScrollInfo(tv, Orientation);
 

@@ -13,9 +13,9 @@ namespace Guna.UI2.WinForms
         private Control scrollBar;
         private bool lockValChange;
 
-        public override void EnableScreenImage()
+        public override void UpdateScrollBar()
         {
-            base.EnableScreenImage();
+            base.UpdateScrollBar();
 
             int maximum = GetPropertyValue(target, "Maximum");
             int minimum = GetPropertyValue(target, "Minimum");
@@ -52,7 +52,7 @@ namespace Guna.UI2.WinForms
             ReflectionHelper.SetEventHandler(this, target, new Action<object, ScrollEventArgs>(TargetScroll).Method, "Scroll", true);
             base.AssignHandle(ctrl, scCtrl, location);
 
-            EnableScreenImage();
+            UpdateScrollBar();
         }
 
         public override void Dispose()

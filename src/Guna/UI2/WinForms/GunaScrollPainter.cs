@@ -49,9 +49,9 @@ namespace Guna.UI2.WinForms
                 sc.AutoScrollPosition = new Point(value, -sc.AutoScrollPosition.Y);
         }
 
-        public override void EnableScreenImage()
+        public override void UpdateScrollBar()
         {
-            base.EnableScreenImage();
+            base.UpdateScrollBar();
 
             NativeScrolling.NativeScrollApi.ScrollInfo info = GetScrollProperties();
 

@@ -20,7 +20,7 @@ namespace Guna.UI2.Native.WinApi
         private bool disposed;
         private ScrollOrientation scrollOrientation;
         private Timer valueChangedTimer;
-        private bool mouseWheelSetScreenImage;
+        private bool scrolledByWheel;
 
         /// <summary>
         /// Does nothing until AssignHandle has created the timer; each start applies the given
@@ -132,7 +132,7 @@ namespace Guna.UI2.Native.WinApi
             {
                 // Marks the next Scroll or ValueChanged from the scrolling control as caused by
                 // the wheel, so the handlers below skip echoing it back to the associated control.
-                mouseWheelSetScreenImage = true;
+                scrolledByWheel = true;
                 if (Orientation == ScrollOrientation.VerticalScroll)
                 {
                     ReflectionHelper.InvokeMethod(this.scrollingControl, "OnMouseWheel", new object[] { e });
@@ -141,7 +141,7 @@ namespace Guna.UI2.Native.WinApi
         }
 
         internal void AssociatedControl_SizeChanged(object sender, EventArgs e)
-            => ControlScreenImage();
+            => UpdateScrollBarIfValid();
 
         /// <summary>
         /// A control with no parent counts as not alive, so an unparented control gets no refresh
@@ -171,13 +171,13 @@ namespace Guna.UI2.Native.WinApi
         {
             if (ScrollingControlValid)
             {
-                if (!mouseWheelSetScreenImage)
+                if (!scrolledByWheel)
                     OnScrollingControlScroll(e);
             }
 
             // The wheel flag is cleared after every Scroll event, valid or not, so only the one
             // event the wheel caused is suppressed.
-            mouseWheelSetScreenImage = false;
+            scrolledByWheel = false;
         }
 
         protected virtual void OnScrollingControlScroll(ScrollEventArgs e) { }
@@ -186,14 +186,14 @@ namespace Guna.UI2.Native.WinApi
         {
             if (ScrollingControlValid)
             {
-                if (!mouseWheelSetScreenImage)
+                if (!scrolledByWheel)
                     OnScrollingControlValueChanged(e);
             }
             else
             {
                 // Here the flag is cleared only when the controls are invalid; while they are
                 // valid, a wheel-set flag stays until the next Scroll event clears it.
-                mouseWheelSetScreenImage = false;
+                scrolledByWheel = false;
             }
         }
 
@@ -224,17 +224,17 @@ namespace Guna.UI2.Native.WinApi
                 || m.Msg == LVM_INSERTITEMA || m.Msg == LVM_INSERTITEMW
                 || m.Msg == LVM_DELETEITEM || m.Msg == LVM_DELETEALLITEMS)
             {
-                ControlScreenImage();
+                UpdateScrollBarIfValid();
             }
         }
 
-        private void ControlScreenImage()
+        private void UpdateScrollBarIfValid()
         {
             if (ScrollingControlValid)
-                EnableScreenImage();
+                UpdateScrollBar();
         }
 
-        public virtual void EnableScreenImage() { }
+        public virtual void UpdateScrollBar() { }
 
         internal void SetScrollMaximum(int maximum)
             => SetProperty(scrollingControl, "Maximum", maximum);
@@ -303,6 +303,6 @@ namespace Guna.UI2.Native.WinApi
         }
 
         private void ValueChangedTimer_Tick(object sender, EventArgs e)
-            => ControlScreenImage();
+            => UpdateScrollBarIfValid();
     }
 }
