@@ -32,7 +32,7 @@ partial class ActivationSuccessControl
         Guna.UI2.WinForms.Suite.CustomizableEdges customizableEdges1 = new Guna.UI2.WinForms.Suite.CustomizableEdges();
         Guna.UI2.WinForms.Suite.CustomizableEdges customizableEdges2 = new Guna.UI2.WinForms.Suite.CustomizableEdges();
         Guna.UI2.WinForms.Suite.CustomizableEdges customizableEdges3 = new Guna.UI2.WinForms.Suite.CustomizableEdges();
-        this.activationFotter1 = new Guna.UI2.ActivationFooter();
+        this.activationFooter1 = new Guna.UI2.ActivationFooter();
         this.pictureBox1 = new System.Windows.Forms.PictureBox();
         this.list = new ActivationList();
         this.head = new LicenContainer();
@@ -51,16 +51,16 @@ partial class ActivationSuccessControl
         ((System.ComponentModel.ISupportInitialize)(this.icon)).BeginInit();
         this.SuspendLayout();
         // 
-        // activationFotter1
+        // activationFooter1
         // 
-        this.activationFotter1.BackColor = System.Drawing.Color.FromArgb(132, 62, 249);
-        this.activationFotter1.Dock = System.Windows.Forms.DockStyle.Bottom;
-        this.activationFotter1.Font = new System.Drawing.Font("Segoe UI", 9F);
-        this.activationFotter1.Location = new System.Drawing.Point(0, 492);
-        this.activationFotter1.Name = "activationFotter1";
-        this.activationFotter1.Size = new System.Drawing.Size(400, 68);
-        this.activationFotter1.TabIndex = 45;
-        this.activationFotter1.Layout = Guna.UI2.ActivationFooter.ControlLayout.Dark;
+        this.activationFooter1.BackColor = System.Drawing.Color.FromArgb(132, 62, 249);
+        this.activationFooter1.Dock = System.Windows.Forms.DockStyle.Bottom;
+        this.activationFooter1.Font = new System.Drawing.Font("Segoe UI", 9F);
+        this.activationFooter1.Location = new System.Drawing.Point(0, 492);
+        this.activationFooter1.Name = "activationFooter1";
+        this.activationFooter1.Size = new System.Drawing.Size(400, 68);
+        this.activationFooter1.TabIndex = 45;
+        this.activationFooter1.Layout = Guna.UI2.ActivationFooter.ControlLayout.Dark;
         // 
         // pictureBox1
         // 
@@ -231,7 +231,7 @@ partial class ActivationSuccessControl
         // 
         this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
         this.BackColor = System.Drawing.Color.FromArgb(132, 62, 249);
-        this.Controls.Add(this.activationFotter1);
+        this.Controls.Add(this.activationFooter1);
         this.Controls.Add(this.btnAction);
         this.Controls.Add(this.list);
         this.Controls.Add(this.pictureBox1);
@@ -262,5 +262,5 @@ partial class ActivationSuccessControl
     private StyledButton btnAction;
     private System.Windows.Forms.Timer timer1;
     private System.Windows.Forms.Timer timer2;
-    private Guna.UI2.ActivationFooter activationFotter1;
+    private Guna.UI2.ActivationFooter activationFooter1;
 }

@@ -16,10 +16,10 @@ internal partial class ActivationSuccessControl : UserControl
         Manager = manager;
         DoubleBuffered = true;
         InitializeComponent();
-        activationFotter1.HomeUrl = Manager.WebsiteUrl;
-        activationFotter1.SupportUrl = Manager.SupportUrl;
-        activationFotter1.PurchaseUrl = Manager.PrivacyUrl;
-        activationFotter1.SetVersionText(string.Format("{0} {1}\nLicense Engine {2}", Manager.ProductName, Manager.ProductVersion, Manager.Version));
+        activationFooter1.HomeUrl = Manager.WebsiteUrl;
+        activationFooter1.SupportUrl = Manager.SupportUrl;
+        activationFooter1.PurchaseUrl = Manager.PrivacyUrl;
+        activationFooter1.SetVersionText(string.Format("{0} {1}\nLicense Engine {2}", Manager.ProductName, Manager.ProductVersion, Manager.Version));
     }
 
     private void btnAction_Click(object sender, EventArgs e)

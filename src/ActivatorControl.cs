@@ -19,13 +19,13 @@ internal class ActivatorControl : UserControl
         DoubleBuffered = true;
         InitializeComponent();
         lbTitle.Text = string.Format("Activete {0}", ui.ProductName);
-        activationFotter1.HomeUrl = ui.WebsiteUrl;
-        activationFotter1.SupportUrl = ui.SupportUrl;
-        activationFotter1.PurchaseUrl = ui.PrivacyUrl;
-        activationFotter1.PanelColor = ui.PanelColor;
-        activationFotter1.BorderColor = ui.BorderColor;
-        activationFotter1.BorderColor2 = ui.BorderColor2;
-        activationFotter1.SetVersionText(string.Format("{0} {1}\nLicense Engine {2}", ui.ProductName ,ui.ProductVersion, ui.Version));
+        activationFooter1.HomeUrl = ui.WebsiteUrl;
+        activationFooter1.SupportUrl = ui.SupportUrl;
+        activationFooter1.PurchaseUrl = ui.PrivacyUrl;
+        activationFooter1.PanelColor = ui.PanelColor;
+        activationFooter1.BorderColor = ui.BorderColor;
+        activationFooter1.BorderColor2 = ui.BorderColor2;
+        activationFooter1.SetVersionText(string.Format("{0} {1}\nLicense Engine {2}", ui.ProductName ,ui.ProductVersion, ui.Version));
     }
     public void SetProgress(string msg, bool isRunning)
     {
@@ -67,9 +67,9 @@ internal class ActivatorControl : UserControl
             return;
 
         // Stopped before the request is sent so a later tick cannot send it a second time.
-        processTimer.Stop(); // Stop Timer
+        processTimer.Stop();
 
-        DoActivation(); // Do Process
+        HighlightInvalidFields();
         if (cbTrial.Checked == false)
             Owner.ActivateHandler.Invoke(priLicense, priEmail);
         else
@@ -86,22 +86,22 @@ internal class ActivatorControl : UserControl
 
         cancelTimer.Stop();
         // Runs the field checks again so the highlight matches the inputs as they are now.
-        DoActivation();
+        HighlightInvalidFields();
         btnActivate.Enabled = true;
         btnActivate.Text = "Activate";
         btnActivate.Invalidate();
     }
 
-    bool isValidEmail(string email)
+    bool IsValidEmail(string email)
     {
         return Regex.IsMatch(email, @"^([\w-\.]+)@((\[[0-9]{1,100}\.[0-9]{1,100}\.[0-9]{1,100}\.)|(([\w-]+\.)+))([a-zA-Z]{1,100}|[0-9]{1,100})(\]?)$");
     }
 
-    void DoActivation()
+    void HighlightInvalidFields()
     {
         // Checks run in order and stop at the first failure, so at most one field turns red per
         // pass.
-        if (!isValidEmail(txtEmail.Text)) {
+        if (!IsValidEmail(txtEmail.Text)) {
             txtEmail.BorderColor = Color.Tomato;
             return;
         }
@@ -160,7 +160,7 @@ internal class ActivatorControl : UserControl
         this.txtEmail = new HintTextControls.HintTextBox();
         this.curve = new System.Windows.Forms.PictureBox();
         this.btnActivate = new StyledButton();
-        this.activationFotter1 = new Guna.UI2.ActivationFooter();
+        this.activationFooter1 = new Guna.UI2.ActivationFooter();
         ((System.ComponentModel.ISupportInitialize)(this.curve)).BeginInit();
         this.head.SuspendLayout();
         ((System.ComponentModel.ISupportInitialize)(this.icon)).BeginInit();
@@ -229,16 +229,16 @@ internal class ActivatorControl : UserControl
         this.lbEmail.TabIndex = 32;
         this.lbEmail.Text = "Email:";
         // 
-        // activationFotter1
+        // activationFooter1
         // 
-        this.activationFotter1.BackColor = System.Drawing.Color.White;
-        this.activationFotter1.Dock = System.Windows.Forms.DockStyle.Bottom;
-        this.activationFotter1.Font = new System.Drawing.Font("Segoe UI", 9F);
-        this.activationFotter1.Location = new System.Drawing.Point(0, 500);
-        this.activationFotter1.Name = "activationFotter1";
-        this.activationFotter1.Size = new System.Drawing.Size(400, 60);
-        this.activationFotter1.TabIndex = 39;
-        this.activationFotter1.Layout = Guna.UI2.ActivationFooter.ControlLayout.Light;
+        this.activationFooter1.BackColor = System.Drawing.Color.White;
+        this.activationFooter1.Dock = System.Windows.Forms.DockStyle.Bottom;
+        this.activationFooter1.Font = new System.Drawing.Font("Segoe UI", 9F);
+        this.activationFooter1.Location = new System.Drawing.Point(0, 500);
+        this.activationFooter1.Name = "activationFooter1";
+        this.activationFooter1.Size = new System.Drawing.Size(400, 60);
+        this.activationFooter1.TabIndex = 39;
+        this.activationFooter1.Layout = Guna.UI2.ActivationFooter.ControlLayout.Light;
         // 
         // btnActivate
         // 
@@ -409,7 +409,7 @@ internal class ActivatorControl : UserControl
         // 
         this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
         this.BackColor = System.Drawing.Color.White;
-        this.Controls.Add(this.activationFotter1);
+        this.Controls.Add(this.activationFooter1);
         this.Controls.Add(this.curve);
         this.Controls.Add(this.btnActivate);
         this.Controls.Add(this.lbLicenseKey);
@@ -429,7 +429,7 @@ internal class ActivatorControl : UserControl
         this.PerformLayout();
     }
     LicenContainer head;
-    Guna.UI2.ActivationFooter activationFotter1;
+    Guna.UI2.ActivationFooter activationFooter1;
     StyledButton btnActivate;
     System.Windows.Forms.Label lbLicenseKey;
     System.Windows.Forms.Label lbEmail;
