@@ -98,14 +98,14 @@ internal static class HtmlParser
 	/// <returns>Позиция конца тега</returns>
 	private static int ParseHtmlTag(string s, int textPosition, ref CssBox parser)
 	{
-		int num = s.IndexOf('>', textPosition + 1);
-		if (num > 0)
+		int endIndex = s.IndexOf('>', textPosition + 1);
+		if (endIndex > 0)
 		{
 			string text;
 			Dictionary<string, string> attributes;
 			// Length runs from '<' through '>' inclusive, less one for a self-closing '/'.
 			// Example: "<br/>" at position 0 with '>' at 4 gives 4 - 0 + 1 - 1 = 4.
-			int length = num - textPosition + 1 - ((s[num - 1] == '/') ? 1 : 0);
+			int length = endIndex - textPosition + 1 - ((s[endIndex - 1] == '/') ? 1 : 0);
 			if (ParseHtmlTag(s, textPosition, length, out text, out attributes))
 			{
 				if (!HtmlUtils.IsSingleTag(text) && parser.ParentBox != null)
@@ -117,7 +117,7 @@ internal static class HtmlParser
 			}
 			else if (!string.IsNullOrEmpty(text))
 			{
-				bool isEmptyTag = HtmlUtils.IsSingleTag(text) || s[num - 1] == '/';
+				bool isEmptyTag = HtmlUtils.IsSingleTag(text) || s[endIndex - 1] == '/';
 				HtmlTag value = new HtmlTag(text, isEmptyTag, attributes);
 				if (isEmptyTag)
 				{
@@ -132,10 +132,10 @@ internal static class HtmlParser
 			{
 				// With no tag name, parsing resumes right after the '<', so the rest is read as
 				// text.
-				num = textPosition + 1;
+				endIndex = textPosition + 1;
 			}
 		}
-		return num;
+		return endIndex;
 	}
 
 	/// <summary>
@@ -154,25 +154,25 @@ internal static class HtmlParser
 		// before '>'. The caller has already taken one off for that '/', so this check looks one
 		// character further in.
 		length -= ((s[start + length - 3] == '/') ? 3 : 2);
-		bool num = false;
+		bool isClosing = false;
 		if (s[start] == '/')
 		{
 			start++;
 			length--;
-			num = true;
+			isClosing = true;
 		}
-		int num2 = start;
-		while (num2 < start + length && !char.IsWhiteSpace(s, num2))
+		int spaceIndex = start;
+		while (spaceIndex < start + length && !char.IsWhiteSpace(s, spaceIndex))
 		{
-			num2++;
+			spaceIndex++;
 		}
-		tagName = s.Substring(start, num2 - start).ToLower();
+		tagName = s.Substring(start, spaceIndex - start).ToLower();
 		attributes = null;
-		if (!num && start + length > num2)
+		if (!isClosing && start + length > spaceIndex)
 		{
-			ExtractAttributes(s, num2, length - (num2 - start), out attributes);
+			ExtractAttributes(s, spaceIndex, length - (spaceIndex - start), out attributes);
 		}
-		return num;
+		return isClosing;
 	}
 
 	/// <summary>
@@ -185,45 +185,45 @@ internal static class HtmlParser
 	private static void ExtractAttributes(string s, int textPosition, int length, out Dictionary<string, string> attributes)
 	{
 		attributes = null;
-		int num = textPosition;
-		while (num < textPosition + length)
+		int startIndex = textPosition;
+		while (startIndex < textPosition + length)
 		{
-			while (num < textPosition + length && char.IsWhiteSpace(s, num))
+			while (startIndex < textPosition + length && char.IsWhiteSpace(s, startIndex))
 			{
-				num++;
+				startIndex++;
 			}
-			int num2 = num + 1;
-			while (num2 < textPosition + length && !char.IsWhiteSpace(s, num2) && s[num2] != '=')
+			int endIndex = startIndex + 1;
+			while (endIndex < textPosition + length && !char.IsWhiteSpace(s, endIndex) && s[endIndex] != '=')
 			{
-				num2++;
+				endIndex++;
 			}
-			if (num < textPosition + length)
+			if (startIndex < textPosition + length)
 			{
-				string name = s.Substring(num, num2 - num);
+				string name = s.Substring(startIndex, endIndex - startIndex);
 				string value = "";
-				num = num2 + 1;
-				while (num < textPosition + length && (char.IsWhiteSpace(s, num) || s[num] == '='))
+				startIndex = endIndex + 1;
+				while (startIndex < textPosition + length && (char.IsWhiteSpace(s, startIndex) || s[startIndex] == '='))
 				{
-					num++;
+					startIndex++;
 				}
-				bool flag = false;
+				bool quoted = false;
 				// A value is read only where an '=' was skipped to reach it; a name alone keeps "".
-				if (num < textPosition + length && s.IndexOf('=', num2, num - num2) >= 0)
+				if (startIndex < textPosition + length && s.IndexOf('=', endIndex, startIndex - endIndex) >= 0)
 				{
-					char c = s[num];
-					if (c == '"' || c == '\'')
+					char quote = s[startIndex];
+					if (quote == '"' || quote == '\'')
 					{
-						flag = true;
-						num++;
+						quoted = true;
+						startIndex++;
 					}
 					// An unquoted value takes at least one character, while a quoted value may be
 					// empty.
-					num2 = num + (flag ? 0 : 1);
-					while (num2 < textPosition + length && (flag ? (s[num2] != c) : !char.IsWhiteSpace(s, num2)))
+					endIndex = startIndex + (quoted ? 0 : 1);
+					while (endIndex < textPosition + length && (quoted ? (s[endIndex] != quote) : !char.IsWhiteSpace(s, endIndex)))
 					{
-						num2++;
+						endIndex++;
 					}
-					value = s.Substring(num, num2 - num);
+					value = s.Substring(startIndex, endIndex - startIndex);
 					value = HtmlUtils.DecodeHtml(value);
 				}
 				if (name.Length != 0)
@@ -238,7 +238,7 @@ internal static class HtmlParser
 				}
 				// Moves past the closing quote as well as the next character, or past a single
 				// separator when the value is unquoted.
-				num = num2 + (flag ? 2 : 1);
+				startIndex = endIndex + (quoted ? 2 : 1);
 			}
 		}
 	}
