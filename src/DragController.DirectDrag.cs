@@ -16,7 +16,7 @@ internal partial class DragController
 	private Form parentForm;
 	private DragMode targetMode;
 	private bool _TransparencyDragTurnedOn;
-	private bool _DragEnabled;
+	private bool _isDragging;
 	private int _offsetX;
 	private int _offsetY;
 	private Control dragged;
@@ -431,7 +431,7 @@ internal partial class DragController
 		try
 		{
 			dragged = ctrl;
-			_DragEnabled = true;
+			_isDragging = true;
 			// The cursor's offset from the dragged item's top-left corner keeps the grab point
 			// under the cursor. Cursor X 500 on a form at Left 300 gives 200, so when the cursor
 			// reaches 520 the form moves to Left 320. For a child control, Left is relative to its
@@ -449,7 +449,7 @@ internal partial class DragController
 	{
 		// Clearing the flag before restoring opacity stops any further MouseMove from
 		// repositioning the item.
-		_DragEnabled = false;
+		_isDragging = false;
 		ResetOpacity();
 	}
 
@@ -459,7 +459,7 @@ internal partial class DragController
 		{
 			// MouseMove also fires with no button held, so nothing moves until a left-button press
 			// has started a drag.
-			if (_DragEnabled)
+			if (_isDragging)
 			{
 				SetEmpty();
 				int left = Control.MousePosition.X;
