@@ -246,7 +246,7 @@ internal class ListBoxScrollBarBinder : IDisposable, IScrollHelper
     private void LayoutHorizontal(bool visible)
     {
         int offset = 0;
-        int n = 0;
+        int borderTrim = 0;
 
         if (!_autoLayout)
         {
@@ -264,9 +264,9 @@ internal class ListBoxScrollBarBinder : IDisposable, IScrollHelper
         if (_listBox.BorderStyle != BorderStyle.None)
         {
             // A border takes one pixel on each side: offset 1 moves the bar inside the border and
-            // n = 2 trims both edges. A 200-pixel-wide bordered list with only this bar showing
-            // gives a 198-pixel bar at X + 1.
-            n = 2;
+            // borderTrim = 2 trims both edges. A 200-pixel-wide bordered list with only this bar
+            // showing gives a 198-pixel bar at X + 1.
+            borderTrim = 2;
             offset = 1;
         }
 
@@ -275,11 +275,11 @@ internal class ListBoxScrollBarBinder : IDisposable, IScrollHelper
             // With both bars visible the bar stops short of the corner square under the vertical
             // bar, so it does not overlap it; at least 18 pixels are reserved even if the system
             // width is smaller.
-            _scrollBar.Width = _listBox.Width - Max(18, SystemInformation.VerticalScrollBarWidth) - n;
+            _scrollBar.Width = _listBox.Width - Max(18, SystemInformation.VerticalScrollBarWidth) - borderTrim;
         }
         else
         {
-            _scrollBar.Width = _listBox.Width - n;
+            _scrollBar.Width = _listBox.Width - borderTrim;
         }
 
         _scrollBar.Height = Max(18, SystemInformation.HorizontalScrollBarHeight);
@@ -296,7 +296,7 @@ internal class ListBoxScrollBarBinder : IDisposable, IScrollHelper
     }
     private void LayoutVertical(bool visible)
     {
-        int n = 0;
+        int borderTrim = 0;
         int offset = 0;
 
         if (!_autoLayout)
@@ -311,11 +311,11 @@ internal class ListBoxScrollBarBinder : IDisposable, IScrollHelper
 
         if (_listBox.BorderStyle != BorderStyle.None)
         {
-            n = 2;
+            borderTrim = 2;
             offset = 1;
         }
 
-        _scrollBar.Height = _listBox.Height - n;
+        _scrollBar.Height = _listBox.Height - borderTrim;
         _scrollBar.Width = Max(18, SystemInformation.VerticalScrollBarWidth);
         _scrollBar.Location = new Point(_listBox.Location.X + _listBox.Width - _scrollBar.Width - offset
             , _listBox.Location.Y + offset);
