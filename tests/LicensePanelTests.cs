@@ -26,7 +26,7 @@ public class LicensePanelTests {
             key.Text = "KEY-1";
             button.PerformClick();
             Assert.False(button.Enabled);
-            Ui.Pump(400);
+            Script.Run(5000, null, () => button.Enabled && Input.Count(Input.Screen(email), Color.Tomato) > 100); // the panel's timers have run
             Assert.Equal(Color.Tomato, email.BorderColor);
             Assert.True(Input.Count(Input.Screen(email), Color.Tomato) > 100); // the frame shows the mark
             Assert.True(button.Enabled);
@@ -34,18 +34,18 @@ public class LicensePanelTests {
             email.Text = "Jo@Example.com";
             key.Text = "";
             button.PerformClick();
-            Ui.Pump(400);
+            Script.Run(5000, null, () => button.Enabled);
             Assert.Equal(Color.Tomato, key.BorderColor);
 
             key.Text = "KEY-2";
             button.PerformClick();
-            Ui.Pump(400);
+            Script.Run(5000, null, () => button.Enabled);
             Assert.Equal("Activate", button.Text);
 
             trial.Checked = true;
             Assert.False(key.Enabled);
             button.PerformClick();
-            Ui.Pump(400);
+            Script.Run(5000, null, () => button.Enabled);
             Assert.Equal(new[] { "KEY-1|not-an-email", "|jo@example.com", "KEY-2|jo@example.com", "|jo@example.com" }, calls);
         }
     }

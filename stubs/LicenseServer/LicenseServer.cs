@@ -43,7 +43,9 @@ internal static class RefusingLicenseServer
                 HttpListenerContext context;
                 try { context = listener.GetContext(); }
                 catch (Exception) { return; }
-                Answer(context, key);
+                // A client that hangs up before it is read or answered is dropped.
+                try { Answer(context, key); }
+                catch (Exception) { context.Response.Abort(); }
             }
         }) { IsBackground = true }.Start();
         return listener;
